@@ -1,5 +1,4 @@
 using Com.Obdalio.Smartfox.Arena;
-using Com.Obdalio.View.InGame.Component;
 using System.Collections;
 using System.Collections.Generic;
 using System;

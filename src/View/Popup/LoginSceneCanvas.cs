@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Com.Obdalio.Global;
 using Com.Obdalio.Storage;
 using Com.Obdalio.View.Component;
 using Com.Obdalio.WebService;

@@ -1,3 +1,4 @@
+using Com.Obdalio.Data;
 using Com.Obdalio.Smartfox.Arena;
 using Com.Obdalio.Utils;
 using Com.Obdalio.Utils.Timer;

@@ -8,7 +8,7 @@ using Com.Obdalio.Smartfox.Table;
 using Com.Obdalio.View.InGame.Rami;
 using Com.Obdalio.Smartfox.Table.Rami;
 using Com.Obdalio.Utils;
-using Com.Obdalio.Helpers;
+using Com.Obdalio.Helper;
 using Com.Obdalio.View.Popup;
 using Com.Obdalio.Data;
 namespace Com.Obdalio.Smartfox.Game.Rami

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Com.Obdalio.Helper;
-using Com.Obdalio.Data.Model;
+using Com.Obdalio.Data;
 
 namespace Com.Obdalio.View.Component.Control {
     public class DownloadableImage : BaseView {

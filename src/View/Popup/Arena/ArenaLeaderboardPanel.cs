@@ -4,7 +4,6 @@ using Com.Obdalio.View.Component.Control.Scroll;
 using Com.Obdalio.View.Component.Tab;
 using Com.Obdalio.WebService;
 using Com.Obdalio.WebService.Arena;
-using SmartFox2X.Entities.Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

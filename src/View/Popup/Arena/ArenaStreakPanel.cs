@@ -5,7 +5,6 @@ using Com.Obdalio.Utils.Timer;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Com.Obdalio.Core;
 
 namespace Com.Obdalio.View.Popup.Arena
 {

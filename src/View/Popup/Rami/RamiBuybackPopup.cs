@@ -5,7 +5,6 @@ using Com.Obdalio.Smartfox.Game.Rami;
 using Com.Obdalio.Utils;
 using Com.Obdalio.Utils.Timer;
 using Com.Obdalio.View.Component.Control;
-using Com.Obdalio.View.InGame.Component;
 using UnityEngine;
 using UnityEngine.UI;
 

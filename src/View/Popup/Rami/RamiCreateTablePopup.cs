@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Com.Obdalio.Data;
 using Com.Obdalio.Helper;
 using Com.Obdalio.Language;
 using Com.Obdalio.Smartfox.Table.Rami;

@@ -2,12 +2,10 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Com.Obdalio.Data;
-using Com.Obdalio.View.InGame.Component;
 using Com.Obdalio.Smartfox.Game.Rami;
 using Com.Obdalio.Utils;
 using Com.Obdalio.Utils.Timer;
 using Com.Obdalio.Language;
-using Com.Obdalio.Smartfox.Game.Rami.Tile;
 
 namespace Com.Obdalio.View.Popup.Rami
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Com.Obdalio.Data;
-using Com.Obdalio.View.InGame.Component;
 using Com.Obdalio.Smartfox.Game.Rami;
 using Com.Obdalio.Smartfox.Table;
 using Com.Obdalio.Utils.Timer;

@@ -71,6 +71,7 @@ namespace Com.Obdalio.View.InGame.Rami.Player
             GlobalManager.GameManager.GameEndHandler -= OnGameEndHandler;
             GlobalManager.GameManager.RoundEndHandler -= OnRoundEndHandler;
             GlobalManager.GameManager.BuybackActionHandler -= OnScoreChangeHandler;
+            GlobalManager.GameManager.ReconnectHandler -= OnReconnectHandler;
             GlobalManager.GameManager.GameStartHandler -= GameManager_GameStartHandler;
         }
 

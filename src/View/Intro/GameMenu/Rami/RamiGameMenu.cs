@@ -2,7 +2,6 @@ using Com.Obdalio.Data;
 using Com.Obdalio.Helper;
 using Com.Obdalio.Smartfox.Table.Rami;
 using Com.Obdalio.View.Component.BetSelect;
-using Com.Obdalio.View.Component.DropDown;
 using Com.Obdalio.View.Intro.GameMenu.Rami;
 using Com.Obdalio.View.Popup.Lobby.Rami;
 using Com.Obdalio.WebService.Config;

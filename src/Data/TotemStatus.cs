@@ -1,0 +1,8 @@
+namespace Com.Obdalio.Data
+{
+	public enum TotemStatus
+	{
+		Unavailable,
+		Available
+	}
+}

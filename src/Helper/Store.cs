@@ -1,0 +1,10 @@
+namespace Com.Obdalio.Helper
+{
+	/// <summary>
+	/// The store the build is published on.
+	/// </summary>
+	public enum Store
+	{
+		Google
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Com.Obdalio.Smartfox.Game.Common
+{
+	public class PlayerActiveEventArgs : EventArgs
+	{
+		public PlayerActiveEventArgs(PlayerActiveMessage message)
+		{
+			Message = message;
+		}
+
+		public PlayerActiveMessage Message {
+			get;
+			private set;
+		}
+	}
+}

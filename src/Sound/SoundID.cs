@@ -1,0 +1,10 @@
+namespace Com.Obdalio.Sound
+{
+	public enum SoundID
+	{
+		Splash,
+		Background,
+		TableWin,
+		TableLose
+	}
+}

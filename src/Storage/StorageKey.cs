@@ -1,0 +1,9 @@
+namespace Com.Obdalio.Storage
+{
+	public enum StorageKey
+	{
+		ObdalioToken,
+		LoginType,
+		FirstOpen
+	}
+}

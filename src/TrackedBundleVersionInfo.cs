@@ -1,0 +1,19 @@
+/// <summary>
+/// One released version of the bundle: its version name and its build number.
+/// </summary>
+public class TrackedBundleVersionInfo
+{
+    public readonly string version;
+    public readonly int index;
+
+    public TrackedBundleVersionInfo(string version, int index)
+    {
+        this.version = version;
+        this.index = index;
+    }
+
+    public override string ToString()
+    {
+        return version;
+    }
+}

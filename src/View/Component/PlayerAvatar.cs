@@ -1,0 +1,31 @@
+using Com.Obdalio.Smartfox.Game;
+using Com.Obdalio.View.Component.Control;
+
+namespace Com.Obdalio.View.Component
+{
+	/// <summary>
+	/// A player's avatar image, downloaded from the image host by avatar number.
+	/// </summary>
+	public class PlayerAvatar : BaseView
+	{
+		public DownloadableImage Image;
+
+		/// <summary>
+		/// The account id is not part of the image address; the avatar number is.
+		/// </summary>
+		public void UpdateData(int accountId, int avatar)
+		{
+			Image.DownloadImage("avatar/" + avatar + ".png");
+		}
+
+		public void UpdateData(UserInfo info)
+		{
+			UpdateData(info.AccountId, info.Avatar);
+		}
+
+		public void Reset()
+		{
+			Image.Reset();
+		}
+	}
+}

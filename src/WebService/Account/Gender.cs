@@ -1,0 +1,7 @@
+namespace Com.Obdalio.WebService.Account
+{
+	public enum Gender
+	{
+		Male
+	}
+}

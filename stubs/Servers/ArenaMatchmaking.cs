@@ -1,0 +1,154 @@
+// Stand-in for the game server's arena extension (other people's program): matchmaking of a
+// player with an open account in a started arena. Find → finding started and, at once, a match
+// ready with a group (the player and bots) and the seed's time to answer → accept → accepted with
+// the streak and the next prize, finding stopped, and the arena table joined; decline or cancel →
+// finding stopped; an answer after the time → time out. Ids and keys are the client's
+// (ArenaCommand, ArenaKey). No game logic of ours.
+using System.Collections.Generic;
+using System.Linq;
+using Sfs2X.Entities.Data;
+using Com.Obdalio.Smartfox.Arena;
+using Com.Obdalio.Smartfox.Table;
+using Com.Obdalio.WebService.Arena;
+
+namespace Servers
+{
+	public class ArenaMatchmaking
+	{
+		private readonly ServerState _state;
+		private readonly GameServer _server;
+		private readonly List<Group> _groups = new List<Group>();
+		private readonly List<ServerUser> _finding = new List<ServerUser>();
+		private int _lastGroupId;
+
+		public ArenaMatchmaking(ServerState state, GameServer server)
+		{
+			_state = state;
+			_server = server;
+		}
+
+		public void Handle(ServerUser user, ArenaCommand command, ISFSObject parameters)
+		{
+			switch (command)
+			{
+				case ArenaCommand.FindMatch:
+					Find(user, parameters.GetInt(ArenaKey.ArenaId));
+					break;
+				case ArenaCommand.CancelFindMatch:
+					Stop(user);
+					break;
+				case ArenaCommand.Reply:
+					Reply(user, parameters.GetInt(ArenaKey.GroupId), parameters.GetBool(ArenaKey.Accept));
+					break;
+				case ArenaCommand.StatusCheck:
+					ISFSObject status = new SFSObject();
+					status.PutBool(ArenaKey.IsFindingMatch, _finding.Contains(user));
+					_server.Send(user, Command(ArenaCommand.StatusCheck), status);
+					break;
+			}
+		}
+
+		/// <summary>The player is gone: his finding and his match end.</summary>
+		public void Remove(ServerUser user)
+		{
+			_finding.Remove(user);
+			_groups.RemoveAll(group => group.User == user);
+		}
+
+		private void Find(ServerUser user, int arenaId)
+		{
+			if (_finding.Contains(user))
+			{
+				return;
+			}
+			ArenaItem arena = _state.Seed.Arenas.Find(item => item.Id == arenaId);
+			ArenaAccount account = user.Account.ArenaAccounts.Find(item => item.ArenaId == arenaId && item.Status == ArenaAccountStatus.PLAYING);
+			if (arena == null || arena.Status != ArenaStatus.Started || account == null)
+			{
+				_server.Send(user, Command(ArenaCommand.ArenaNotAvailable), new SFSObject());
+				return;
+			}
+			if (account.Streak >= arena.Prizes.Length)
+			{
+				_server.Send(user, Command(ArenaCommand.PlayerStreakMax), new SFSObject());
+				return;
+			}
+			_finding.Add(user);
+			_server.Send(user, Command(ArenaCommand.StartFinding), new SFSObject());
+
+			Group group = new Group(++_lastGroupId, user, arena, account, UnityEngine.Time.time + _state.Seed.MatchReadyTime / 1000f);
+			_groups.Add(group);
+			ISFSObject ready = new SFSObject();
+			ready.PutInt(ArenaKey.GroupId, group.Id);
+			ready.PutInt(ArenaKey.Time, _state.Seed.MatchReadyTime);
+			_server.Send(user, Command(ArenaCommand.MatchReady), ready);
+		}
+
+		private void Stop(ServerUser user)
+		{
+			if (_finding.Remove(user))
+			{
+				_groups.RemoveAll(group => group.User == user);
+				_server.Send(user, Command(ArenaCommand.StopFinding), new SFSObject());
+			}
+		}
+
+		private void Reply(ServerUser user, int groupId, bool accept)
+		{
+			Group group = _groups.Find(g => g.Id == groupId && g.User == user);
+			if (group == null)
+			{
+				return;
+			}
+			if (UnityEngine.Time.time > group.Deadline)
+			{
+				_groups.Remove(group);
+				_finding.Remove(user);
+				_server.Send(user, Command(ArenaCommand.FindMatchTimeOut), new SFSObject());
+				return;
+			}
+			if (!accept)
+			{
+				Stop(user);
+				return;
+			}
+			_groups.Remove(group);
+			ISFSObject accepted = new SFSObject();
+			accepted.PutInt(ArenaKey.Streak, group.Account.Streak);
+			accepted.PutInt(ArenaKey.PrizeNext, int.Parse(group.Arena.Prizes[group.Account.Streak]));
+			_server.Send(user, Command(ArenaCommand.Accepted), accepted);
+			Stop(user);
+
+			if (user.Table == null)
+			{
+				ServerTable table = _server.Tables.NewArenaTable(group.Arena);
+				_server.Tables.Seat(user, table, TableCommand.JoinTable);
+				_server.Tables.FillWithBots(table);
+			}
+		}
+
+		private static string Command(ArenaCommand command)
+		{
+			return ArenaManager.PREFIX + (short)command;
+		}
+
+		/// <summary>A match found for a player: its group id, arena, his account and the time to answer by.</summary>
+		private class Group
+		{
+			public Group(int id, ServerUser user, ArenaItem arena, ArenaAccount account, float deadline)
+			{
+				Id = id;
+				User = user;
+				Arena = arena;
+				Account = account;
+				Deadline = deadline;
+			}
+
+			public int Id { get; private set; }
+			public ServerUser User { get; private set; }
+			public ArenaItem Arena { get; private set; }
+			public ArenaAccount Account { get; private set; }
+			public float Deadline { get; private set; }
+		}
+	}
+}

@@ -1,0 +1,224 @@
+// Stand-in for the game's SmartFox game server (another people's program), in process through the
+// Sfs2X stand-in's seam: accepts connections, logs players into the zone (GameConfig.SmartfoxZone)
+// with the web service's token, sends the parameters of the shared state, and hands each
+// extension request to its part by the client's command prefixes (tables, invitations, chat,
+// arena). In-game requests of an online table are recorded, not played: no game logic of ours.
+using System;
+using System.Collections.Generic;
+using Sfs2X.Entities.Data;
+using Sfs2X.InProcess;
+using Com.Obdalio.Data;
+using Com.Obdalio.Smartfox;
+using Com.Obdalio.Smartfox.Chat;
+using Com.Obdalio.Smartfox.Game;
+using Com.Obdalio.Smartfox.Parameter;
+using Com.Obdalio.Smartfox.Table;
+using Com.Obdalio.Smartfox.Invitation;
+using Com.Obdalio.Smartfox.Arena;
+using Com.Obdalio.WebService.Account;
+
+namespace Servers
+{
+	public class GameServer : ISmartFoxServerEndpoint
+	{
+		private readonly ServerState _state;
+		private readonly List<SmartFoxSession> _connected = new List<SmartFoxSession>();
+		private readonly List<ServerUser> _users = new List<ServerUser>();
+
+		public GameServer(ServerState state)
+		{
+			_state = state;
+			Tables = new TableService(state, this);
+			Invitations = new InvitationService(this);
+			Arena = new ArenaMatchmaking(state, this);
+		}
+
+		public TableService Tables { get; private set; }
+
+		public InvitationService Invitations { get; private set; }
+
+		public ArenaMatchmaking Arena { get; private set; }
+
+		/// <summary>The in-game requests of online tables, in the order they came.</summary>
+		public List<RecordedRequest> GameRequests { get; } = new List<RecordedRequest>();
+
+		#region ISmartFoxServerEndpoint
+		public bool Connect(SmartFoxSession session)
+		{
+			_connected.Add(session);
+			return true;
+		}
+
+		public void Login(SmartFoxSession session, string userName, string password, string zoneName, ISFSObject parameters)
+		{
+			if (zoneName != Model.Instance.GameConfiguration.SmartfoxZone)
+			{
+				session.SendLoginError("Zone " + zoneName + " does not exist", (short)SmartfoxLoginError.InvalidToken);
+				return;
+			}
+			ServerAccount account = _state.FindByToken(parameters.GetUtfString(SmartfoxLoginKey.Token));
+			if (account == null)
+			{
+				session.SendLoginError("Invalid token", (short)SmartfoxLoginError.InvalidToken);
+				return;
+			}
+			if (_users.Exists(user => user.Account == account && user.Session.IsConnected))
+			{
+				session.SendLoginError("Already logged in", (short)SmartfoxLoginError.AlreadyLogin);
+				return;
+			}
+			ServerUser loggedIn = new ServerUser(session, account);
+			_users.Add(loggedIn);
+			Console.Error.WriteLine("[GameServer] login " + account.Profile.Id + " " + account.Profile.Name);
+			session.SendLogin(account.Profile.Id, account.Profile.Name, new SFSObject());
+			SendParameters(loggedIn);
+		}
+
+		public void Extension(SmartFoxSession session, string cmd, ISFSObject parameters)
+		{
+			ServerUser user = _users.Find(u => u.Session == session);
+			if (user == null)
+			{
+				Console.Error.WriteLine("[GameServer] " + cmd + " ignored: not logged in");
+				return;
+			}
+			Console.Error.WriteLine("[GameServer] " + user.Account.Profile.Id + " -> " + cmd + " " + parameters.GetDump());
+			if (cmd.StartsWith(TableManager.PREFIX, StringComparison.Ordinal))
+			{
+				Tables.Handle(user, (TableCommand)short.Parse(cmd.Substring(TableManager.PREFIX.Length)), parameters);
+			}
+			else if (cmd.StartsWith(BaseGameManager.PREFIX, StringComparison.Ordinal))
+			{
+				GameRequests.Add(new RecordedRequest(user.Account.Profile.Id, user.Table == null ? 0 : user.Table.Id, cmd, parameters));
+			}
+			else if (cmd.StartsWith(InvitationManager.PREFIX, StringComparison.Ordinal))
+			{
+				Invitations.Handle(user, (InvitationCommand)short.Parse(cmd.Substring(InvitationManager.PREFIX.Length)), parameters);
+			}
+			else if (cmd.StartsWith(ChatManager.PREFIX, StringComparison.Ordinal))
+			{
+				RelayChat(user, (ChatCommand)short.Parse(cmd.Substring(ChatManager.PREFIX.Length)), parameters);
+			}
+			else if (cmd.StartsWith(ArenaManager.PREFIX, StringComparison.Ordinal))
+			{
+				Arena.Handle(user, (ArenaCommand)short.Parse(cmd.Substring(ArenaManager.PREFIX.Length)), parameters);
+			}
+		}
+
+		public void Disconnect(SmartFoxSession session)
+		{
+			_connected.Remove(session);
+			ServerUser user = _users.Find(u => u.Session == session);
+			if (user != null)
+			{
+				LogOut(user);
+			}
+		}
+		#endregion
+
+		/// <summary>Closes every connection from the server's side: each client sees its connection go.</summary>
+		public void Stop()
+		{
+			foreach (ServerUser user in _users.ToArray())
+			{
+				LogOut(user);
+			}
+			foreach (SmartFoxSession session in _connected.ToArray())
+			{
+				session.Drop();
+			}
+			_connected.Clear();
+		}
+
+		#region Users
+		public ServerUser FindUser(int accountId)
+		{
+			return _users.Find(user => user.Account.Profile.Id == accountId && user.Session.IsConnected);
+		}
+
+		public void Send(ServerUser user, string cmd, ISFSObject parameters)
+		{
+			user.Session.SendExtensionResponse(cmd, parameters);
+		}
+
+		private void LogOut(ServerUser user)
+		{
+			Arena.Remove(user);
+			Invitations.Remove(user);
+			Tables.Remove(user);
+			_users.Remove(user);
+		}
+		#endregion
+
+		/// <summary>A player's profile as the game server sends it (ProfileKey keys).</summary>
+		public static ISFSObject ProfileObject(Profile profile)
+		{
+			ISFSObject data = new SFSObject();
+			data.PutInt(ProfileKey.Id, profile.Id);
+			data.PutUtfString(ProfileKey.Name, profile.Name);
+			data.PutInt(ProfileKey.Avatar, profile.Avatar);
+			data.PutUtfString(ProfileKey.FacebookId, profile.FacebookId ?? string.Empty);
+			data.PutBool(ProfileKey.IsVip, profile.IsVip);
+			data.PutBool(ProfileKey.IsTrial, profile.IsTrial);
+			return data;
+		}
+
+		private void SendParameters(ServerUser user)
+		{
+			ISFSObject parameters = new SFSObject();
+			foreach (KeyValuePair<string, string> parameter in _state.Seed.Parameters)
+			{
+				parameters.PutUtfString(parameter.Key, parameter.Value);
+			}
+			Send(user, SmartfoxParameterManager.PREFIX + (short)ParameterCommand.Update, parameters);
+		}
+
+		private void RelayChat(ServerUser user, ChatCommand command, ISFSObject parameters)
+		{
+			if (command != ChatCommand.PrivateMessage)
+			{
+				return;
+			}
+			ServerUser receiver = FindUser(parameters.GetInt(ChatKey.To));
+			if (receiver == null)
+			{
+				return;
+			}
+			ISFSObject message = new SFSObject();
+			message.PutSFSObject(ChatKey.From, ProfileObject(user.Account.Profile));
+			message.PutUtfString(ChatKey.Message, parameters.GetUtfString(ChatKey.Message));
+			Send(receiver, ChatManager.PREFIX + (short)ChatCommand.PrivateMessage, message);
+		}
+	}
+
+	/// <summary>A logged-in session and its account; Table is where it sits, null when nowhere.</summary>
+	public class ServerUser
+	{
+		public ServerUser(SmartFoxSession session, ServerAccount account)
+		{
+			Session = session;
+			Account = account;
+		}
+
+		public SmartFoxSession Session { get; private set; }
+		public ServerAccount Account { get; private set; }
+		public ServerTable Table { get; set; }
+	}
+
+	/// <summary>An in-game request of an online table, kept as it came.</summary>
+	public class RecordedRequest
+	{
+		public RecordedRequest(int accountId, int tableId, string command, ISFSObject parameters)
+		{
+			AccountId = accountId;
+			TableId = tableId;
+			Command = command;
+			Parameters = parameters;
+		}
+
+		public int AccountId { get; private set; }
+		public int TableId { get; private set; }
+		public string Command { get; private set; }
+		public ISFSObject Parameters { get; private set; }
+	}
+}
