@@ -71,6 +71,11 @@ namespace Com.Obdalio.View
 			_activePopups.Remove(popup);
 			_activePopups.Add(popup);
 			popup.RunShow();
+			if (!_activePopups.Contains(popup))
+			{
+				// OnShow hid the popup already.
+				return;
+			}
 			StartTransition(name, () =>
 			{
 				popup.RunShowComplete();

@@ -1,9 +1,9 @@
 // Stand-in for the game server's arena extension (other people's program): matchmaking of a
-// player with an open account in a started arena. Find → finding started and, at once, a match
-// ready with a group (the player and bots) and the seed's time to answer → accept → accepted with
-// the streak and the next prize, finding stopped, and the arena table joined; decline or cancel →
-// finding stopped; an answer after the time → time out. Ids and keys are the client's
-// (ArenaCommand, ArenaKey). No game logic of ours.
+// player with an open account in a started arena. Find -> finding started and, at once, a match
+// ready with a group (the player and bots) and the seed's time to answer; accept -> accepted with
+// the streak and the next prize, finding stopped, and the arena table joined; decline or cancel ->
+// finding stopped; the time running out (seen on Tick, and before each request) -> time out.
+// Ids and keys are the client's (ArenaCommand, ArenaKey). No game logic of ours.
 using System.Collections.Generic;
 using System.Linq;
 using Sfs2X.Entities.Data;
@@ -45,6 +45,17 @@ namespace Servers
 					status.PutBool(ArenaKey.IsFindingMatch, _finding.Contains(user));
 					_server.Send(user, Command(ArenaCommand.StatusCheck), status);
 					break;
+			}
+		}
+
+		/// <summary>Matches not answered in time end: their players get the time-out and stop finding.</summary>
+		public void Tick()
+		{
+			foreach (Group group in _groups.Where(g => UnityEngine.Time.time > g.Deadline).ToList())
+			{
+				_groups.Remove(group);
+				_finding.Remove(group.User);
+				_server.Send(group.User, Command(ArenaCommand.FindMatchTimeOut), new SFSObject());
 			}
 		}
 
@@ -98,13 +109,6 @@ namespace Servers
 			Group group = _groups.Find(g => g.Id == groupId && g.User == user);
 			if (group == null)
 			{
-				return;
-			}
-			if (UnityEngine.Time.time > group.Deadline)
-			{
-				_groups.Remove(group);
-				_finding.Remove(user);
-				_server.Send(user, Command(ArenaCommand.FindMatchTimeOut), new SFSObject());
 				return;
 			}
 			if (!accept)

@@ -83,6 +83,7 @@ namespace Servers
 				return;
 			}
 			Console.Error.WriteLine("[GameServer] " + user.Account.Profile.Id + " -> " + cmd + " " + parameters.GetDump());
+			Tick();
 			if (cmd.StartsWith(TableManager.PREFIX, StringComparison.Ordinal))
 			{
 				Tables.Handle(user, (TableCommand)short.Parse(cmd.Substring(TableManager.PREFIX.Length)), parameters);
@@ -115,6 +116,12 @@ namespace Servers
 			}
 		}
 		#endregion
+
+		/// <summary>Ends what runs out on the clock (arena matches not answered in time).</summary>
+		public void Tick()
+		{
+			Arena.Tick();
+		}
 
 		/// <summary>Closes every connection from the server's side: each client sees its connection go.</summary>
 		public void Stop()
