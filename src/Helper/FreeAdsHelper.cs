@@ -10,8 +10,8 @@ using GoogleMobileAds.Api;
 namespace Com.Obdalio.Helper
 {
 	/// <summary>
-	/// Created by the static constructor on a persistent GameObject; ads are only set up once the
-	/// first server parameter update arrives.
+	/// Created on first use on a persistent GameObject (again when a host reset destroyed it); ads
+	/// are only set up once the first server parameter update arrives.
 	/// </summary>
 	public class FreeAdsHelper : MonoBehaviour
 	{
@@ -20,15 +20,19 @@ namespace Com.Obdalio.Helper
 		#endregion
         
         private const string _InstanceName = "FreeAdsHelper";
-        public static FreeAdsHelper Instance;
-		static FreeAdsHelper()
+        private static FreeAdsHelper _instance;
+		public static FreeAdsHelper Instance
 		{
-			if (Instance == null)
+			get
 			{
-				GameObject gameObject = new GameObject();
-				gameObject.name = _InstanceName;
-				Instance = gameObject.AddComponent<FreeAdsHelper>();
-				DontDestroyOnLoad(Instance);
+				if (_instance == null)
+				{
+					GameObject gameObject = new GameObject();
+					gameObject.name = _InstanceName;
+					_instance = gameObject.AddComponent<FreeAdsHelper>();
+					DontDestroyOnLoad(_instance);
+				}
+				return _instance;
 			}
         }
         private System.Action _onCompletePlayAds;
@@ -73,6 +77,20 @@ namespace Com.Obdalio.Helper
             GlobalManager.TableManager.TableLeaveHandler += OnLeaveTable;
             GlobalManager.wsManager.LogOutHandler += OnLogOut;
             GlobalManager.wsManager.Account.VipStatusUpdateHandler += OnUpdateVipStatus;
+        }
+
+        /// <summary>
+        /// The kept object goes only with the whole world (a host reset); the managers outlive it.
+        /// </summary>
+        void OnDestroy()
+        {
+            SmartfoxParameterManager.Instance.UpdateParameterHandler -= OnParameterChanged;
+            GlobalManager.popupManager.ShowPopupHandler -= OnShowPopup;
+            GlobalManager.popupManager.HidePopupHandler -= OnHidePopup;
+            GlobalManager.TableManager.TableJoinHandler -= OnJoinTable;
+            GlobalManager.TableManager.TableLeaveHandler -= OnLeaveTable;
+            GlobalManager.wsManager.LogOutHandler -= OnLogOut;
+            GlobalManager.wsManager.Account.VipStatusUpdateHandler -= OnUpdateVipStatus;
         }
 
         private void InitializeAds()
@@ -313,9 +331,9 @@ namespace Com.Obdalio.Helper
                     ShowAds();
 
                     // The pause starts when the ad is shown, not when it is closed, so a long view
-                    // uses up part of it.
+                    // uses up part of it; it lasts the timer's Delay (FREE_ADS_DELAY).
                     _adsDelayTimer.ResetTimer();
-                    _adsDelayTimer.StartTimer(0);
+                    _adsDelayTimer.StartTimer();
                 }
                 else
                 {//// Chua Load ad , request the next interstitial.

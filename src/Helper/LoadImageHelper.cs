@@ -55,10 +55,10 @@ namespace Com.Obdalio.Helper
         private static string CACHE_PATH;
 
         /// <summary>
-        /// The static constructor creates the host object before the first Load call, so _instance
-        /// is set whenever Load runs.
+        /// Load creates the host object on its first call, and again when a host reset destroyed
+        /// it, so _instance is set whenever Load runs.
         /// </summary>
-        static LoadImageHelper()
+        private static void CreateInstance()
         {
             CACHE_PATH = PathHelper.Combine(Application.persistentDataPath, "Cache");
 
@@ -72,6 +72,10 @@ namespace Com.Obdalio.Helper
 
         public static void Load(string url, Action<LoadImageItem, int> callback, int token = 0, bool cache = false, string idForCache = "")
         {
+            if (_instance == null)
+            {
+                CreateInstance();
+            }
             if (_instance != null)
             {
                 // A hit calls back at once, before Load returns. The use count is not touched

@@ -128,10 +128,19 @@ namespace Com.Obdalio.WebService
 		}
 
 		/// <summary>
-		/// Called by the controller once the game server sent the parameters.
+		/// Called by the controller once the game server sent the parameters: the player's data is
+		/// asked for, each part raising its events when its answer changes it.
 		/// </summary>
 		public void Ready()
 		{
+			Account.LoadVipStatus();
+			Friend.LoadFriends();
+			Gift.LoadGiftStatus();
+			Message.LoadMessages();
+			News.LoadNews();
+			Refund.LoadRefund();
+			Challenge.LoadChallenges();
+			Arena.Load();
 			OnReady();
 		}
 

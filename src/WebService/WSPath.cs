@@ -14,6 +14,22 @@ namespace Com.Obdalio.WebService
 		public const string TokenLogin = "account/token";
 		/// <summary>token, itemId -> Bonus {itemId, remainTime (seconds, 0 when it can be taken)}.</summary>
 		public const string Bonus = "bonus/get";
+		/// <summary>token -> FriendList {friends: [FriendInfo], requestsCount}.</summary>
+		public const string FriendList = "friend/list";
+		/// <summary>token -> GiftStatus {canAcceptGift, canSendGift}.</summary>
+		public const string GiftStatus = "gift/status";
+		/// <summary>token -> [Mail], the player's messages.</summary>
+		public const string Messages = "message/list";
+		/// <summary>token -> int, the news the player has not read.</summary>
+		public const string UnreadNews = "news/unread";
+		/// <summary>token -> int, the chips refunded to the player and not accepted yet.</summary>
+		public const string Refund = "refund/total";
+		/// <summary>token -> [GameChallengeItem], the challenges the player can still take.</summary>
+		public const string Challenges = "challenge/list";
+		/// <summary>token -> bool, whether the player is VIP.</summary>
+		public const string VipStatus = "account/vip";
+		/// <summary>token -> ArenaList, the arenas (the first one is the active arena).</summary>
+		public const string ArenaList = "arena/list";
 		/// <summary>token -> ArenaAccountList, the player's accounts.</summary>
 		public const string ArenaAccounts = "arena/accounts";
 		/// <summary>token, variantId (comma list) -> ArenaRankList, the player's rows.</summary>

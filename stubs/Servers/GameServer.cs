@@ -24,6 +24,7 @@ namespace Servers
 		private readonly ServerState _state;
 		private readonly List<SmartFoxSession> _connected = new List<SmartFoxSession>();
 		private readonly List<ServerUser> _users = new List<ServerUser>();
+		private readonly Dictionary<string, Action<ServerUser, string, ISFSObject>> _extensions = new Dictionary<string, Action<ServerUser, string, ISFSObject>>();
 
 		public GameServer(ServerState state)
 		{
@@ -31,6 +32,23 @@ namespace Servers
 			Tables = new TableService(state, this);
 			Invitations = new InvitationService(this);
 			Arena = new ArenaMatchmaking(state, this);
+			AddExtension(TableManager.PREFIX, (user, id, parameters) => Tables.Handle(user, (TableCommand)short.Parse(id), parameters));
+			AddExtension(BaseGameManager.PREFIX, (user, id, parameters) => GameRequests.Add(new RecordedRequest(user.Account.Profile.Id, user.Table == null ? 0 : user.Table.Id, BaseGameManager.PREFIX + id, parameters)));
+			AddExtension(InvitationManager.PREFIX, (user, id, parameters) => Invitations.Handle(user, (InvitationCommand)short.Parse(id), parameters));
+			AddExtension(ChatManager.PREFIX, (user, id, parameters) => RelayChat(user, (ChatCommand)short.Parse(id), parameters));
+			AddExtension(ArenaManager.PREFIX, (user, id, parameters) => Arena.Handle(user, (ArenaCommand)short.Parse(id), parameters));
+		}
+
+		/// <summary>A logged-in player leaves (logout, lost connection, server stop): each part lets go of him.</summary>
+		public event EventHandler<ServerUserEventArgs> LogOutHandler;
+
+		/// <summary>
+		/// A part's requests: every extension request whose command starts with the prefix comes to
+		/// the handler as (the player, the command id after the prefix, the parameters).
+		/// </summary>
+		public void AddExtension(string prefix, Action<ServerUser, string, ISFSObject> handler)
+		{
+			_extensions[prefix] = handler;
 		}
 
 		public TableService Tables { get; private set; }
@@ -84,25 +102,13 @@ namespace Servers
 			}
 			Console.Error.WriteLine("[GameServer] " + user.Account.Profile.Id + " -> " + cmd + " " + parameters.GetDump());
 			Tick();
-			if (cmd.StartsWith(TableManager.PREFIX, StringComparison.Ordinal))
+			foreach (KeyValuePair<string, Action<ServerUser, string, ISFSObject>> extension in _extensions)
 			{
-				Tables.Handle(user, (TableCommand)short.Parse(cmd.Substring(TableManager.PREFIX.Length)), parameters);
-			}
-			else if (cmd.StartsWith(BaseGameManager.PREFIX, StringComparison.Ordinal))
-			{
-				GameRequests.Add(new RecordedRequest(user.Account.Profile.Id, user.Table == null ? 0 : user.Table.Id, cmd, parameters));
-			}
-			else if (cmd.StartsWith(InvitationManager.PREFIX, StringComparison.Ordinal))
-			{
-				Invitations.Handle(user, (InvitationCommand)short.Parse(cmd.Substring(InvitationManager.PREFIX.Length)), parameters);
-			}
-			else if (cmd.StartsWith(ChatManager.PREFIX, StringComparison.Ordinal))
-			{
-				RelayChat(user, (ChatCommand)short.Parse(cmd.Substring(ChatManager.PREFIX.Length)), parameters);
-			}
-			else if (cmd.StartsWith(ArenaManager.PREFIX, StringComparison.Ordinal))
-			{
-				Arena.Handle(user, (ArenaCommand)short.Parse(cmd.Substring(ArenaManager.PREFIX.Length)), parameters);
+				if (cmd.StartsWith(extension.Key, StringComparison.Ordinal))
+				{
+					extension.Value(user, cmd.Substring(extension.Key.Length), parameters);
+					return;
+				}
 			}
 		}
 
@@ -153,7 +159,16 @@ namespace Servers
 			Arena.Remove(user);
 			Invitations.Remove(user);
 			Tables.Remove(user);
+			OnLogOut(new ServerUserEventArgs(user));
 			_users.Remove(user);
+		}
+
+		protected virtual void OnLogOut(ServerUserEventArgs e)
+		{
+			if (LogOutHandler != null)
+			{
+				LogOutHandler(this, e);
+			}
 		}
 		#endregion
 
@@ -210,6 +225,16 @@ namespace Servers
 		public SmartFoxSession Session { get; private set; }
 		public ServerAccount Account { get; private set; }
 		public ServerTable Table { get; set; }
+	}
+
+	public class ServerUserEventArgs : EventArgs
+	{
+		public ServerUserEventArgs(ServerUser user)
+		{
+			User = user;
+		}
+
+		public ServerUser User { get; private set; }
 	}
 
 	/// <summary>An in-game request of an online table, kept as it came.</summary>

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Web;
 using UnityEngine;
+using Com.Obdalio.Utils;
 using Com.Obdalio.WebService;
 using Com.Obdalio.WebService.Account;
 using Com.Obdalio.WebService.Arena;
@@ -20,6 +21,8 @@ namespace Servers
 	{
 		private readonly ServerState _state;
 		private readonly string _baseUrl;
+		/// <summary>When the web service started, in UTC seconds.</summary>
+		private readonly double _startTime = DateTimeUtils.ToSecond(DateTime.UtcNow);
 		private readonly Dictionary<string, Func<NameValueCollection, WebAnswer>> _publicPaths = new Dictionary<string, Func<NameValueCollection, WebAnswer>>();
 		private readonly Dictionary<string, Func<NameValueCollection, ServerAccount, WebAnswer>> _accountPaths = new Dictionary<string, Func<NameValueCollection, ServerAccount, WebAnswer>>();
 
@@ -31,6 +34,7 @@ namespace Servers
 			_publicPaths[WSPath.GuestLogin] = GuestLogin;
 			_publicPaths[WSPath.TokenLogin] = TokenLogin;
 			_accountPaths[WSPath.Bonus] = GetBonus;
+			_accountPaths[WSPath.ArenaList] = ArenaListOf;
 			_accountPaths[WSPath.ArenaAccounts] = (query, account) => new WebAnswer(ResponseCode.Ok, new ArenaAccountList { Accounts = account.ArenaAccounts });
 			_accountPaths[WSPath.ArenaRanks] = ArenaOwnRanks;
 			_accountPaths[WSPath.ArenaJoin] = ArenaJoin;
@@ -40,6 +44,26 @@ namespace Servers
 			_accountPaths[WSPath.ArenaLastSeasonTopRank] = ArenaLastSeason;
 			_accountPaths[WSPath.ArenaCurrentSeasonTopRank] = ArenaTopRank;
 			_accountPaths[WSPath.ArenaCurrentSeasonLeaderboard] = ArenaLeaderboard;
+			InboxService.Register(this, state);
+		}
+
+		/// <summary>Another part's path that needs the player's token; it answers Ok with its data.</summary>
+		public void AddAccountPath(string path, Func<ServerAccount, object> data)
+		{
+			_accountPaths[path] = (query, account) => new WebAnswer(ResponseCode.Ok, data(account));
+		}
+
+		/// <summary>
+		/// Another part's path that needs the player's token, with the request's query fields; it
+		/// answers with the Response's code and data.
+		/// </summary>
+		public void AddAccountPath(string path, Func<NameValueCollection, ServerAccount, Response> answer)
+		{
+			_accountPaths[path] = (query, account) =>
+			{
+				Response response = answer(query, account);
+				return new WebAnswer(response.Code, response.Data);
+			};
 		}
 
 		/// <summary>The handler of the URLs under the web service's base.</summary>
@@ -109,6 +133,26 @@ namespace Servers
 		#endregion
 
 		#region Arena
+		/// <summary>
+		/// The seed's arenas, the first one active; the seed gives each one's next phase in seconds
+		/// from the start, the client reads it as a UTC time in seconds.
+		/// </summary>
+		private WebAnswer ArenaListOf(NameValueCollection query, ServerAccount account)
+		{
+			List<ArenaItem> arenas = _state.Seed.Arenas.Select(arena => new ArenaItem
+			{
+				Id = arena.Id,
+				Name = arena.Name,
+				Status = arena.Status,
+				Prizes = arena.Prizes,
+				Price = arena.Price,
+				Variant = arena.Variant,
+				BackgroundImage = arena.BackgroundImage,
+				RemainTime = _startTime + arena.RemainTime
+			}).ToList();
+			return new WebAnswer(ResponseCode.Ok, new ArenaList { Arenas = arenas });
+		}
+
 		/// <summary>Takes the arena's price from the chips and opens the player's account there.</summary>
 		private WebAnswer ArenaJoin(NameValueCollection query, ServerAccount account)
 		{

@@ -31,6 +31,12 @@ namespace Com.Obdalio.ServerOffline.Rami
 		/// </summary>
 		public float NPCDelay = 1f;
 
+		/// <summary>
+		/// The cards of the next deal in place of a shuffled deck (the hands seat by seat, the first
+		/// discard, then the stock, drawn from its end); a run that needs a known deal sets it.
+		/// </summary>
+		public List<string> NextDeck;
+
 		private readonly CardManager _cardManager = new CardManager();
 
 		private int _numPlayers;
@@ -88,8 +94,13 @@ namespace Com.Obdalio.ServerOffline.Rami
 		private void StartRound()
 		{
 			List<string> deck = new List<string>();
-			foreach (Card.Card card in _cardManager.getRandomCards()) {
-				deck.Add(card.name);
+			if (NextDeck != null) {
+				deck.AddRange(NextDeck);
+				NextDeck = null;
+			} else {
+				foreach (Card.Card card in _cardManager.getRandomCards()) {
+					deck.Add(card.name);
+				}
 			}
 
 			List<sbyte> remain = new List<sbyte>();

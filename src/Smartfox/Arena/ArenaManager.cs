@@ -40,6 +40,8 @@ namespace Com.Obdalio.Smartfox.Arena
 		{
 			_findMatchTimer = new TimerManager.Timer(1f, 0, OnFindMatchTimer);
 			SmartfoxManager.Instance.AddResponseHandler(PREFIX, OnServerResponse);
+			SmartfoxManager.Instance.ConnectionHandler += OnConnectionChanged;
+			SmartfoxManager.Instance.NetworkConnectionHandler += OnConnectionChanged;
 		}
 
 		public bool IsFindingMatch { get; private set; }
@@ -91,6 +93,14 @@ namespace Com.Obdalio.Smartfox.Arena
 			return true;
 		}
 		#endregion
+
+		/// <summary>
+		/// A new or lost session has no finding on the server.
+		/// </summary>
+		private void OnConnectionChanged(object sender, NetworkArgs e)
+		{
+			SetFinding(false);
+		}
 
 		private void OnFindMatchTimer(TimerManager.Timer timer)
 		{

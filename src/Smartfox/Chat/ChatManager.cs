@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
+using Com.Obdalio.WebService;
 using Com.Obdalio.WebService.Account;
 
 namespace Com.Obdalio.Smartfox.Chat
 {
 	/// <summary>
 	/// Private chat through the game server: the users whose private messages arrived and were not
-	/// read yet.
+	/// read yet (forgotten when the player logs out).
 	/// </summary>
 	public class ChatManager
 	{
@@ -22,6 +23,16 @@ namespace Com.Obdalio.Smartfox.Chat
 		public ChatManager()
 		{
 			SmartfoxManager.Instance.AddResponseHandler(PREFIX, OnServerResponse);
+			WSManager.Instance.LogOutHandler += OnLogOutHandler;
+		}
+
+		private void OnLogOutHandler(object sender, EventArgs e)
+		{
+			if (WaitingChatUsers.Count > 0)
+			{
+				WaitingChatUsers.Clear();
+				OnWaitingChatUsersChange(new ChatUserEventArgs());
+			}
 		}
 
 		private void OnServerResponse(string command, ISFSObject param)

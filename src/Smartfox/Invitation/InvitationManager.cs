@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
+using Com.Obdalio.View.Notification;
+using Com.Obdalio.WebService;
+using Com.Obdalio.WebService.Account;
 
 namespace Com.Obdalio.Smartfox.Invitation
 {
 	/// <summary>
 	/// Game invitations through the game server: sends them, keeps the received ones until they
-	/// are answered or out of date.
+	/// are answered or out of date (or the player logs out), and has the notifications show a
+	/// received invitation and the answer to one sent.
 	/// </summary>
 	public class InvitationManager
 	{
@@ -15,12 +19,30 @@ namespace Com.Obdalio.Smartfox.Invitation
 		public List<Invitation> Invitations = new List<Invitation>();
 
 		public event EventHandler InvitationReceivedHandler;
+		/// <summary>
+		/// An invitation was answered: by the player (it left Invitations), or by the player invited.
+		/// </summary>
 		public event EventHandler InvitationAnswerHandler;
 		public event EventHandler InvitationOutDateHandler;
 
 		public InvitationManager()
 		{
 			SmartfoxManager.Instance.AddResponseHandler(PREFIX, OnServerResponse);
+			WSManager.Instance.LogOutHandler += OnLogOutHandler;
+		}
+
+		/// <summary>
+		/// Answers a received invitation, which leaves Invitations; accepted, the game server seats
+		/// the player at the inviter's table.
+		/// </summary>
+		public void AnswerInvitation(Invitation invitation, bool isAccepted)
+		{
+			Invitations.Remove(invitation);
+			ISFSObject param = new SFSObject();
+			param.PutInt(InvitationKey.Id, invitation.Id);
+			param.PutBool(InvitationKey.Accepted, isAccepted);
+			SmartfoxManager.Instance.Send(PREFIX + (short)InvitationCommand.Answer, param);
+			OnInvitationAnswer();
 		}
 
 		/// <summary>
@@ -44,17 +66,25 @@ namespace Com.Obdalio.Smartfox.Invitation
 			switch ((InvitationCommand)short.Parse(command))
 			{
 				case InvitationCommand.Invite:
-					Invitations.Add(Invitation.Parse(param));
+					Invitation invitation = Invitation.Parse(param);
+					Invitations.Add(invitation);
 					OnInvitationReceived();
+					NotificationManager.Instance.ShowGameInvitation(invitation);
 					break;
 				case InvitationCommand.Answer:
 					OnInvitationAnswer();
+					NotificationManager.Instance.ShowInvitationAnswer(Profile.Parse(param.GetSFSObject(InvitationKey.From)), param.GetBool(InvitationKey.Accepted));
 					break;
 				case InvitationCommand.OutDate:
 					Invitations.RemoveAll(invitation => invitation.Id == param.GetInt(InvitationKey.Id));
 					OnInvitationOutDate();
 					break;
 			}
+		}
+
+		private void OnLogOutHandler(object sender, EventArgs e)
+		{
+			Invitations.Clear();
 		}
 
 		protected virtual void OnInvitationReceived()

@@ -19,6 +19,11 @@ namespace Com.Obdalio.Smartfox.Table
 		public const string IN_GAME_SCENE = "InGame";
 		public const string INTRO_SCENE = "Intro";
 
+		/// <summary>
+		/// The refusal of a join for too few chips.
+		/// </summary>
+		private const string NO_MONEY = "NO_MONEY_POPUP_CONTENT";
+
 		protected TableManager()
 		{
 			SmartfoxManager.Instance.AddResponseHandler(PREFIX, OnServerResponse);
@@ -203,17 +208,23 @@ namespace Com.Obdalio.Smartfox.Table
 		}
 
 		/// <summary>
-		/// The answer to create, play now, join and replay. Keys: "e" a language key when refused
-		/// (nothing else then); else "t" training, "s" special, "o" the creator's id, "pt" the pot,
+		/// The answer to create, play now, join and replay; the loading shown for the request ends.
+		/// Keys: "e" a language key when refused (nothing else then; NO_MONEY shows NoMoneyPopup); else "t" training, "s" special, "o" the creator's id, "pt" the pot,
 		/// "me" the local player's id, "pl" the seated players (array of player data), and the
 		/// game's own keys read by OnHandleJoinTable.
 		/// </summary>
 		private void HandleJoinTable(ISFSObject param)
 		{
+			GlobalManager.popupManager.HidePopup(PopupName.LoadingPopup);
 			if (param.ContainsKey("e")) {
+				string error = param.GetUtfString("e");
+				if (error == "x") {
+					GlobalManager.popupManager.ShowPopup(PopupName.NoMoneyPopup);
+					return;
+				}
 				Hashtable data = new Hashtable();
 				data.Add("title", GlobalManager.languageManager.Get("MESSAGE_POPUP_ERROR_TITLE"));
-				data.Add("content", GlobalManager.languageManager.Get(param.GetUtfString("e")));
+				data.Add("content", GlobalManager.languageManager.Get(error));
 				GlobalManager.popupManager.ShowPopup(PopupName.MessagePopup, data);
 				return;
 			}

@@ -28,6 +28,14 @@ namespace Com.Obdalio.WebService.Arena
 		public List<ArenaRank> ArenaRanks { get; set; }
 	}
 
+	/// <summary>
+	/// The arenas of the web service; the first one is the active arena.
+	/// </summary>
+	public class ArenaList
+	{
+		public List<ArenaItem> Arenas { get; set; }
+	}
+
 	public class ArenaAccountList
 	{
 		public List<ArenaAccount> Accounts { get; set; }

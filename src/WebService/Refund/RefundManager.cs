@@ -1,4 +1,5 @@
 using System;
+using Com.Obdalio.Net;
 
 namespace Com.Obdalio.WebService.Refund
 {
@@ -11,5 +12,26 @@ namespace Com.Obdalio.WebService.Refund
 
 		public event EventHandler AcceptRefundCompleteHandler;
 		public event EventHandler LoadRefundCompleteHandler;
+
+		public void LoadRefund()
+		{
+			WSManager.Instance.Send<int>(WSPath.Refund, new RequestData(), response =>
+			{
+				if (response.Code != ResponseCode.Ok)
+				{
+					return;
+				}
+				TotalRefund = (int)response.Data;
+				OnLoadRefundComplete();
+			});
+		}
+
+		protected virtual void OnLoadRefundComplete()
+		{
+			if (LoadRefundCompleteHandler != null)
+			{
+				LoadRefundCompleteHandler(this, EventArgs.Empty);
+			}
+		}
 	}
 }

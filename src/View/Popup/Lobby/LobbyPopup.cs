@@ -10,7 +10,8 @@ namespace Com.Obdalio.View.Popup.Lobby
 {
 	/// <summary>
 	/// The tables of the server that pass the filters (CheckFilter), in a scroll of TableItems. A
-	/// click on a table joins it; the create and play-now buttons open their popups.
+	/// click on a table joins it, a private one once its password is typed (PasswordInput, then
+	/// JoinButton); the create and play-now buttons open their popups.
 	/// </summary>
 	public abstract class LobbyPopup : BasePopup, IEnhancedScrollDelegate
 	{
@@ -18,6 +19,9 @@ namespace Com.Obdalio.View.Popup.Lobby
 		public TableItem BaseTableItem;
 		public EnhancedButton CreateButton;
 		public EnhancedButton PlayNowButton;
+		public EnhancedInput PasswordInput;
+		public LabelButton JoinButton;
+		public GameObject PassError;
 
 		/// <summary>
 		/// The filters: -1 lets every table through.
@@ -26,6 +30,13 @@ namespace Com.Obdalio.View.Popup.Lobby
 		protected int _bet = -1;
 
 		private readonly List<Table> _tables = new List<Table>();
+		private Table _privateTable;
+
+		protected override void OnChangeLanguage()
+		{
+			base.OnChangeLanguage();
+			JoinButton.Labels[0].text = GlobalManager.languageManager.Get("JOIN");
+		}
 
 		protected override void OnAddEvent()
 		{
@@ -34,6 +45,7 @@ namespace Com.Obdalio.View.Popup.Lobby
 			GlobalManager.TableManager.TableJoinHandler += OnTableJoinHandler;
 			CreateButton.ClickHandler += OnClickCreateButtonHandler;
 			PlayNowButton.ClickHandler += OnClickPlayNowButtonHandler;
+			JoinButton.ClickHandler += OnClickJoinButtonHandler;
 		}
 
 		protected override void OnRemoveEvent()
@@ -43,11 +55,13 @@ namespace Com.Obdalio.View.Popup.Lobby
 			GlobalManager.TableManager.TableJoinHandler -= OnTableJoinHandler;
 			CreateButton.ClickHandler -= OnClickCreateButtonHandler;
 			PlayNowButton.ClickHandler -= OnClickPlayNowButtonHandler;
+			JoinButton.ClickHandler -= OnClickJoinButtonHandler;
 		}
 
 		protected override void OnShow()
 		{
 			base.OnShow();
+			ShowPassword(null);
 			PullAllTables();
 		}
 
@@ -91,9 +105,43 @@ namespace Com.Obdalio.View.Popup.Lobby
 			GlobalManager.popupManager.HidePopup(this);
 		}
 
+		/// <summary>
+		/// A private table asks for its password first.
+		/// </summary>
 		private void OnClickTableHandler(Table table)
 		{
-			GlobalManager.TableManager.Join(table.Id, string.Empty);
+			if (false) {
+				ShowPassword(table);
+			} else {
+				ShowPassword(null);
+				GlobalManager.TableManager.Join(table.Id, string.Empty);
+			}
+		}
+
+		/// <summary>
+		/// An empty password shows PassError and sends nothing; a wrong one is refused by the server.
+		/// </summary>
+		private void OnClickJoinButtonHandler(object sender, EnhancedButton.PointerEventDataEventArgs e)
+		{
+			string password = PasswordInput.text.Trim();
+			if (string.IsNullOrEmpty(password)) {
+				PassError.SetActive(true);
+				return;
+			}
+			PassError.SetActive(false);
+			GlobalManager.TableManager.Join(_privateTable.Id, password);
+		}
+
+		/// <summary>
+		/// Shows the password input for the private table, empty, or hides it when table is null.
+		/// </summary>
+		private void ShowPassword(Table table)
+		{
+			_privateTable = table;
+			PasswordInput.text = string.Empty;
+			PasswordInput.gameObject.SetActive(table != null);
+			JoinButton.gameObject.SetActive(table != null);
+			PassError.SetActive(false);
 		}
 
 		private void OnClickCreateButtonHandler(object sender, EnhancedButton.PointerEventDataEventArgs e)

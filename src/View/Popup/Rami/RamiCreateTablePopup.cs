@@ -57,6 +57,7 @@ namespace Com.Obdalio.View.Popup.Rami
             VariantSelect.ChangeValueHandler += OnChangeValueHandler;
             TypeSelect.ChangeValueHandler += OnChangeValueHandler;
             BetSelect.IndexChangeHandler += OnBetValueChangeHandler;
+            GlobalManager.TableManager.TableJoinHandler += OnTableJoinHandler;
         }
 
         protected override void OnChangeLanguage() {

@@ -1,0 +1,212 @@
+using System;
+using System.IO;
+using Com.Obdalio;
+using Com.Obdalio.Helper;
+using Com.Obdalio.Smartfox.Arena;
+using Com.Obdalio.Storage;
+using Com.Obdalio.View.Component.Control.Scroll;
+using Com.Obdalio.View.Popup;
+using Com.Obdalio.View.Popup.Arena;
+using Com.Obdalio.WebService;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+namespace Rami.Tests
+{
+	/// <summary>
+	/// The arena from the menu's panel: buying in, matchmaking, retiring, the popup's buttons and
+	/// leaderboard, against the seed (arena 1 "silver", started, price 500, prizes 200..5000).
+	/// </summary>
+	public class ArenaTests
+	{
+		private const string Alice = "seed-token-alice";   // 50000 chips, arena 1 playing with a streak of 3
+		private const string Chloe = "seed-token-chloe";   // third of the variant's leaderboard
+		private const string Denis = "seed-token-denis";   // 80 chips
+
+		/// <summary>Logs in (a guest when no token) and opens the arena popup from the menu's panel.</summary>
+		private static ArenaPopup Open(string token = null)
+		{
+			GameWorld.Start();
+			if (token == null)
+			{
+				GameWorld.GuestLogin();
+			}
+			else
+			{
+				StorageManager.Save(StorageKey.ObdalioToken, token);
+				StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
+				GameWorld.Restart();
+				GameWorld.Wait(2f);
+			}
+			GameWorld.Click("ArenaAnnounceWidget/OpenArenaPopupButton");
+			return Host.Find("ArenaPopup").GetComponent<ArenaPopup>();
+		}
+
+		private static ServerAccount Me
+		{
+			get { return ServerHost.State.FindByToken(GlobalManager.wsManager.Token); }
+		}
+
+		private static bool Active(string nameOrPath)
+		{
+			GameObject go = Host.Find(nameOrPath);
+			return go != null && go.activeInHierarchy;
+		}
+
+		[Fact]
+		public void BuyingInTakesThePriceAndFindsAMatch()
+		{
+			ArenaPopup popup = Open();
+			Assert.Equal("Entrer (500 jetons)", popup.FindMatchBtn.Labels[0].text);
+			Assert.True(popup.FindMatchBtn.IsEnable);
+
+			GameWorld.Click("FindMatchBtn");
+
+			Assert.Equal(9500, Me.Chip);
+			Assert.Contains(Me.ArenaAccounts, account => account.ArenaId == 1 && account.Streak == 0);
+			Assert.True(GameWorld.Shows("Vous êtes inscrit à l'arène."));
+			Assert.True(GlobalManager.ArenaManager.IsFindingMatch);
+			Assert.True(Active("ArenaMatchReadyPopup"));
+		}
+
+		[Fact]
+		public void BuyingInWithTooFewChipsShowsNoMoney()
+		{
+			ArenaPopup popup = Open(Denis);
+			GameWorld.Click("FindMatchBtn");
+
+			Assert.True(Active("NoMoneyPopup"));
+			Assert.Equal(80, Me.Chip);
+			Assert.Empty(Me.ArenaAccounts);
+			Assert.Null(GlobalManager.wsManager.Arena.Account);
+			Assert.False(GlobalManager.ArenaManager.IsFindingMatch);
+		}
+
+		[Fact]
+		public void FindReadyAcceptJoinsTheArenaTable()
+		{
+			ArenaPopup popup = Open(Alice);
+			Assert.Equal("Chercher un match", popup.FindMatchBtn.Labels[0].text);
+			Assert.True(popup.FindMatchBtn.IsEnable);
+
+			GameWorld.Click("FindMatchBtn");
+			Assert.False(popup.FindMatchBtn.gameObject.activeSelf);
+			Assert.True(popup.CancelBtn.IsEnable);
+			ArenaReadyPopup ready = Host.Find("ArenaMatchReadyPopup").GetComponent<ArenaReadyPopup>();
+			Assert.True(ready.gameObject.activeSelf);
+
+			GameWorld.Click("AcceptButton");
+			// Streak 3: the coming match is the 4th, for the 4th prize.
+			Assert.Equal("Gagnez votre 4e match pour remporter", ready.ChipLabel.text);
+			Assert.Equal("2500", ready.ChipValue.text);
+			GameWorld.Wait(2f);
+			Assert.NotNull(Host.Find("RamiGame"));
+			Assert.True(GlobalManager.TableManager.IsSpecialTable);
+			Assert.False(GlobalManager.ArenaManager.IsFindingMatch);
+		}
+
+		[Fact]
+		public void ArenaManagerFindsCancelsAndTimesOut()
+		{
+			Open(Alice);
+			ArenaManager arena = GlobalManager.ArenaManager;
+			MatchReadyArgs ready = null;
+			int stops = 0;
+			int timeOuts = 0;
+			arena.ArenaMatchReadyHandler += (sender, e) => ready = e;
+			arena.StopFindingMatchHandler += (sender, e) => stops++;
+			arena.FindMatchTimeOutHandler += (sender, e) => timeOuts++;
+
+			Assert.True(arena.FindMatch(1));
+			GameWorld.Wait(3.5f);
+			Assert.True(arena.IsFindingMatch);
+			Assert.False(arena.FindMatch(1));
+			Assert.Equal(10000, ready.Time);
+			Assert.Equal(3, arena.FindMatchTime);
+			Assert.True(GameWorld.Shows("CountTimeValue \"00:03\""));
+
+			Assert.True(arena.CancelFindMatch());
+			GameWorld.Wait(0.5f);
+			Assert.False(arena.IsFindingMatch);
+			Assert.Equal(1, stops);
+			Assert.False(arena.CancelFindMatch());
+
+			// Through the popup's buttons, then an answer after the match's time.
+			GameWorld.Click("FindMatchBtn");
+			GameWorld.Click("CancelBtn");
+			Assert.False(arena.IsFindingMatch);
+			Assert.Equal(2, stops);
+			GameWorld.Click("FindMatchBtn");
+			GameWorld.Wait(10f);
+			Assert.True(arena.ReplyForFindingMatch(true, ready.GroupId));
+			GameWorld.Wait(0.5f);
+			Assert.Equal(1, timeOuts);
+			Assert.False(arena.IsFindingMatch);
+			Assert.False(Active("ArenaMatchReadyPopup"));
+			Assert.Null(Host.Find("RamiGame"));
+		}
+
+		[Fact]
+		public void RetiringPaysThePrizeOfTheStreak()
+		{
+			ArenaPopup popup = Open(Alice);
+			Assert.Equal("Se retirer", popup.CollectRewardBtn.Labels[0].text);
+			Assert.True(popup.CollectRewardBtn.IsEnable);
+
+			GameWorld.Click("CollectRewardBtn");
+			Assert.True(GameWorld.Shows("Se retirer maintenant et prendre 1000 jetons ?"));
+			GameWorld.Click("RetireButton");
+
+			Assert.Equal(51000, Me.Chip);
+			Assert.Empty(Me.ArenaAccounts);
+			Assert.False(Active("ArenaRetirePopup"));
+			Assert.False(popup.CollectRewardBtn.gameObject.activeSelf);
+			Assert.Equal("Entrer (500 jetons)", popup.FindMatchBtn.Labels[0].text);
+		}
+
+		[Fact]
+		public void FindMatchButtonFollowsArenaAndAccountStatus()
+		{
+			// The seed with the arena closed and Alice's account rewarded (a streak of 2, 700 chips).
+			string seed = File.ReadAllText(ServerHost.SeedPath)
+				.Replace("\"name\": \"silver\", \"status\": 1", "\"name\": \"silver\", \"status\": 2")
+				.Replace("\"streak\": 3, \"status\": 0, \"reward\": 0", "\"streak\": 2, \"status\": 1, \"reward\": 700");
+			string path = Path.Combine(Path.GetTempPath(), "arena-seed-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(path, seed);
+			string seedPath = ServerHost.SeedPath;
+			ServerHost.SeedPath = path;
+			try
+			{
+				ArenaPopup popup = Open(Alice);
+				Assert.Equal("Récompensé", popup.FindMatchBtn.Labels[0].text);
+				Assert.False(popup.FindMatchBtn.IsEnable);
+				Assert.Equal("Prendre la récompense", popup.CollectRewardBtn.Labels[0].text);
+
+				GameWorld.Click("CollectRewardBtn");
+				Assert.Equal(50700, Me.Chip);
+				Assert.Empty(Me.ArenaAccounts);
+				Assert.Equal("Inscriptions closes", popup.FindMatchBtn.Labels[0].text);
+				Assert.False(popup.FindMatchBtn.IsEnable);
+				Assert.False(popup.CollectRewardBtn.gameObject.activeSelf);
+			}
+			finally
+			{
+				ServerHost.SeedPath = seedPath;
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void LeaderboardIsCentredOnThePlayersRow()
+		{
+			Open(Chloe);
+			GameWorld.Click("Tabs[2]");
+
+			Assert.True(GameWorld.Shows("PlayerName \"Chloé\""));
+			EnhancedScroll scroll = Host.Find("ArenaLeaderboardPanel/ScrollView").GetComponent<EnhancedScroll>();
+			// Three rows of the same height, Chloé's the third: its middle is at 2.5 / 3 from the top.
+			Assert.Equal(1f - 2.5f / 3f, scroll.ScrollNormalizedPosition, 3);
+		}
+	}
+}

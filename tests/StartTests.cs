@@ -1,0 +1,101 @@
+using Com.Obdalio.Helper;
+using Com.Obdalio.Storage;
+using Com.Obdalio.WebService;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+namespace Rami.Tests
+{
+	public class StartTests
+	{
+		private static bool LoginPageShown
+		{
+			get { return Host.Find("Intro/LoginMenu/GuestLoginButton") != null; }
+		}
+
+		private static void AssertMenuOf(string name)
+		{
+			Assert.False(LoginPageShown);
+			Assert.True(GameWorld.Shows("NameLabel \"" + name + "\""), GameWorld.Screen);
+			Assert.NotNull(Host.Find("Intro/_friendBar/_root/_inboxButton"));
+			string[] stakes = ServerHost.State.Seed.Parameters["CREDIT_PAY_FOR_JOIN"].Split(',');
+			string[] points = ServerHost.State.Seed.Parameters["GAME_MAX_POINTS"].Split(',');
+			for (int i = 0; i < stakes.Length; i++)
+			{
+				Assert.Contains("_pointText \"" + points[i] + " points\"", GameWorld.Screen);
+				Assert.Contains("_chipText \"" + stakes[i] + "\"", GameWorld.Screen);
+			}
+		}
+
+		[Fact]
+		public void FirstStartShowsLoginPageThenGuestLoginShowsMenuWithStakes()
+		{
+			GameWorld.Start();
+			Assert.True(LoginPageShown);
+			Assert.Null(Host.Find("_chipText"));
+
+			GameWorld.GuestLogin();
+
+			AssertMenuOf(WSManager.Instance.Account.Profile.Name);
+			Assert.Empty(Host.Errors);
+		}
+
+		[Fact]
+		public void SecondStartLogsInWithStoredToken()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			int id = WSManager.Instance.Account.Profile.Id;
+			string name = WSManager.Instance.Account.Profile.Name;
+
+			GameWorld.Restart();
+			GameWorld.Wait(1f);
+
+			Assert.True(WSManager.Instance.IsLogin);
+			Assert.Equal(id, WSManager.Instance.Account.Profile.Id);
+			AssertMenuOf(name);
+		}
+
+		[Fact]
+		public void UnknownStoredTokenShowsLoginPage()
+		{
+			GameWorld.Start();
+			StorageManager.Save(StorageKey.ObdalioToken, "no-such-token");
+			StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
+
+			GameWorld.Restart();
+			GameWorld.Wait(1f);
+
+			Assert.False(WSManager.Instance.IsLogin);
+			Assert.True(LoginPageShown);
+			Assert.Equal(string.Empty, StorageManager.Load(StorageKey.ObdalioToken, "kept"));
+		}
+
+		[Fact]
+		public void NoServerShowsNoConnectionPopupWithOfflineButton()
+		{
+			GameWorld.Start(servers: false);
+
+			Assert.NotNull(Host.Find("Popups/NoConnectionPopup/_enterOfflineMode"));
+			Assert.False(LoginPageShown);
+		}
+
+		[Fact]
+		public void LostConnectionShowsInNetworkStatusUntilItComesBack()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			Assert.Null(Host.Find("NetworkStatus/_root"));
+
+			ServerHost.StopGameServer();
+			GameWorld.Wait(1f);
+			Assert.NotNull(Host.Find("NetworkStatus/_root/_imageAlert"));
+
+			ServerHost.StartGameServer();
+			GameWorld.Wait(8f);
+			Assert.Null(Host.Find("NetworkStatus/_root"));
+			Assert.True(WSManager.Instance.IsLogin);
+		}
+	}
+}

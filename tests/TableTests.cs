@@ -1,0 +1,290 @@
+using System.Linq;
+using Com.Obdalio;
+using Com.Obdalio.Helper;
+using Com.Obdalio.Smartfox.Game;
+using Com.Obdalio.Smartfox.Game.Rami;
+using Com.Obdalio.Smartfox.Table;
+using Com.Obdalio.Storage;
+using Com.Obdalio.View.Component.BetSelect;
+using Com.Obdalio.View.Popup.Lobby;
+using Sfs2X.Entities.Data;
+using Sfs2X.Util;
+using Servers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Rami.Tests
+{
+	/// <summary>
+	/// Online tables: the menu's play and lobby, the lobby's popups and filters, the waiting and
+	/// buyback popups, against the in-process game server and a second player's session.
+	/// </summary>
+	public class TableTests
+	{
+		private static readonly string Create = TableManager.PREFIX + (short)TableCommand.CreateTable;
+		private static readonly string PlayNow = TableManager.PREFIX + (short)TableCommand.PlayNow;
+		private static readonly string Join = TableManager.PREFIX + (short)TableCommand.JoinTable;
+		private static readonly string List = TableManager.PREFIX + (short)TableCommand.GetTables;
+
+		[Fact]
+		public void TrainingStakeCreatesTrainingTableThenPlayWithBotAndLeave()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			Press(50, "_playNowButton");
+
+			ServerTable table = ServerHost.GameServer.Tables.All.Single();
+			Assert.True(table.IsTraining);
+			Assert.Equal(50, table.Bet);
+			Assert.Equal("50", Label("WaitingPopup/CostValue"));
+			Assert.Equal("50", Label("WaitingPopup/WinnerValue"));
+			Assert.Equal("101 points", Label("WaitingPopup/Point"));
+			Assert.Equal("1 joueur", Label("WaitingPopup/CurrentPlayer"));
+
+			GameWorld.Click("PlayWithBotButton");
+			Assert.Equal("4 joueurs", Label("WaitingPopup/CurrentPlayer"));
+			Assert.Equal("200", Label("WaitingPopup/WinnerValue"));
+
+			GameWorld.Click("WaitingPopup/CloseButton");
+			GameWorld.Click("_exitButton");
+			GameWorld.Click("YesButton");
+			GameWorld.Wait(1f);
+			Assert.Empty(ServerHost.GameServer.Tables.All);
+			Assert.NotNull(Host.Find("GameMenu"));
+		}
+
+		[Fact]
+		public void PlayNowOnStakeWithVariantThenSecondSessionPlaysNowAtSameTable()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			GameWorld.Click("GameMenu/VariantSelect");
+			Press(500, "_playNowButton");
+
+			ServerTable table = ServerHost.GameServer.Tables.All.Single();
+			Assert.Equal(2, table.Variant);
+			Assert.Equal(500, table.Bet);
+			Assert.Equal("500", Label("WaitingPopup/CostValue"));
+			Assert.Equal("151 points", Label("WaitingPopup/Point"));
+
+			PlayerSession other = ServerHost.OpenSession();
+			other.Send(PlayNow, NewTable(2, 500));
+			GameWorld.Wait(1f);
+			Assert.Equal(table.Id, other.Last(PlayNow).GetInt("i"));
+			Assert.Equal("2 joueurs", Label("WaitingPopup/CurrentPlayer"));
+			Assert.Equal("1000", Label("WaitingPopup/WinnerValue"));
+		}
+
+		[Fact]
+		public void PrivateTableCreatedFromLobbyIsJoinedByLobbyWithItsPasswordOnly()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			Press(100, "_lobbyButton");
+			GameWorld.Click("LobbyPopup/CreateButton");
+			GameWorld.Click("CreateTablePopup/TypeSelect");
+			GameWorld.Click("CreateTablePopup/PlayButton");
+			Assert.NotNull(Host.Find("CreateTablePopup/PassError"));
+			Assert.Empty(ServerHost.GameServer.Tables.All);
+
+			Assert.True(Host.Type("CreateTablePopup/PasswordInput", "secret"));
+			GameWorld.Click("CreateTablePopup/PlayButton");
+			GameWorld.Wait(1f);
+			ServerTable table = ServerHost.GameServer.Tables.All.Single();
+			Assert.Equal("secret", table.Password);
+			Assert.Null(Host.Find("CreateTablePopup"));
+			Assert.Null(Host.Find("LoadingPopup"));
+			Assert.Equal("100", Label("WaitingPopup/CostValue"));
+
+			PlayerSession other = ServerHost.OpenSession();
+			other.Send(List, new SFSObject());
+			ISFSObject listed = other.Last(List).GetSFSArray("tb").GetSFSObject(0);
+			Assert.True(listed.GetBool("pw"));
+			other.Send(Join, JoinTable(listed.GetInt("i"), "wrong"));
+			Assert.Equal("TABLE_ERROR_WRONG_PASSWORD", other.Last(Join).GetUtfString("e"));
+			other.Send(Join, JoinTable(listed.GetInt("i"), "secret"));
+			GameWorld.Wait(1f);
+			Assert.Equal(table.Id, other.Last(Join).GetInt("i"));
+			Assert.Equal("2 joueurs", Label("WaitingPopup/CurrentPlayer"));
+		}
+
+		[Fact]
+		public void LobbyPlayNowPopupJoinsTableOfChosenVariantAndLoadingEnds()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			Press(100, "_lobbyButton");
+			GameWorld.Click("LobbyPopup/PlayNowButton");
+			GameWorld.Click("PlayNowPopup/VariantSelect");
+			GameWorld.Click("PlayNowPopup/PlayButton");
+			GameWorld.Wait(1f);
+			ServerTable table = ServerHost.GameServer.Tables.All.Single();
+			Assert.Equal(2, table.Variant);
+			Assert.Equal(100, table.Bet);
+			Assert.Null(Host.Find("PlayNowPopup"));
+			Assert.Null(Host.Find("LoadingPopup"));
+			Assert.Null(Host.Find("LobbyPopup"));
+			Assert.Equal("100", Label("WaitingPopup/CostValue"));
+		}
+
+		[Fact]
+		public void LobbyFiltersTypeVariantStakeAndAsksPrivateTablesPassword()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			ServerHost.OpenSession().Send(Create, NewTable(2, 100));
+			ServerHost.OpenSession().Send(Create, NewTable(3, 100, "pw"));
+			ServerHost.OpenSession().Send(Create, NewTable(4, 500));
+			Press(100, "_lobbyButton");
+			Assert.Equal(new[] { 2, 3 }, Rows());
+
+			GameWorld.Click("LobbyPopup/TypeSelectBox");
+			Assert.Equal(new[] { 2 }, Rows());
+			GameWorld.Click("LobbyPopup/TypeSelectBox");
+			Assert.Equal(new[] { 3 }, Rows());
+			GameWorld.Click("LobbyPopup/TypeSelectBox");
+			GameWorld.Click("LobbyPopup/BetSelectBox");
+			Assert.Equal(new[] { 4 }, Rows());
+			GameWorld.Click("LobbyPopup/BetSelectBox");
+			GameWorld.Click("LobbyPopup/BetSelectBox");
+			GameWorld.Click("LobbyPopup/BetSelectBox");
+			Assert.Equal(new[] { 2, 3, 4 }, Rows());
+			GameWorld.Click("LobbyPopup/VariantSelectBox");
+			Assert.Empty(Rows());
+			GameWorld.Click("LobbyPopup/VariantSelectBox");
+			GameWorld.Click("LobbyPopup/VariantSelectBox");
+			Assert.Equal(new[] { 3 }, Rows());
+
+			Host.Click(Host.Find("LobbyPopup/ScrollView/Content").GetComponentInChildren<TableItem>().gameObject);
+			GameWorld.Wait(1f);
+			Assert.Equal(1, Seated(3));
+			Assert.True(Host.Type("LobbyPopup/PasswordInput", "nope"));
+			GameWorld.Click("LobbyPopup/JoinButton");
+			Assert.Contains("Mot de passe incorrect.", GameWorld.Screen);
+			GameWorld.Click("MessagePopup/CloseButton");
+			Assert.True(Host.Type("LobbyPopup/PasswordInput", "pw"));
+			GameWorld.Click("LobbyPopup/JoinButton");
+			GameWorld.Wait(1f);
+			Assert.Equal(2, Seated(3));
+			Assert.Equal("2 joueurs", Label("WaitingPopup/CurrentPlayer"));
+		}
+
+		[Fact]
+		public void TooFewChipsShowNoMoneyPopupFromCreatePopupAndFromMenu()
+		{
+			GameWorld.Start();
+			StorageManager.Save(StorageKey.ObdalioToken, "seed-token-denis");
+			StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
+			GameWorld.Restart();
+			GameWorld.Wait(2f);
+			Press(100, "_lobbyButton");
+			GameWorld.Click("LobbyPopup/CreateButton");
+			GameWorld.Click("CreateTablePopup/PlayButton");
+			Assert.NotNull(Host.Find("NoMoneyPopup"));
+			Assert.Empty(ServerHost.GameServer.Tables.All);
+
+			GameWorld.Click("NoMoneyPopup/CloseButton");
+			GameWorld.Click("CreateTablePopup/CloseButton");
+			GameWorld.Click("LobbyPopup/CloseButton");
+			Assert.Null(Host.Find("NoMoneyPopup"));
+			Press(100, "_playNowButton");
+			Assert.NotNull(Host.Find("NoMoneyPopup"));
+			Assert.Empty(ServerHost.GameServer.Tables.All);
+		}
+
+		[Fact]
+		public void RoundEndWithLocalPlayerOutShowsBuybackCostAndTotalsAndSendsBuyback()
+		{
+			GameWorld.Start();
+			GameWorld.GuestLogin();
+			Press(1000, "_playNowButton");
+			GameWorld.Wait(8f);
+			GameWorld.Click("PlayWithBotButton");
+			ServerTable table = ServerHost.GameServer.Tables.All.Single();
+			ServerUser me = table.Seats[0].User;
+
+			ISFSObject start = new SFSObject();
+			start.PutInt("e", 0);
+			start.PutInt("t", 15000);
+			ServerHost.GameServer.Send(me, Game(GameCommand.GameStart), start);
+			ISFSObject end = new SFSObject();
+			end.PutByte("w", 255);
+			end.PutShortArray("p", new short[] { 60, 5, 0, 10 });
+			end.PutShortArray("t", new short[] { 210, 40, 120, 15 });
+			end.PutByteArray("m", new ByteArray(new byte[] { 0 }));
+			ServerHost.GameServer.Send(me, Game(GameCommand.RoundEnd), end);
+			GameWorld.Wait(1f);
+
+			Assert.Equal("500", Label("BuybackPopup/CostValue"));
+			string[] totals = Enumerable.Range(0, 4).Select(i => Label("BuybackPopup/TotalPoints[" + i + "]")).ToArray();
+			Assert.Equal(new[] { "15", "40", "120", "210" }, totals);
+
+			GameWorld.Click("BuybackPopup/BuybackButton");
+			RecordedRequest buyback = ServerHost.GameServer.GameRequests.Last();
+			Assert.Equal(Game(GameCommand.PlayerAction), buyback.Command);
+			Assert.Equal((byte)PlayerAction.Buyback, buyback.Parameters.GetByte("a"));
+			Assert.True(buyback.Parameters.GetBool("b"));
+		}
+
+		#region Helpers
+		private static ISFSObject NewTable(int variant, int bet, string password = null)
+		{
+			ISFSObject data = new SFSObject();
+			data.PutByte("v", (byte)variant);
+			data.PutInt("b", bet);
+			data.PutBool("t", false);
+			if (password != null)
+			{
+				data.PutUtfString("p", password);
+			}
+			return data;
+		}
+
+		private static ISFSObject JoinTable(int id, string password)
+		{
+			ISFSObject data = new SFSObject();
+			data.PutInt("i", id);
+			data.PutUtfString("p", password);
+			return data;
+		}
+
+		private static string Game(GameCommand command)
+		{
+			return BaseGameManager.PREFIX + (short)command;
+		}
+
+		private static int Seated(int variant)
+		{
+			return ServerHost.GameServer.Tables.All.Single(t => t.Variant == variant).Seats.Count(s => s.User != null);
+		}
+
+		/// <summary>Clicks the button of the menu's item of that stake; two seconds (a scene load).</summary>
+		private static void Press(int chip, string button)
+		{
+			GameObject stake = Host.Find("GameMenu").GetComponentsInChildren<GameMenuSelectItem>()
+				.First(item => Child(item.gameObject, "_chipText").GetComponent<Text>().text == chip.ToString()).gameObject;
+			Assert.True(Host.Click(Child(stake, button)));
+			GameWorld.Wait(2f);
+		}
+
+		private static GameObject Child(GameObject root, string name)
+		{
+			return root.GetComponentsInChildren<Transform>().First(t => t.gameObject.name == name).gameObject;
+		}
+
+		private static string Label(string path)
+		{
+			GameObject found = Host.Find(path);
+			Assert.True(found != null, "nothing shown at " + path + "\n" + GameWorld.Screen + string.Join("\n", Host.Errors));
+			return found.GetComponent<Text>().text;
+		}
+
+		/// <summary>The variants of the lobby's rows, in order.</summary>
+		private static int[] Rows()
+		{
+			return Host.Find("LobbyPopup/ScrollView/Content").GetComponentsInChildren<TableItem>().Select(row => row.Table.Variant).ToArray();
+		}
+		#endregion
+	}
+}
