@@ -31,6 +31,10 @@ namespace Rami.Tests
 		/// </summary>
 		public static void Start(bool servers = true)
 		{
+			if (DataPath != null && Directory.Exists(DataPath))
+			{
+				Directory.Delete(DataPath, true);
+			}
 			DataPath = Path.Combine(Path.GetTempPath(), "rami-tests", Guid.NewGuid().ToString("N"));
 			Restart(servers);
 		}
@@ -65,13 +69,13 @@ namespace Rami.Tests
 			}
 			Host.Reset();
 			ServerHost.Stop();
+			DropDestroyedHandlers();
 			WSManager.Instance.Logout();
 			SmartfoxManager.Instance.Logout();
 			// Events the last world left queued (connection lost, a reconnect) go to no one.
 			SmartfoxManager.Instance.ProcessEvents();
 			SmartfoxManager.Instance.ProcessEvents();
 			GlobalManager.InGame = null;
-			DropDestroyedHandlers();
 		}
 
 		/// <summary>

@@ -122,7 +122,10 @@ namespace Rami.Tests
 			Invite(alice, RamiGameVariant.TwoPlayer, 500);
 
 			Assert.Equal("Alice vous invite à une partie à 2 joueurs (500)", TextOf("GameInvitationNotification/Content"));
+			GameWorld.Click("_smallPanels[0]/_openButton");
+			Assert.NotNull(Host.Find("_smallPanels[0]/_panel"));
 			GameWorld.Click(Bar + "_inboxButton");
+			Assert.Null(Host.Find("_smallPanels[0]/_panel"));
 			Assert.Equal("Alice vous invite à une partie à 2 joueurs", TextOf("Popups/InboxPopup/Content/InvitationRequestItem0/Content"));
 
 			GameWorld.Click("InvitationRequestItem0/AcceptButton");
@@ -133,6 +136,7 @@ namespace Rami.Tests
 			Assert.Contains(table.Seats, seat => seat.User != null && seat.User.Account.Profile.Id == WSManager.Instance.Account.Profile.Id);
 			Assert.NotEqual(TableStatus.Undefined, GlobalManager.TableManager.Status);
 			Assert.NotNull(Host.Find("RamiGame"));
+			Assert.Null(Host.Find("Popups/InboxPopup"));
 			Assert.Null(Host.Find("GameInvitationNotification"));
 			Assert.Empty(GlobalManager.InvitationManager.Invitations);
 		}

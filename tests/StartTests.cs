@@ -17,10 +17,11 @@ namespace Rami.Tests
 		private static void AssertMenuOf(string name)
 		{
 			Assert.False(LoginPageShown);
-			Assert.True(GameWorld.Shows("NameLabel \"" + name + "\""), GameWorld.Screen);
+			Assert.Contains("NameLabel \"" + name + "\"", GameWorld.Screen);
 			Assert.NotNull(Host.Find("Intro/_friendBar/_root/_inboxButton"));
 			string[] stakes = ServerHost.State.Seed.Parameters["CREDIT_PAY_FOR_JOIN"].Split(',');
 			string[] points = ServerHost.State.Seed.Parameters["GAME_MAX_POINTS"].Split(',');
+			Assert.Contains("_chipText \"" + ServerHost.State.Seed.Parameters["TRAINING_CREDIT_PAY_FOR_JOIN"] + "\"", GameWorld.Screen);
 			for (int i = 0; i < stakes.Length; i++)
 			{
 				Assert.Contains("_pointText \"" + points[i] + " points\"", GameWorld.Screen);

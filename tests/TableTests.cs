@@ -67,6 +67,9 @@ namespace Rami.Tests
 			Assert.Equal(500, table.Bet);
 			Assert.Equal("500", Label("WaitingPopup/CostValue"));
 			Assert.Equal("151 points", Label("WaitingPopup/Point"));
+			Assert.Equal("500", Label("WaitingPopup/LoserValues[0]"));
+			Assert.NotNull(Host.Find("WaitingPopup/clock"));
+			Assert.Null(Host.Find("WaitingPopup/PlayWithBotButton"));
 
 			PlayerSession other = ServerHost.OpenSession();
 			other.Send(PlayNow, NewTable(2, 500));
@@ -134,7 +137,8 @@ namespace Rami.Tests
 			GameWorld.Start();
 			GameWorld.GuestLogin();
 			ServerHost.OpenSession().Send(Create, NewTable(2, 100));
-			ServerHost.OpenSession().Send(Create, NewTable(3, 100, "pw"));
+			PlayerSession creator = ServerHost.OpenSession();
+			creator.Send(Create, NewTable(3, 100, "pw"));
 			ServerHost.OpenSession().Send(Create, NewTable(4, 500));
 			Press(100, "_lobbyButton");
 			Assert.Equal(new[] { 2, 3 }, Rows());
@@ -146,15 +150,21 @@ namespace Rami.Tests
 			GameWorld.Click("LobbyPopup/TypeSelectBox");
 			GameWorld.Click("LobbyPopup/BetSelectBox");
 			Assert.Equal(new[] { 4 }, Rows());
-			GameWorld.Click("LobbyPopup/BetSelectBox");
-			GameWorld.Click("LobbyPopup/BetSelectBox");
-			GameWorld.Click("LobbyPopup/BetSelectBox");
+			for (int i = 0; i < 9 && Label("LobbyPopup/BetSelectBox/Label") != "Tous"; i++)
+			{
+				GameWorld.Click("LobbyPopup/BetSelectBox");
+			}
 			Assert.Equal(new[] { 2, 3, 4 }, Rows());
 			GameWorld.Click("LobbyPopup/VariantSelectBox");
 			Assert.Empty(Rows());
 			GameWorld.Click("LobbyPopup/VariantSelectBox");
 			GameWorld.Click("LobbyPopup/VariantSelectBox");
 			Assert.Equal(new[] { 3 }, Rows());
+			Assert.Equal("3 joueurs", Label("Content/TableItem(Clone)/Variant"));
+			Assert.Equal("100", Label("Content/TableItem(Clone)/Bet"));
+			Assert.Equal(creator.Account.Profile.Name, Label("Content/TableItem(Clone)/Players[0]/NameLabel"));
+			Assert.Equal(string.Empty, Label("Content/TableItem(Clone)/Players[1]/NameLabel"));
+			Assert.Null(Host.Find("Content/TableItem(Clone)/Players[3]"));
 
 			Host.Click(Host.Find("LobbyPopup/ScrollView/Content").GetComponentInChildren<TableItem>().gameObject);
 			GameWorld.Wait(1f);

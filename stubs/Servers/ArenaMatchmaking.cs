@@ -51,7 +51,7 @@ namespace Servers
 		/// <summary>Matches not answered in time end: their players get the time-out and stop finding.</summary>
 		public void Tick()
 		{
-			foreach (Group group in _groups.Where(g => false).ToList())
+			foreach (Group group in _groups.Where(g => UnityEngine.Time.time > g.Deadline).ToList())
 			{
 				_groups.Remove(group);
 				_finding.Remove(group.User);

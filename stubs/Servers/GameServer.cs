@@ -39,6 +39,15 @@ namespace Servers
 			AddExtension(ArenaManager.PREFIX, (user, id, parameters) => Arena.Handle(user, (ArenaCommand)short.Parse(id), parameters));
 		}
 
+		public TableService Tables { get; private set; }
+
+		public InvitationService Invitations { get; private set; }
+
+		public ArenaMatchmaking Arena { get; private set; }
+
+		/// <summary>The in-game requests of online tables, in the order they came.</summary>
+		public List<RecordedRequest> GameRequests { get; } = new List<RecordedRequest>();
+
 		/// <summary>A logged-in player leaves (logout, lost connection, server stop): each part lets go of him.</summary>
 		public event EventHandler<ServerUserEventArgs> LogOutHandler;
 
@@ -50,15 +59,6 @@ namespace Servers
 		{
 			_extensions[prefix] = handler;
 		}
-
-		public TableService Tables { get; private set; }
-
-		public InvitationService Invitations { get; private set; }
-
-		public ArenaMatchmaking Arena { get; private set; }
-
-		/// <summary>The in-game requests of online tables, in the order they came.</summary>
-		public List<RecordedRequest> GameRequests { get; } = new List<RecordedRequest>();
 
 		#region ISmartFoxServerEndpoint
 		public bool Connect(SmartFoxSession session)

@@ -48,11 +48,9 @@ namespace Servers
 					Join(user, parameters);
 					break;
 				case TableCommand.LeaveTable:
-					if (user.Table != null)
-					{
-						Remove(user);
-						_server.Send(user, Command(TableCommand.LeaveTable), new SFSObject());
-					}
+					// Answered also when the seat is already gone (a lost connection), so the client goes back.
+					Remove(user);
+					_server.Send(user, Command(TableCommand.LeaveTable), new SFSObject());
 					break;
 				case TableCommand.GetTables:
 					ISFSArray tables = new SFSArray();

@@ -209,8 +209,9 @@ namespace Com.Obdalio.Smartfox.Table
 
 		/// <summary>
 		/// The answer to create, play now, join and replay; the loading shown for the request ends.
-		/// Keys: "e" a language key when refused (nothing else then; NO_MONEY shows NoMoneyPopup); else "t" training, "s" special, "o" the creator's id, "pt" the pot,
-		/// "me" the local player's id, "pl" the seated players (array of player data), and the
+		/// Keys: "e" a language key when refused (nothing else then; NO_MONEY shows NoMoneyPopup);
+		/// else "t" training, "s" special, "o" the creator's id, "pt" the pot, "me" the local
+		/// player's id, "pl" the seated players (array of player data), and the
 		/// game's own keys read by OnHandleJoinTable.
 		/// </summary>
 		private void HandleJoinTable(ISFSObject param)
@@ -218,7 +219,7 @@ namespace Com.Obdalio.Smartfox.Table
 			GlobalManager.popupManager.HidePopup(PopupName.LoadingPopup);
 			if (param.ContainsKey("e")) {
 				string error = param.GetUtfString("e");
-				if (error == "x") {
+				if (error == NO_MONEY) {
 					GlobalManager.popupManager.ShowPopup(PopupName.NoMoneyPopup);
 					return;
 				}

@@ -156,7 +156,7 @@ namespace Com.Obdalio.WebService.Arena
 					return;
 				}
 				int variantId = GetVariantId(Item.Variant);
-				LoadStatistic(() => LoadStatistic(() => LoadArenaRanks(new int[] { variantId }, () => LoadLastSeason(variantId, onLoaded))));
+				LoadArenaAccounts(() => LoadStatistic(() => LoadArenaRanks(new int[] { variantId }, () => LoadLastSeason(variantId, onLoaded))));
 			});
 		}
 

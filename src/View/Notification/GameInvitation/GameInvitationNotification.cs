@@ -17,8 +17,6 @@ namespace Com.Obdalio.View.Notification.GameInvitation
 		public EnhancedButton AcceptButton;
 		public EnhancedButton DenyButton;
 
-		protected Hashtable InvitationData;
-
 		private Invitation _invitation;
 
 		public void Show(Invitation invitation)
@@ -36,7 +34,6 @@ namespace Com.Obdalio.View.Notification.GameInvitation
 
 		public virtual void UpdateData(object data)
 		{
-			InvitationData = data as Hashtable;
 		}
 
 		/// <summary>

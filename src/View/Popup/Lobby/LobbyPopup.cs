@@ -110,7 +110,7 @@ namespace Com.Obdalio.View.Popup.Lobby
 		/// </summary>
 		private void OnClickTableHandler(Table table)
 		{
-			if (false) {
+			if (table.HasPassword) {
 				ShowPassword(table);
 			} else {
 				ShowPassword(null);

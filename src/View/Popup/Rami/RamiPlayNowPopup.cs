@@ -40,6 +40,7 @@ namespace Com.Obdalio.View.Popup.Rami
 
             PlayWithBot.ClickHandler += OnClickPlayWithBotHandler;
             PlayWithBot2.ClickHandler += OnClickPlayWithBotHandler;
+            GlobalManager.TableManager.TableJoinHandler += OnTableJoinHandler;
         }
 
         protected override void OnChangeLanguage()
