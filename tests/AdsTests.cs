@@ -35,11 +35,12 @@ namespace Rami.Tests
 		}
 
 		/// <summary>A fresh world whose server parameters are changed before a guest logs in.</summary>
-		private static void Login(string delay = "30")
+		private static void Login(string delay = "30", string banner = "1")
 		{
 			GameWorld.Start();
 			MobileAds.Calls.Clear();
 			ServerHost.State.Seed.Parameters["FREE_ADS_DELAY"] = delay;
+			ServerHost.State.Seed.Parameters["USE_BANNER_ADS"] = banner;
 			// Firebase's dependency check answers on the thread pool, as the SDK does; wait for it.
 			FieldInfo ready = typeof(AnalyticsHelper).GetField("_isFirebaseReady", BindingFlags.NonPublic | BindingFlags.Instance);
 			Assert.True(SpinWait.SpinUntil(() => (bool)ready.GetValue(AnalyticsHelper.Instance), 5000));
@@ -144,7 +145,7 @@ namespace Rami.Tests
 		}
 
 		[Fact]
-		public void MinusOneTurnsInterstitialsOffAndPopupsHideTheBanner()
+		public void BannerAndInterstitialFollowTheParametersAndPopups()
 		{
 			Login("-1");
 			Assert.Equal("GoogleMobileAds.BannerView.Show", LastBanner().Split(' ')[0]);
@@ -162,6 +163,12 @@ namespace Rami.Tests
 			// At a table the banner stays hidden.
 			JoinTable();
 			Assert.Equal("GoogleMobileAds.BannerView.Hide", LastBanner().Split(' ')[0]);
+
+			// A new run with USE_BANNER_ADS 0 has no banner at all.
+			Login("30", "0");
+			GameWorld.Click("_inboxButton");
+			GameWorld.Click("CloseButton");
+			Assert.Equal(0, Count("GoogleMobileAds.BannerView"));
 		}
 
 		[Theory]

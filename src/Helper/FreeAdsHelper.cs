@@ -79,20 +79,6 @@ namespace Com.Obdalio.Helper
             GlobalManager.wsManager.Account.VipStatusUpdateHandler += OnUpdateVipStatus;
         }
 
-        /// <summary>
-        /// The kept object goes only with the whole world (a host reset); the managers outlive it.
-        /// </summary>
-        void OnDestroy()
-        {
-            SmartfoxParameterManager.Instance.UpdateParameterHandler -= OnParameterChanged;
-            GlobalManager.popupManager.ShowPopupHandler -= OnShowPopup;
-            GlobalManager.popupManager.HidePopupHandler -= OnHidePopup;
-            GlobalManager.TableManager.TableJoinHandler -= OnJoinTable;
-            GlobalManager.TableManager.TableLeaveHandler -= OnLeaveTable;
-            GlobalManager.wsManager.LogOutHandler -= OnLogOut;
-            GlobalManager.wsManager.Account.VipStatusUpdateHandler -= OnUpdateVipStatus;
-        }
-
         private void InitializeAds()
         {
             int useAds = GlobalManager.parameterManager.GetValue<int>("USE_ADS_END_GAME");

@@ -33,9 +33,10 @@ namespace Com.Obdalio.ServerOffline.Rami
 
 		/// <summary>
 		/// The cards of the next deal in place of a shuffled deck (the hands seat by seat, the first
-		/// discard, then the stock, drawn from its end); a run that needs a known deal sets it.
+		/// discard, then the stock, drawn from its end); a run that needs a known deal sets it. A
+		/// property, so that no scene data fills it.
 		/// </summary>
-		public List<string> NextDeck;
+		public List<string> NextDeck { get; set; }
 
 		private readonly CardManager _cardManager = new CardManager();
 

@@ -34,8 +34,9 @@ namespace Com.Obdalio.View.InGame.Suprise
             ClearCacheImage();
         }
 
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             ClearCacheImage();
         }
 
@@ -67,7 +68,7 @@ namespace Com.Obdalio.View.InGame.Suprise
                     {
                         _loadImageItem = loadImageItem;
                         var texture = loadImageItem.GetTexture();
-
+                        TabIcon.texture = texture;
                         TabIcon.enabled = true;
                     }
                 }, ++_token, true, categoryImageUrl);
