@@ -214,6 +214,13 @@ namespace Rami.Tests
 			Assert.False(Game.CanPlay());
 			Assert.NotNull(Host.Find("EndGamePopup"));
 			Assert.Null(Host.Find("RoundEndPopup"));
+
+			// The end-game popup's leave button: back to Intro, the offline table left cleanly.
+			GameWorld.Click("LeaveButton");
+			GameWorld.Wait(1f);
+			Assert.Null(Host.Find("RamiGame"));
+			Assert.NotNull(Host.Find("Intro"));
+			Assert.False(Game.IsOffline);
 			Assert.Empty(Host.Errors);
 		}
 
@@ -288,14 +295,14 @@ namespace Rami.Tests
 		[Fact]
 		public void LayOffsGoAtEitherEndAndTheRealCardTakesTheJokerBack()
 		{
-			Join(RamiGameVariant.TwoPlayer, Deck("5H 6H 7H 4H 8H 9C 9S 0R 0B 9H " + DullB, "KC", "JC"));
+			Join(RamiGameVariant.TwoPlayer, Deck("JH QH KH AH 1H 9C 9S 0R 0B 9H " + DullB, "KC", "JC"));
 			Game.Draw();
-			Game.PlayCards(S("5H 6H 7H"));
-			Game.PlayCards(S("4H"), 0);
+			Game.PlayCards(S("JH QH KH"));
+			Game.PlayCards(S("AH"), 0);
+			Assert.Equal(3, Last(GameCommand.PlayerAction).GetByte("p"));
+			Game.PlayCards(S("1H"), 0);
 			Assert.Equal(0, Last(GameCommand.PlayerAction).GetByte("p"));
-			Game.PlayCards(S("8H"), 0);
-			Assert.Equal(4, Last(GameCommand.PlayerAction).GetByte("p"));
-			Assert.Equal(S("4H 5H 6H 7H 8H"), CardsAt("TableArea/Meld0"));
+			Assert.Equal(S("1H JH QH KH AH"), CardsAt("TableArea/Meld0"));
 
 			Game.PlayCards(S("9C 9S 0R"));
 			Assert.Equal("9C,9S,0R", LastPlay());
@@ -309,8 +316,12 @@ namespace Rami.Tests
 			Game.PlayCards(S("0R 0B JC"));
 			Assert.Equal(2, Count(GameCommand.RamiFailAction));
 
+			// Nothing comes after the high Ace: the joker goes before the ten.
+			Game.PlayCards(S("0B"), 0);
+			Assert.Equal(0, Last(GameCommand.PlayerAction).GetByte("p"));
+			Assert.Equal(S("0B 1H JH QH KH AH"), CardsAt("TableArea/Meld0"));
 			Game.Discard("JC");
-			Assert.Equal(S("0B 0R"), Game.South.Cards);
+			Assert.Equal(S("0R"), Game.South.Cards);
 			Assert.Equal(1, Game.ActivePlayerId);
 		}
 	}

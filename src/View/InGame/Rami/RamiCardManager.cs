@@ -62,14 +62,6 @@ namespace Com.Obdalio.View.InGame.Rami
 			ShowDiscardTop();
 		}
 
-		protected override void OnDestroy()
-		{
-			base.OnDestroy();
-			if (Instance == this) {
-				Instance = null;
-			}
-		}
-
 		protected override void OnAddEvent()
 		{
 			base.OnAddEvent();
