@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads Unity SDK (GoogleMobileAds.Api): InterstitialAd. LoadAd
 // loads on a later frame (OnAdLoaded, then IsLoaded is true; OnAdFailedToLoad when the ad unit id
-// is empty); Show of a loaded ad raises OnAdOpening at once and OnAdClosed on the next frame, as
+// is empty); Show of a loaded ad raises OnAdClosed on the next frame, as
 // if the player closed it; the ad is then used up. All recorded in MobileAds.Calls.
 // Written from its callers.
 using System;
@@ -14,7 +14,6 @@ namespace GoogleMobileAds.Api
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
 
 		public InterstitialAd(string adUnitId)
@@ -55,8 +54,6 @@ namespace GoogleMobileAds.Api
 				return;
 			}
 			_isLoaded = false;
-			MobileAds.Record("InterstitialAd.OnAdOpening " + _adUnitId);
-			if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
 			MobileAdsEventExecutor.NextFrame(() =>
 			{
 				MobileAds.Record("InterstitialAd.OnAdClosed " + _adUnitId);

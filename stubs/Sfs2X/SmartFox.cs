@@ -42,11 +42,6 @@ namespace Sfs2X
 			_listeners[eventType] = current + listener;
 		}
 
-		public void RemoveAllEventListeners()
-		{
-			_listeners.Clear();
-		}
-
 		/// <summary>Dispatches the events queued so far; events queued meanwhile wait for the next call.</summary>
 		public void ProcessEvents()
 		{

@@ -14,14 +14,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this);

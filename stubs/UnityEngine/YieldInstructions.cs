@@ -107,10 +107,5 @@ namespace UnityEngine
             Owner = owner;
             Stack.Push(routine);
         }
-
-        internal void Stop()
-        {
-            Done = true;
-        }
     }
 }

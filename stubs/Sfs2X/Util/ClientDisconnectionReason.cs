@@ -4,7 +4,6 @@ namespace Sfs2X.Util
 {
 	public static class ClientDisconnectionReason
 	{
-		public const string KICK = "kick";
 		public const string MANUAL = "manual";
 		public const string UNKNOWN = "unknown";
 	}

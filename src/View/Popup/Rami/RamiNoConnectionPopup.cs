@@ -2,7 +2,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine;
 using Com.Obdalio.Data;
-using UnityEngine.Events;
 using Com.Obdalio.View.Component.Control;
 using Com.Obdalio.View.Component.SelectBox;
 using Com.Obdalio.Smartfox.Table.Rami;
