@@ -104,7 +104,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The first active object (breadth first) with this name, or at this path "A/B/C" (A anywhere,
-        /// B a child of A...). A name also matches its copy "Name(Clone)". Null if none.
+        /// B a child of A...; "B#2" the second child named B). A name also matches its copy "Name(Clone)".
+        /// Null if none.
         /// </summary>
         public static GameObject Find(string nameOrPath)
         {
@@ -283,9 +284,21 @@ namespace UnityEngine
             {
                 return go;
             }
+            // "Name#N" below the first part picks the N-th active child of that name (1-based).
+            string name = parts[index];
+            int hash = name.LastIndexOf('#');
+            int nth;
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out nth))
+            {
+                nth = 0;
+            }
+            else
+            {
+                name = name.Substring(0, hash);
+            }
             foreach (Transform child in go.transform.Children.ToArray())
             {
-                if (child.gameObject.activeSelf && Matches(child.gameObject, parts[index]))
+                if (child.gameObject.activeSelf && Matches(child.gameObject, name) && --nth <= 0)
                 {
                     GameObject found = Descend(child.gameObject, parts, index + 1);
                     if (found != null)
