@@ -138,6 +138,7 @@ namespace Com.Obdalio
 		public void StartLoadScene()
 		{
 			_isLoadingScene = true;
+			GlobalManager.popupManager.HideAllPopups();
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ using System.Threading;
 using Com.Obdalio;
 using Com.Obdalio.Data;
 using Com.Obdalio.Helper;
-using Com.Obdalio.Storage;
+using Com.Obdalio.Smartfox.Game;
 using Com.Obdalio.Utils;
 using Facebook.Unity;
 using Firebase.Analytics;
@@ -66,7 +66,7 @@ namespace Rami.Tests
 			end.PutIntArray("c", new[] { 40, -20, 0, 0 });
 			end.PutIntArray("ne", new[] { 1010, 990, 0, 0 });
 			end.PutIntArray("oe", new[] { 1000, 1000, 0, 0 });
-			ServerHost.GameServer.Send(ServerHost.GameServer.FindUser(id), "g.8", end);
+			ServerHost.GameServer.Send(ServerHost.GameServer.FindUser(id), BaseGameManager.PREFIX + (short)GameCommand.GameEnd, end);
 			GameWorld.Wait(1f);
 		}
 
@@ -99,8 +99,6 @@ namespace Rami.Tests
 			// Label and value: the rank is the label, the chips the value.
 			AnalyticsHelper.Instance.TrackArenaReceiveBonus(2, 500);
 			AssertTracked("arena_receive_bonus_2", "500");
-			AnalyticsHelper.Instance.TrackChatOfferComplete(7);
-			AssertTracked("chat_offer_complete_7");
 		}
 
 		[Fact]
@@ -172,15 +170,21 @@ namespace Rami.Tests
 		}
 
 		[Theory]
-		[InlineData("seed-token-alice")]
-		[InlineData("seed-token-denis")]
-		public void VipAndTrialPlayersSeeNoAds(string token)
+		[InlineData(true, false)]
+		[InlineData(false, true)]
+		public void VipAndTrialPlayersSeeNoAds(bool vip, bool trial)
 		{
+			const string token = "seed-token-bruno";
+			const string bruno = "\"name\": \"Bruno\", \"avatar\": 3, \"facebookId\": \"\", \"isVip\": false, \"isTrial\": false";
+			string seedPath = ServerHost.SeedPath;
+			string path = Path.Combine(Path.GetTempPath(), "ads-seed-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(path, File.ReadAllText(seedPath).Replace(bruno, bruno.Replace("false, \"isTrial\": false", (vip ? "true" : "false") + ", \"isTrial\": " + (trial ? "true" : "false"))));
+			ServerHost.SeedPath = path;
 			GameWorld.Start();
-			StorageManager.Save(StorageKey.ObdalioToken, token);
-			StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
 			MobileAds.Calls.Clear();
-			GameWorld.Restart();
+			GameWorld.RestartWithToken(token);
+			ServerHost.SeedPath = seedPath;
+			File.Delete(path);
 			GameWorld.Wait(2f);
 			Assert.Equal(token, GlobalManager.wsManager.Token);
 			Assert.Equal(1, Count("GoogleMobileAds.InterstitialAd.OnAdLoaded"));

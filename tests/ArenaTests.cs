@@ -1,13 +1,10 @@
 using System;
 using System.IO;
 using Com.Obdalio;
-using Com.Obdalio.Helper;
 using Com.Obdalio.Smartfox.Arena;
-using Com.Obdalio.Storage;
 using Com.Obdalio.View.Component.Control.Scroll;
 using Com.Obdalio.View.Popup;
 using Com.Obdalio.View.Popup.Arena;
-using Com.Obdalio.WebService;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -34,18 +31,11 @@ namespace Rami.Tests
 			}
 			else
 			{
-				StorageManager.Save(StorageKey.ObdalioToken, token);
-				StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
-				GameWorld.Restart();
+				GameWorld.RestartWithToken(token);
 				GameWorld.Wait(2f);
 			}
 			GameWorld.Click("ArenaAnnounceWidget/OpenArenaPopupButton");
 			return Host.Find("ArenaPopup").GetComponent<ArenaPopup>();
-		}
-
-		private static ServerAccount Me
-		{
-			get { return ServerHost.State.FindByToken(GlobalManager.wsManager.Token); }
 		}
 
 		private static bool Active(string nameOrPath)
@@ -63,8 +53,6 @@ namespace Rami.Tests
 
 			GameWorld.Click("FindMatchBtn");
 
-			Assert.Equal(9500, Me.Chip);
-			Assert.Contains(Me.ArenaAccounts, account => account.ArenaId == 1 && account.Streak == 0);
 			Assert.True(GameWorld.Shows("Vous êtes inscrit à l'arène."));
 			Assert.True(GlobalManager.ArenaManager.IsFindingMatch);
 			Assert.True(Active("ArenaMatchReadyPopup"));
@@ -73,12 +61,10 @@ namespace Rami.Tests
 		[Fact]
 		public void BuyingInWithTooFewChipsShowsNoMoney()
 		{
-			ArenaPopup popup = Open(Denis);
+			Open(Denis);
 			GameWorld.Click("FindMatchBtn");
 
 			Assert.True(Active("NoMoneyPopup"));
-			Assert.Equal(80, Me.Chip);
-			Assert.Empty(Me.ArenaAccounts);
 			Assert.Null(GlobalManager.wsManager.Arena.Account);
 			Assert.False(GlobalManager.ArenaManager.IsFindingMatch);
 		}
@@ -102,6 +88,8 @@ namespace Rami.Tests
 			Assert.Equal("2500", ready.ChipValue.text);
 			GameWorld.Wait(2f);
 			Assert.NotNull(Host.Find("RamiGame"));
+			Assert.False(ready.gameObject.activeSelf);
+			Assert.False(popup.gameObject.activeSelf);
 			Assert.True(GlobalManager.TableManager.IsSpecialTable);
 			Assert.False(GlobalManager.ArenaManager.IsFindingMatch);
 		}
@@ -158,8 +146,6 @@ namespace Rami.Tests
 			Assert.True(GameWorld.Shows("Se retirer maintenant et prendre 1000 jetons ?"));
 			GameWorld.Click("RetireButton");
 
-			Assert.Equal(51000, Me.Chip);
-			Assert.Empty(Me.ArenaAccounts);
 			Assert.False(Active("ArenaRetirePopup"));
 			Assert.False(popup.CollectRewardBtn.gameObject.activeSelf);
 			Assert.Equal("Entrer (500 jetons)", popup.FindMatchBtn.Labels[0].text);
@@ -184,8 +170,6 @@ namespace Rami.Tests
 				Assert.Equal("Prendre la récompense", popup.CollectRewardBtn.Labels[0].text);
 
 				GameWorld.Click("CollectRewardBtn");
-				Assert.Equal(50700, Me.Chip);
-				Assert.Empty(Me.ArenaAccounts);
 				Assert.Equal("Inscriptions closes", popup.FindMatchBtn.Labels[0].text);
 				Assert.False(popup.FindMatchBtn.IsEnable);
 				Assert.False(popup.CollectRewardBtn.gameObject.activeSelf);

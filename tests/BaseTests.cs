@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Com.Obdalio;
 using Com.Obdalio.Data;
+using Com.Obdalio.Net;
 using Com.Obdalio.Smartfox.Parameter;
 using Com.Obdalio.Utils.Timer;
 using Com.Obdalio.View;
@@ -263,6 +265,18 @@ namespace Rami.Tests
 			single.Init(one);
 			single.UpdateChip(5, new[] { 50 });
 			Assert.Equal(0, one[0].Chip);
+		}
+
+		[Fact]
+		public void RequestDataEscapesValuesAndReplacesRepeatedNames()
+		{
+			RequestData data = new RequestData();
+			data.AddField("name", "a b&c");
+			data.AddField("chip", 5);
+			data.AddField("name", "x");
+			Assert.Equal("?name=x&chip=5", data.GetUrlParameters());
+			data.AddField("q", "a b&c");
+			Assert.Equal("name=x&chip=5&q=a+b%26c", Encoding.UTF8.GetString(data.GetBytes()));
 		}
 	}
 }

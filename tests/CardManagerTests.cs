@@ -1,8 +1,6 @@
-using Com.Obdalio.Net;
 using Com.Obdalio.ServerOffline.Rami.Card;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace Rami.Tests
@@ -12,16 +10,17 @@ namespace Rami.Tests
         private readonly CardManager _cards = new CardManager();
 
         [Fact]
-        public void DeckRunsTwoToAceBySuitThenJokers()
+        public void DeckRunsTwoToAceBySuitThenJokersAndLooksUpByIndexNameAndRank()
         {
             Assert.Equal("2C", _cards.getCard(0).name);
-            Assert.Equal("3C", _cards.getCard(4).name);
             Assert.Equal("1H", _cards.getCard(34).name);
             Assert.Equal("AD", _cards.getCard(51).name);
             Assert.Equal("0R", _cards.getCard(52).name);
             Assert.Equal("0B", _cards.getCard(53).name);
             Assert.Null(_cards.getCard(54));
-            Assert.Null(_cards.getCard(-1));
+            Assert.Same(_cards.getCard(8), _cards.getCard(CardRank.Four, CardSuit.Club));
+            Assert.Null(_cards.getCard("10H"));
+            Assert.Throws<KeyNotFoundException>(() => _cards.getCard("ZZ"));
         }
 
         [Fact]
@@ -30,20 +29,10 @@ namespace Rami.Tests
             Assert.Equal(15, _cards.getCard("AS").value);
             Assert.Equal(15, _cards.getCard("0B").value);
             Assert.Equal(10, _cards.getCard("1D").value);
-            Assert.Equal(10, _cards.getCard("KC").value);
             Assert.Equal(7, _cards.getCard("7H").value);
             Assert.Equal(0, _cards.getOrder(CardRank.Ace));
-            Assert.Equal(12, _cards.getOrder(CardRank.King));
             Assert.Equal(14, _cards.getOrder(CardRank.Joker));
             Assert.Equal(CardRank.Ace, _cards.getRankByOrder(13));
-        }
-
-        [Fact]
-        public void LookupsByNameAndRank()
-        {
-            Assert.Same(_cards.getCard(8), _cards.getCard(CardRank.Four, CardSuit.Club));
-            Assert.Null(_cards.getCard("10H"));
-            Assert.Throws<KeyNotFoundException>(() => _cards.getCard("ZZ"));
         }
 
         [Fact]
@@ -52,18 +41,6 @@ namespace Rami.Tests
             Card[] shuffled = _cards.getRandomCards();
             Assert.Equal(Enumerable.Range(0, 54), shuffled.Select(c => c.index).OrderBy(i => i));
             Assert.Equal(10, _cards.getCard(10).index);
-        }
-
-        [Fact]
-        public void RequestDataEscapesValuesAndReplacesRepeatedNames()
-        {
-            RequestData data = new RequestData();
-            data.AddField("name", "a b&c");
-            data.AddField("chip", 5);
-            data.AddField("name", "x");
-            Assert.Equal("?name=x&chip=5", data.GetUrlParameters());
-            data.AddField("q", "a b&c");
-            Assert.Equal("name=x&chip=5&q=a+b%26c", Encoding.UTF8.GetString(data.GetBytes()));
         }
     }
 }

@@ -5,7 +5,9 @@ using System.Linq;
 using System.Reflection;
 using Com.Obdalio;
 using Com.Obdalio.Data;
+using Com.Obdalio.Helper;
 using Com.Obdalio.Smartfox;
+using Com.Obdalio.Storage;
 using Com.Obdalio.WebService;
 using Servers;
 using UnityEngine;
@@ -52,6 +54,14 @@ namespace Rami.Tests
 			Example.Scenes.Register();
 			Host.LoadScene("Intro");
 			Host.AdvanceSeconds(1f);
+		}
+
+		/// <summary>The app started again with that token stored from a guest login: it logs in by itself.</summary>
+		public static void RestartWithToken(string token)
+		{
+			StorageManager.Save(StorageKey.ObdalioToken, token);
+			StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
+			Restart();
 		}
 
 		/// <summary>Ends the last world and the game's state that outlives Host.Reset.</summary>
@@ -125,6 +135,14 @@ namespace Rami.Tests
 		public static string Screen
 		{
 			get { return Host.DumpScreen(); }
+		}
+
+		/// <summary>The text of the label shown at that name or path; fails when none is shown.</summary>
+		public static string Text(string nameOrPath)
+		{
+			GameObject found = Host.Find(nameOrPath);
+			Assert.True(found != null, "nothing shown at " + nameOrPath + "\n" + Screen + string.Join("\n", Host.Errors));
+			return found.GetComponent<UnityEngine.UI.Text>().text;
 		}
 
 		public static bool Shows(string text)

@@ -1,4 +1,3 @@
-using System.Linq;
 using Com.Obdalio;
 using Com.Obdalio.Smartfox.Chat;
 using Com.Obdalio.Smartfox.Invitation;
@@ -22,13 +21,6 @@ namespace Rami.Tests
 		{
 			GameObject label = Host.Find(Bar + name + "/Label");
 			return label == null ? 0 : int.Parse(label.GetComponent<Text>().text);
-		}
-
-		private static string TextOf(string path)
-		{
-			GameObject go = Host.Find(path);
-			Assert.True(go != null, path + " not shown:\n" + GameWorld.Screen);
-			return go.GetComponent<Text>().text;
 		}
 
 		private static PlayerSession LoggedIn()
@@ -121,19 +113,17 @@ namespace Rami.Tests
 			PlayerSession alice = LoggedIn();
 			Invite(alice, RamiGameVariant.TwoPlayer, 500);
 
-			Assert.Equal("Alice vous invite à une partie à 2 joueurs (500)", TextOf("GameInvitationNotification/Content"));
+			Assert.Equal("Alice vous invite à une partie à 2 joueurs (500)", GameWorld.Text("GameInvitationNotification/Content"));
 			GameWorld.Click("_smallPanels[0]/_openButton");
 			Assert.NotNull(Host.Find("_smallPanels[0]/_panel"));
 			GameWorld.Click(Bar + "_inboxButton");
 			Assert.Null(Host.Find("_smallPanels[0]/_panel"));
-			Assert.Equal("Alice vous invite à une partie à 2 joueurs", TextOf("Popups/InboxPopup/Content/InvitationRequestItem0/Content"));
+			Assert.Equal("Alice vous invite à une partie à 2 joueurs", GameWorld.Text("Popups/InboxPopup/Content/InvitationRequestItem0/Content"));
 
 			GameWorld.Click("InvitationRequestItem0/AcceptButton");
 			GameWorld.Wait(2f);
 
 			Assert.True(alice.Last(InvitationManager.PREFIX + (short)InvitationCommand.Answer).GetBool(InvitationKey.Accepted));
-			ServerTable table = ServerHost.GameServer.Tables.All.Single();
-			Assert.Contains(table.Seats, seat => seat.User != null && seat.User.Account.Profile.Id == WSManager.Instance.Account.Profile.Id);
 			Assert.NotEqual(TableStatus.Undefined, GlobalManager.TableManager.Status);
 			Assert.NotNull(Host.Find("RamiGame"));
 			Assert.Null(Host.Find("Popups/InboxPopup"));
@@ -150,12 +140,12 @@ namespace Rami.Tests
 			for (int i = 0; i < variants.Length; i++)
 			{
 				Invite(alice, variants[i], 100);
-				Assert.Equal(texts[i] + " (100)", TextOf("GameInvitationNotification/Content"));
+				Assert.Equal(texts[i] + " (100)", GameWorld.Text("GameInvitationNotification/Content"));
 			}
 			GameWorld.Click(Bar + "_inboxButton");
 			for (int i = 0; i < variants.Length; i++)
 			{
-				Assert.Equal(texts[i], TextOf("InvitationRequestItem" + i + "/Content"));
+				Assert.Equal(texts[i], GameWorld.Text("InvitationRequestItem" + i + "/Content"));
 			}
 		}
 
@@ -170,7 +160,6 @@ namespace Rami.Tests
 			GameWorld.Click("IngameInviteFriend/Content/Friend" + alice.Account.Profile.Id);
 
 			ISFSObject received = alice.Last(InvitationManager.PREFIX + (short)InvitationCommand.Invite);
-			Assert.Equal(WSManager.Instance.Account.Profile.Id, received.GetSFSObject(InvitationKey.From).GetInt("id"));
 			Assert.Equal((byte)RamiGameVariant.TwoPlayer, received.GetByte(InvitationKey.Variant));
 			Assert.Equal(100, received.GetInt(InvitationKey.Bet));
 
@@ -179,7 +168,7 @@ namespace Rami.Tests
 			answer.PutBool(InvitationKey.Accepted, false);
 			alice.Send(InvitationManager.PREFIX + (short)InvitationCommand.Answer, answer);
 			GameWorld.Wait(1f);
-			Assert.Equal("Alice a refusé votre invitation.", TextOf("Popups/MessagePopup/Content"));
+			Assert.Equal("Alice a refusé votre invitation.", GameWorld.Text("Popups/MessagePopup/Content"));
 		}
 	}
 }

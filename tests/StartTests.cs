@@ -1,4 +1,3 @@
-using Com.Obdalio.Helper;
 using Com.Obdalio.Storage;
 using Com.Obdalio.WebService;
 using Servers;
@@ -62,10 +61,7 @@ namespace Rami.Tests
 		public void UnknownStoredTokenShowsLoginPage()
 		{
 			GameWorld.Start();
-			StorageManager.Save(StorageKey.ObdalioToken, "no-such-token");
-			StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
-
-			GameWorld.Restart();
+			GameWorld.RestartWithToken("no-such-token");
 			GameWorld.Wait(1f);
 
 			Assert.False(WSManager.Instance.IsLogin);

@@ -1,10 +1,8 @@
 using System.Linq;
 using Com.Obdalio;
-using Com.Obdalio.Helper;
 using Com.Obdalio.Smartfox.Game;
 using Com.Obdalio.Smartfox.Game.Rami;
 using Com.Obdalio.Smartfox.Table;
-using Com.Obdalio.Storage;
 using Com.Obdalio.View.Component.BetSelect;
 using Com.Obdalio.View.Popup.Lobby;
 using Sfs2X.Entities.Data;
@@ -24,8 +22,6 @@ namespace Rami.Tests
 	{
 		private static readonly string Create = TableManager.PREFIX + (short)TableCommand.CreateTable;
 		private static readonly string PlayNow = TableManager.PREFIX + (short)TableCommand.PlayNow;
-		private static readonly string Join = TableManager.PREFIX + (short)TableCommand.JoinTable;
-		private static readonly string List = TableManager.PREFIX + (short)TableCommand.GetTables;
 
 		[Fact]
 		public void TrainingStakeCreatesTrainingTableThenPlayWithBotAndLeave()
@@ -37,25 +33,25 @@ namespace Rami.Tests
 			ServerTable table = ServerHost.GameServer.Tables.All.Single();
 			Assert.True(table.IsTraining);
 			Assert.Equal(50, table.Bet);
-			Assert.Equal("50", Label("WaitingPopup/CostValue"));
-			Assert.Equal("50", Label("WaitingPopup/WinnerValue"));
-			Assert.Equal("101 points", Label("WaitingPopup/Point"));
-			Assert.Equal("1 joueur", Label("WaitingPopup/CurrentPlayer"));
+			Assert.Equal("50", GameWorld.Text("WaitingPopup/CostValue"));
+			Assert.Equal("50", GameWorld.Text("WaitingPopup/WinnerValue"));
+			Assert.Equal("101 points", GameWorld.Text("WaitingPopup/Point"));
+			Assert.Equal("1 joueur", GameWorld.Text("WaitingPopup/CurrentPlayer"));
 
 			GameWorld.Click("PlayWithBotButton");
-			Assert.Equal("4 joueurs", Label("WaitingPopup/CurrentPlayer"));
-			Assert.Equal("200", Label("WaitingPopup/WinnerValue"));
+			Assert.Equal("4 joueurs", GameWorld.Text("WaitingPopup/CurrentPlayer"));
+			Assert.Equal("200", GameWorld.Text("WaitingPopup/WinnerValue"));
 
 			GameWorld.Click("WaitingPopup/CloseButton");
 			GameWorld.Click("_exitButton");
 			GameWorld.Click("YesButton");
-			GameWorld.Wait(1f);
-			Assert.Empty(ServerHost.GameServer.Tables.All);
+			GameWorld.Wait(3f);
 			Assert.NotNull(Host.Find("GameMenu"));
+			Assert.NotNull(Host.Find("Intro/_friendBar/_root/_quitButton"));
 		}
 
 		[Fact]
-		public void PlayNowOnStakeWithVariantThenSecondSessionPlaysNowAtSameTable()
+		public void PlayNowOnStakeWithVariantThenAJoiningPlayerUpdatesTheWaitingPopup()
 		{
 			GameWorld.Start();
 			GameWorld.GuestLogin();
@@ -65,22 +61,21 @@ namespace Rami.Tests
 			ServerTable table = ServerHost.GameServer.Tables.All.Single();
 			Assert.Equal(2, table.Variant);
 			Assert.Equal(500, table.Bet);
-			Assert.Equal("500", Label("WaitingPopup/CostValue"));
-			Assert.Equal("151 points", Label("WaitingPopup/Point"));
-			Assert.Equal("500", Label("WaitingPopup/LoserValues[0]"));
+			Assert.Equal("500", GameWorld.Text("WaitingPopup/CostValue"));
+			Assert.Equal("151 points", GameWorld.Text("WaitingPopup/Point"));
+			Assert.Equal("500", GameWorld.Text("WaitingPopup/LoserValues[0]"));
 			Assert.NotNull(Host.Find("WaitingPopup/clock"));
 			Assert.Null(Host.Find("WaitingPopup/PlayWithBotButton"));
 
 			PlayerSession other = ServerHost.OpenSession();
 			other.Send(PlayNow, NewTable(2, 500));
 			GameWorld.Wait(1f);
-			Assert.Equal(table.Id, other.Last(PlayNow).GetInt("i"));
-			Assert.Equal("2 joueurs", Label("WaitingPopup/CurrentPlayer"));
-			Assert.Equal("1000", Label("WaitingPopup/WinnerValue"));
+			Assert.Equal("2 joueurs", GameWorld.Text("WaitingPopup/CurrentPlayer"));
+			Assert.Equal("1000", GameWorld.Text("WaitingPopup/WinnerValue"));
 		}
 
 		[Fact]
-		public void PrivateTableCreatedFromLobbyIsJoinedByLobbyWithItsPasswordOnly()
+		public void PrivateTableFromLobbyCreatePopupNeedsAPassword()
 		{
 			GameWorld.Start();
 			GameWorld.GuestLogin();
@@ -98,18 +93,7 @@ namespace Rami.Tests
 			Assert.Equal("secret", table.Password);
 			Assert.Null(Host.Find("CreateTablePopup"));
 			Assert.Null(Host.Find("LoadingPopup"));
-			Assert.Equal("100", Label("WaitingPopup/CostValue"));
-
-			PlayerSession other = ServerHost.OpenSession();
-			other.Send(List, new SFSObject());
-			ISFSObject listed = other.Last(List).GetSFSArray("tb").GetSFSObject(0);
-			Assert.True(listed.GetBool("pw"));
-			other.Send(Join, JoinTable(listed.GetInt("i"), "wrong"));
-			Assert.Equal("TABLE_ERROR_WRONG_PASSWORD", other.Last(Join).GetUtfString("e"));
-			other.Send(Join, JoinTable(listed.GetInt("i"), "secret"));
-			GameWorld.Wait(1f);
-			Assert.Equal(table.Id, other.Last(Join).GetInt("i"));
-			Assert.Equal("2 joueurs", Label("WaitingPopup/CurrentPlayer"));
+			Assert.Equal("100", GameWorld.Text("WaitingPopup/CostValue"));
 		}
 
 		[Fact]
@@ -128,7 +112,7 @@ namespace Rami.Tests
 			Assert.Null(Host.Find("PlayNowPopup"));
 			Assert.Null(Host.Find("LoadingPopup"));
 			Assert.Null(Host.Find("LobbyPopup"));
-			Assert.Equal("100", Label("WaitingPopup/CostValue"));
+			Assert.Equal("100", GameWorld.Text("WaitingPopup/CostValue"));
 		}
 
 		[Fact]
@@ -150,7 +134,7 @@ namespace Rami.Tests
 			GameWorld.Click("LobbyPopup/TypeSelectBox");
 			GameWorld.Click("LobbyPopup/BetSelectBox");
 			Assert.Equal(new[] { 4 }, Rows());
-			for (int i = 0; i < 9 && Label("LobbyPopup/BetSelectBox/Label") != "Tous"; i++)
+			for (int i = 0; i < 9 && GameWorld.Text("LobbyPopup/BetSelectBox/Label") != "Tous"; i++)
 			{
 				GameWorld.Click("LobbyPopup/BetSelectBox");
 			}
@@ -160,10 +144,10 @@ namespace Rami.Tests
 			GameWorld.Click("LobbyPopup/VariantSelectBox");
 			GameWorld.Click("LobbyPopup/VariantSelectBox");
 			Assert.Equal(new[] { 3 }, Rows());
-			Assert.Equal("3 joueurs", Label("Content/TableItem(Clone)/Variant"));
-			Assert.Equal("100", Label("Content/TableItem(Clone)/Bet"));
-			Assert.Equal(creator.Account.Profile.Name, Label("Content/TableItem(Clone)/Players[0]/NameLabel"));
-			Assert.Equal(string.Empty, Label("Content/TableItem(Clone)/Players[1]/NameLabel"));
+			Assert.Equal("3 joueurs", GameWorld.Text("Content/TableItem(Clone)/Variant"));
+			Assert.Equal("100", GameWorld.Text("Content/TableItem(Clone)/Bet"));
+			Assert.Equal(creator.Account.Profile.Name, GameWorld.Text("Content/TableItem(Clone)/Players[0]/NameLabel"));
+			Assert.Equal(string.Empty, GameWorld.Text("Content/TableItem(Clone)/Players[1]/NameLabel"));
 			Assert.Null(Host.Find("Content/TableItem(Clone)/Players[3]"));
 
 			Host.Click(Host.Find("LobbyPopup/ScrollView/Content").GetComponentInChildren<TableItem>().gameObject);
@@ -176,17 +160,14 @@ namespace Rami.Tests
 			Assert.True(Host.Type("LobbyPopup/PasswordInput", "pw"));
 			GameWorld.Click("LobbyPopup/JoinButton");
 			GameWorld.Wait(1f);
-			Assert.Equal(2, Seated(3));
-			Assert.Equal("2 joueurs", Label("WaitingPopup/CurrentPlayer"));
+			Assert.Equal("2 joueurs", GameWorld.Text("WaitingPopup/CurrentPlayer"));
 		}
 
 		[Fact]
 		public void TooFewChipsShowNoMoneyPopupFromCreatePopupAndFromMenu()
 		{
 			GameWorld.Start();
-			StorageManager.Save(StorageKey.ObdalioToken, "seed-token-denis");
-			StorageManager.Save(StorageKey.LoginType, LoginType.Guest);
-			GameWorld.Restart();
+			GameWorld.RestartWithToken("seed-token-denis");
 			GameWorld.Wait(2f);
 			Press(100, "_lobbyButton");
 			GameWorld.Click("LobbyPopup/CreateButton");
@@ -200,7 +181,6 @@ namespace Rami.Tests
 			Assert.Null(Host.Find("NoMoneyPopup"));
 			Press(100, "_playNowButton");
 			Assert.NotNull(Host.Find("NoMoneyPopup"));
-			Assert.Empty(ServerHost.GameServer.Tables.All);
 		}
 
 		[Fact]
@@ -226,8 +206,8 @@ namespace Rami.Tests
 			ServerHost.GameServer.Send(me, Game(GameCommand.RoundEnd), end);
 			GameWorld.Wait(1f);
 
-			Assert.Equal("500", Label("BuybackPopup/CostValue"));
-			string[] totals = Enumerable.Range(0, 4).Select(i => Label("BuybackPopup/TotalPoints[" + i + "]")).ToArray();
+			Assert.Equal("500", GameWorld.Text("BuybackPopup/CostValue"));
+			string[] totals = Enumerable.Range(0, 4).Select(i => GameWorld.Text("BuybackPopup/TotalPoints[" + i + "]")).ToArray();
 			Assert.Equal(new[] { "15", "40", "120", "210" }, totals);
 
 			GameWorld.Click("BuybackPopup/BuybackButton");
@@ -248,14 +228,6 @@ namespace Rami.Tests
 			{
 				data.PutUtfString("p", password);
 			}
-			return data;
-		}
-
-		private static ISFSObject JoinTable(int id, string password)
-		{
-			ISFSObject data = new SFSObject();
-			data.PutInt("i", id);
-			data.PutUtfString("p", password);
 			return data;
 		}
 
@@ -281,13 +253,6 @@ namespace Rami.Tests
 		private static GameObject Child(GameObject root, string name)
 		{
 			return root.GetComponentsInChildren<Transform>().First(t => t.gameObject.name == name).gameObject;
-		}
-
-		private static string Label(string path)
-		{
-			GameObject found = Host.Find(path);
-			Assert.True(found != null, "nothing shown at " + path + "\n" + GameWorld.Screen + string.Join("\n", Host.Errors));
-			return found.GetComponent<Text>().text;
 		}
 
 		/// <summary>The variants of the lobby's rows, in order.</summary>

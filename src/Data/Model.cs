@@ -11,8 +11,6 @@ namespace Com.Obdalio.Data
 	{
 		public static readonly Model Instance = new Model();
 
-		private TotemStatus _totem;
-
 		public event EventHandler TotemStatusChangedHandler;
 
 		private Model()
@@ -27,25 +25,6 @@ namespace Com.Obdalio.Data
 
 		public bool HasLogin { get; set; }
 
-		public TotemStatus Totem
-		{
-			get { return _totem; }
-			set
-			{
-				if (_totem != value)
-				{
-					_totem = value;
-					OnTotemStatusChanged();
-				}
-			}
-		}
-
-		protected virtual void OnTotemStatusChanged()
-		{
-			if (TotemStatusChangedHandler != null)
-			{
-				TotemStatusChangedHandler(this, EventArgs.Empty);
-			}
-		}
+		public TotemStatus Totem { get; }
 	}
 }

@@ -5,7 +5,6 @@ using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using Sfs2X.Util;
 using Com.Obdalio.Data;
 
 namespace Com.Obdalio.Smartfox
@@ -48,7 +47,7 @@ namespace Com.Obdalio.Smartfox
 		public event EventHandler ConnectionRefusedHandler;
 		#endregion
 
-		public SmartfoxManager()
+		private SmartfoxManager()
 		{
 		}
 

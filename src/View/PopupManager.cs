@@ -83,6 +83,17 @@ namespace Com.Obdalio.View
 			OnShowPopup(popup);
 		}
 
+		/// <summary>
+		/// Hides every shown popup at once: they belong to the scene that is left.
+		/// </summary>
+		public void HideAllPopups()
+		{
+			foreach (BasePopup popup in _activePopups.ToArray())
+			{
+				HidePopup(popup, false);
+			}
+		}
+
 		public void HidePopup(PopupName name, bool isAnimate = true)
 		{
 			BasePopup popup;

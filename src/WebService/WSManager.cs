@@ -61,7 +61,7 @@ namespace Com.Obdalio.WebService
 		public event EventHandler LogOutHandler;
 		#endregion
 
-		public WSManager()
+		private WSManager()
 		{
 		}
 
@@ -122,7 +122,7 @@ namespace Com.Obdalio.WebService
 					OnConnectionFailed();
 					break;
 				default:
-					OnFailAuthorized(new AuthorizedEventArgs(response.Code));
+					OnFailAuthorized(new AuthorizedEventArgs());
 					break;
 			}
 		}
@@ -246,16 +246,10 @@ namespace Com.Obdalio.WebService
 		#endregion
 
 		/// <summary>
-		/// A login the web service refused, with its code.
+		/// A login the web service refused.
 		/// </summary>
 		public class AuthorizedEventArgs : EventArgs
 		{
-			public AuthorizedEventArgs(ResponseCode code)
-			{
-				Code = code;
-			}
-
-			public ResponseCode Code { get; private set; }
 		}
 	}
 }

@@ -21,6 +21,21 @@ namespace DG.Tweening
             return tween;
         }
 
+        /// <summary>Kills the running tweens of that target; returns how many.</summary>
+        public static int Kill(object targetOrId)
+        {
+            int count = 0;
+            foreach (Tween t in Running)
+            {
+                if (!t.Killed && t.Target == targetOrId)
+                {
+                    t.Killed = true;
+                    count++;
+                }
+            }
+            return count;
+        }
+
         private static void Tick()
         {
             foreach (Tween t in Running.ToArray())

@@ -30,7 +30,7 @@ namespace DG.Tweening
             }));
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return DOTween.Add(new Tweener(target, duration, () =>
             {
@@ -39,7 +39,7 @@ namespace DG.Tweening
             }));
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return DOTween.Add(new Tweener(target, duration, () =>
             {
@@ -48,7 +48,7 @@ namespace DG.Tweening
             }));
         }
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.Add(new Tweener(target, duration, () =>
             {
@@ -57,7 +57,7 @@ namespace DG.Tweening
             }));
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.Add(new Tweener(target, duration, () =>
             {

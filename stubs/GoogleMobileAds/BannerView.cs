@@ -26,7 +26,7 @@ namespace GoogleMobileAds.Api
 				if (string.IsNullOrEmpty(_adUnitId))
 				{
 					MobileAds.Record("BannerView.OnAdFailedToLoad " + _adUnitId);
-					if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
+					if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
 				}
 				else
 				{

@@ -30,7 +30,7 @@ namespace GoogleMobileAds.Api
 				if (string.IsNullOrEmpty(_adUnitId))
 				{
 					MobileAds.Record("InterstitialAd.OnAdFailedToLoad " + _adUnitId);
-					if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
+					if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
 				}
 				else
 				{

@@ -25,40 +25,27 @@ namespace Servers
 		private readonly List<SmartFoxSession> _connected = new List<SmartFoxSession>();
 		private readonly List<ServerUser> _users = new List<ServerUser>();
 		private readonly Dictionary<string, Action<ServerUser, string, ISFSObject>> _extensions = new Dictionary<string, Action<ServerUser, string, ISFSObject>>();
+		private readonly InvitationService _invitations;
+		private readonly ArenaMatchmaking _arena;
 
 		public GameServer(ServerState state)
 		{
 			_state = state;
 			Tables = new TableService(state, this);
-			Invitations = new InvitationService(this);
-			Arena = new ArenaMatchmaking(state, this);
-			AddExtension(TableManager.PREFIX, (user, id, parameters) => Tables.Handle(user, (TableCommand)short.Parse(id), parameters));
-			AddExtension(BaseGameManager.PREFIX, (user, id, parameters) => GameRequests.Add(new RecordedRequest(user.Account.Profile.Id, user.Table == null ? 0 : user.Table.Id, BaseGameManager.PREFIX + id, parameters)));
-			AddExtension(InvitationManager.PREFIX, (user, id, parameters) => Invitations.Handle(user, (InvitationCommand)short.Parse(id), parameters));
-			AddExtension(ChatManager.PREFIX, (user, id, parameters) => RelayChat(user, (ChatCommand)short.Parse(id), parameters));
-			AddExtension(ArenaManager.PREFIX, (user, id, parameters) => Arena.Handle(user, (ArenaCommand)short.Parse(id), parameters));
+			_invitations = new InvitationService(this);
+			_arena = new ArenaMatchmaking(state, this);
+			// Each part gets the requests of its prefix as (the player, the command id after the prefix, the parameters).
+			_extensions[TableManager.PREFIX] = (user, id, parameters) => Tables.Handle(user, (TableCommand)short.Parse(id), parameters);
+			_extensions[BaseGameManager.PREFIX] = (user, id, parameters) => GameRequests.Add(new RecordedRequest(BaseGameManager.PREFIX + id, parameters));
+			_extensions[InvitationManager.PREFIX] = (user, id, parameters) => _invitations.Handle(user, (InvitationCommand)short.Parse(id), parameters);
+			_extensions[ChatManager.PREFIX] = (user, id, parameters) => RelayChat(user, (ChatCommand)short.Parse(id), parameters);
+			_extensions[ArenaManager.PREFIX] = (user, id, parameters) => _arena.Handle(user, (ArenaCommand)short.Parse(id), parameters);
 		}
 
 		public TableService Tables { get; private set; }
 
-		public InvitationService Invitations { get; private set; }
-
-		public ArenaMatchmaking Arena { get; private set; }
-
 		/// <summary>The in-game requests of online tables, in the order they came.</summary>
 		public List<RecordedRequest> GameRequests { get; } = new List<RecordedRequest>();
-
-		/// <summary>A logged-in player leaves (logout, lost connection, server stop): each part lets go of him.</summary>
-		public event EventHandler<ServerUserEventArgs> LogOutHandler;
-
-		/// <summary>
-		/// A part's requests: every extension request whose command starts with the prefix comes to
-		/// the handler as (the player, the command id after the prefix, the parameters).
-		/// </summary>
-		public void AddExtension(string prefix, Action<ServerUser, string, ISFSObject> handler)
-		{
-			_extensions[prefix] = handler;
-		}
 
 		#region ISmartFoxServerEndpoint
 		public bool Connect(SmartFoxSession session)
@@ -101,7 +88,8 @@ namespace Servers
 				return;
 			}
 			Console.Error.WriteLine("[GameServer] " + user.Account.Profile.Id + " -> " + cmd + " " + parameters.GetDump());
-			Tick();
+			// Arena matches not answered in time end before the request is handled.
+			_arena.Tick();
 			foreach (KeyValuePair<string, Action<ServerUser, string, ISFSObject>> extension in _extensions)
 			{
 				if (cmd.StartsWith(extension.Key, StringComparison.Ordinal))
@@ -122,12 +110,6 @@ namespace Servers
 			}
 		}
 		#endregion
-
-		/// <summary>Ends what runs out on the clock (arena matches not answered in time).</summary>
-		public void Tick()
-		{
-			Arena.Tick();
-		}
 
 		/// <summary>Closes every connection from the server's side: each client sees its connection go.</summary>
 		public void Stop()
@@ -156,19 +138,10 @@ namespace Servers
 
 		private void LogOut(ServerUser user)
 		{
-			Arena.Remove(user);
-			Invitations.Remove(user);
+			_arena.Remove(user);
+			_invitations.Remove(user);
 			Tables.Remove(user);
-			OnLogOut(new ServerUserEventArgs(user));
 			_users.Remove(user);
-		}
-
-		protected virtual void OnLogOut(ServerUserEventArgs e)
-		{
-			if (LogOutHandler != null)
-			{
-				LogOutHandler(this, e);
-			}
 		}
 		#endregion
 
@@ -227,29 +200,15 @@ namespace Servers
 		public ServerTable Table { get; set; }
 	}
 
-	public class ServerUserEventArgs : EventArgs
-	{
-		public ServerUserEventArgs(ServerUser user)
-		{
-			User = user;
-		}
-
-		public ServerUser User { get; private set; }
-	}
-
 	/// <summary>An in-game request of an online table, kept as it came.</summary>
 	public class RecordedRequest
 	{
-		public RecordedRequest(int accountId, int tableId, string command, ISFSObject parameters)
+		public RecordedRequest(string command, ISFSObject parameters)
 		{
-			AccountId = accountId;
-			TableId = tableId;
 			Command = command;
 			Parameters = parameters;
 		}
 
-		public int AccountId { get; private set; }
-		public int TableId { get; private set; }
 		public string Command { get; private set; }
 		public ISFSObject Parameters { get; private set; }
 	}

@@ -14,6 +14,8 @@ namespace Servers
 	public class PlayerSession
 	{
 		private readonly SmartFox _client;
+		/// <summary>Every extension response the server sent to this session, in order.</summary>
+		private readonly List<Received> _received = new List<Received>();
 
 		internal PlayerSession(ServerAccount account)
 		{
@@ -21,10 +23,7 @@ namespace Servers
 			// Events come at once, in the order the server sends them.
 			_client = new SmartFox();
 			_client.ThreadSafeMode = false;
-			_client.AddEventListener(SFSEvent.LOGIN, evt => IsLoggedIn = true);
-			_client.AddEventListener(SFSEvent.LOGIN_ERROR, evt => LoginError = (string)evt.Params["errorMessage"]);
-			_client.AddEventListener(SFSEvent.CONNECTION_LOST, evt => IsLoggedIn = false);
-			_client.AddEventListener(SFSEvent.EXTENSION_RESPONSE, evt => Received.Add(new Received((string)evt.Params["cmd"], (ISFSObject)evt.Params["params"])));
+			_client.AddEventListener(SFSEvent.EXTENSION_RESPONSE, evt => _received.Add(new Received((string)evt.Params["cmd"], (ISFSObject)evt.Params["params"])));
 			_client.Connect(Model.Instance.GameConfiguration.SmartfoxHost, Model.Instance.GameConfiguration.SmartfoxPort);
 			ISFSObject login = new SFSObject();
 			login.PutUtfString(SmartfoxLoginKey.Token, account.Token);
@@ -33,14 +32,6 @@ namespace Servers
 
 		/// <summary>The account the session is logged in with (its Profile.Id is the id others invite).</summary>
 		public ServerAccount Account { get; private set; }
-
-		public bool IsLoggedIn { get; private set; }
-
-		/// <summary>The server's message when it refused the login; null otherwise.</summary>
-		public string LoginError { get; private set; }
-
-		/// <summary>Every extension response the server sent to this session, in order.</summary>
-		public List<Received> Received { get; } = new List<Received>();
 
 		/// <summary>Sends an extension request, e.g. TableManager.PREFIX + (short)TableCommand.PlayNow.</summary>
 		public void Send(string command, ISFSObject parameters)
@@ -51,27 +42,21 @@ namespace Servers
 		/// <summary>The last response with this command, or null.</summary>
 		public ISFSObject Last(string command)
 		{
-			Received last = Received.FindLast(received => received.Command == command);
+			Received last = _received.FindLast(received => received.Command == command);
 			return last == null ? null : last.Parameters;
 		}
 
-		/// <summary>Closes the connection from the client's side.</summary>
-		public void Close()
+		/// <summary>One extension response the session got: its command and parameters.</summary>
+		private class Received
 		{
-			_client.Disconnect();
-		}
-	}
+			public Received(string command, ISFSObject parameters)
+			{
+				Command = command;
+				Parameters = parameters;
+			}
 
-	/// <summary>One extension response a PlayerSession got: its command and parameters.</summary>
-	public class Received
-	{
-		public Received(string command, ISFSObject parameters)
-		{
-			Command = command;
-			Parameters = parameters;
+			public string Command { get; private set; }
+			public ISFSObject Parameters { get; private set; }
 		}
-
-		public string Command { get; private set; }
-		public ISFSObject Parameters { get; private set; }
 	}
 }

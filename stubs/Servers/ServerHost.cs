@@ -4,7 +4,7 @@
 // the Unity stand-in's web handlers), the game server under GameConfig's SmartfoxHost and
 // SmartfoxPort (through the Sfs2X stand-in's server registry). No game logic of ours.
 //
-//   ServerHost.Start();                 // seed: ServerHost.SeedPath, or the argument
+//   ServerHost.Start();                 // seed: ServerHost.SeedPath
 //   ServerHost.StopGameServer();        // the client sees its connection go; StartGameServer() brings it back
 //   PlayerSession other = ServerHost.OpenSession();   // another player, driven by the run
 //   ServerHost.Stop();
@@ -20,9 +20,12 @@ namespace Servers
 	public static class ServerHost
 	{
 		/// <summary>Environment variable naming the seed file in place of seed.json.</summary>
-		public const string SeedPathVariable = "RAMI_SERVERS_SEED";
+		private const string SeedPathVariable = "RAMI_SERVERS_SEED";
 		/// <summary>Environment variable naming the account store file; empty keeps the accounts in memory only.</summary>
-		public const string AccountStorePathVariable = "RAMI_SERVERS_ACCOUNTS";
+		private const string AccountStorePathVariable = "RAMI_SERVERS_ACCOUNTS";
+
+		private static WebService _webService;
+		private static bool _isGameServerRunning;
 
 		static ServerHost()
 		{
@@ -46,20 +49,16 @@ namespace Servers
 
 		public static GameServer GameServer { get; private set; }
 
-		public static WebService WebService { get; private set; }
-
-		public static bool IsGameServerRunning { get; private set; }
-
-		/// <summary>Starts the web service, the image host and the game server from the seed.</summary>
-		public static void Start(string seedPath = null)
+		/// <summary>Starts the web service, the image host and the game server from the seed at SeedPath.</summary>
+		public static void Start()
 		{
 			Stop();
 			GameConfig config = Model.Instance.GameConfiguration;
-			State = ServerState.Load(seedPath ?? SeedPath, AccountStorePath);
-			WebService = new WebService(State, config.WebServiceHost);
+			State = ServerState.Load(SeedPath, AccountStorePath);
+			_webService = new WebService(State, config.WebServiceHost);
 			// While stopped, the handlers answer nothing (the client sees a failed request).
-			Host.RegisterWebHandler(config.WebServiceHost, request => WebService == null ? null : WebService.Handle(request));
-			Host.RegisterWebHandler(config.ImageHost, request => WebService == null ? null : ImageService.Handle(request));
+			Host.RegisterWebHandler(config.WebServiceHost, request => _webService == null ? null : _webService.Handle(request));
+			Host.RegisterWebHandler(config.ImageHost, request => _webService == null ? null : ImageService.Handle(request));
 			GameServer = new GameServer(State);
 			StartGameServer();
 		}
@@ -73,7 +72,7 @@ namespace Servers
 			StopGameServer();
 			State = null;
 			GameServer = null;
-			WebService = null;
+			_webService = null;
 		}
 
 		/// <summary>Registers the game server again (after StopGameServer): connections succeed again.</summary>
@@ -81,7 +80,7 @@ namespace Servers
 		{
 			GameConfig config = Model.Instance.GameConfiguration;
 			SmartFoxServerRegistry.Register(config.SmartfoxHost, config.SmartfoxPort, GameServer);
-			IsGameServerRunning = true;
+			_isGameServerRunning = true;
 		}
 
 		/// <summary>
@@ -90,14 +89,14 @@ namespace Servers
 		/// </summary>
 		public static void StopGameServer()
 		{
-			if (!IsGameServerRunning)
+			if (!_isGameServerRunning)
 			{
 				return;
 			}
 			GameConfig config = Model.Instance.GameConfiguration;
 			SmartFoxServerRegistry.Unregister(config.SmartfoxHost, config.SmartfoxPort);
 			GameServer.Stop();
-			IsGameServerRunning = false;
+			_isGameServerRunning = false;
 		}
 
 		/// <summary>

@@ -51,7 +51,7 @@ namespace Servers
 			return string.IsNullOrEmpty(token) ? null : Accounts.Find(account => account.Token == token);
 		}
 
-		public ServerAccount FindById(int id)
+		private ServerAccount FindById(int id)
 		{
 			return Accounts.Find(account => account.Profile.Id == id);
 		}

@@ -17,10 +17,10 @@ namespace Servers
 	public class TableService
 	{
 		/// <summary>Language keys of a refused join ("e").</summary>
-		public const string ErrorNotFound = "TABLE_ERROR_NOT_FOUND";
-		public const string ErrorFull = "TABLE_ERROR_FULL";
-		public const string ErrorWrongPassword = "TABLE_ERROR_WRONG_PASSWORD";
-		public const string ErrorNoMoney = "NO_MONEY_POPUP_CONTENT";
+		private const string ErrorNotFound = "TABLE_ERROR_NOT_FOUND";
+		private const string ErrorFull = "TABLE_ERROR_FULL";
+		private const string ErrorWrongPassword = "TABLE_ERROR_WRONG_PASSWORD";
+		private const string ErrorNoMoney = "NO_MONEY_POPUP_CONTENT";
 
 		private readonly ServerState _state;
 		private readonly GameServer _server;

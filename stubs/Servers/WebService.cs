@@ -35,35 +35,22 @@ namespace Servers
 			_publicPaths[WSPath.TokenLogin] = TokenLogin;
 			_accountPaths[WSPath.Bonus] = GetBonus;
 			_accountPaths[WSPath.ArenaList] = ArenaListOf;
-			_accountPaths[WSPath.ArenaAccounts] = (query, account) => new WebAnswer(ResponseCode.Ok, new ArenaAccountList { Accounts = account.ArenaAccounts });
+			AddAccountPath(WSPath.ArenaAccounts, account => new ArenaAccountList { Accounts = account.ArenaAccounts });
 			_accountPaths[WSPath.ArenaRanks] = ArenaOwnRanks;
 			_accountPaths[WSPath.ArenaJoin] = ArenaJoin;
 			_accountPaths[WSPath.ArenaClaim] = ArenaClaim;
-			_accountPaths[WSPath.ArenaMedal] = (query, account) => new WebAnswer(ResponseCode.Ok, new ArenaMedalList { Medals = _state.Seed.Medals });
-			_accountPaths[WSPath.ArenaStatistics] = (query, account) => new WebAnswer(ResponseCode.Ok, new ArenaStatisticList { StatisticList = _state.Seed.ArenaStatistics.ToDictionary(statistic => statistic.ArenaId) });
+			AddAccountPath(WSPath.ArenaMedal, account => new ArenaMedalList { Medals = _state.Seed.Medals });
+			AddAccountPath(WSPath.ArenaStatistics, account => new ArenaStatisticList { StatisticList = _state.Seed.ArenaStatistics.ToDictionary(statistic => statistic.ArenaId) });
 			_accountPaths[WSPath.ArenaLastSeasonTopRank] = ArenaLastSeason;
 			_accountPaths[WSPath.ArenaCurrentSeasonTopRank] = ArenaTopRank;
 			_accountPaths[WSPath.ArenaCurrentSeasonLeaderboard] = ArenaLeaderboard;
 			InboxService.Register(this, state);
 		}
 
-		/// <summary>Another part's path that needs the player's token; it answers Ok with its data.</summary>
+		/// <summary>A path that needs the player's token (InboxService's too); it answers Ok with its data.</summary>
 		public void AddAccountPath(string path, Func<ServerAccount, object> data)
 		{
 			_accountPaths[path] = (query, account) => new WebAnswer(ResponseCode.Ok, data(account));
-		}
-
-		/// <summary>
-		/// Another part's path that needs the player's token, with the request's query fields; it
-		/// answers with the Response's code and data.
-		/// </summary>
-		public void AddAccountPath(string path, Func<NameValueCollection, ServerAccount, Response> answer)
-		{
-			_accountPaths[path] = (query, account) =>
-			{
-				Response response = answer(query, account);
-				return new WebAnswer(response.Code, response.Data);
-			};
 		}
 
 		/// <summary>The handler of the URLs under the web service's base.</summary>

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using Sfs2X.Core;
-using Sfs2X.Entities.Data;
 using Sfs2X.InProcess;
 using Sfs2X.Requests;
 using Sfs2X.Util;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (AudioClip, AudioSource), written from their callers: clips are blank and
-// a source only records what it was told to play; nothing is heard.
+// a source only keeps its clip and loop flag; nothing is heard.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object

@@ -84,7 +84,7 @@ namespace UnityEngine
             Engine.Frame();
         }
 
-        public static void AdvanceFrames(int count)
+        private static void AdvanceFrames(int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -188,7 +188,7 @@ namespace UnityEngine
             return Type(go, text);
         }
 
-        public static bool Type(GameObject go, string text)
+        private static bool Type(GameObject go, string text)
         {
             InputField input = go != null ? go.GetComponentInChildren<InputField>() : null;
             if (input == null)

@@ -1,7 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.Object), written from its callers: destroyed objects compare
 // equal to null, Destroy takes effect at the end of the frame, Instantiate deep-copies a hierarchy.
-using System;
-
 namespace UnityEngine
 {
     public class Object
@@ -32,11 +30,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object exists)
-        {
-            return exists != null;
         }
 
         public override bool Equals(object other)

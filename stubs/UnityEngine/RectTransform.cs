@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public Rect rect
         {
-            get { return new Rect(-m_SizeDelta.x / 2f, -m_SizeDelta.y / 2f, m_SizeDelta.x, m_SizeDelta.y); }
+            get { return new Rect { width = m_SizeDelta.x, height = m_SizeDelta.y }; }
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.Resources), written from its callers: a path gives the
-// prefab the host registered for it (Host.RegisterPrefab), built once as an inactive asset, or a text
+// prefab the host registered for it (Host.RegisterPrefab), built once as an asset that never wakes, or a text
 // file of the game's resource folder (AppContext.BaseDirectory/Resources) as a TextAsset.
 using System;
 using System.IO;

@@ -1,18 +1,15 @@
 // Stand-in for Unity's engine (Texture, Texture2D, Sprite, TextAsset and the texture
-// settings), written from their callers: plain holders, nothing is drawn or played.
+// settings), written from their callers: plain holders, nothing is drawn.
 namespace UnityEngine
 {
     public enum TextureWrapMode
     {
-        Repeat,
         Clamp
     }
 
     public enum FilterMode
     {
-        Point,
-        Bilinear,
-        Trilinear
+        Bilinear
     }
 
     public class Texture : Object

@@ -36,10 +36,5 @@ namespace UnityEngine
         {
             return x.GetHashCode() ^ (y.GetHashCode() << 2);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")";
-        }
     }
 }

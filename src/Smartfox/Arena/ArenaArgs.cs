@@ -97,31 +97,13 @@ namespace Com.Obdalio.Smartfox.Arena
 
 	public class ArenaStartedArgs : EventArgs
 	{
-		public ArenaStartedArgs(int arenaId)
-		{
-			ArenaId = arenaId;
-		}
-
-		public int ArenaId { get; private set; }
 	}
 
 	public class ArenaClosedArgs : EventArgs
 	{
-		public ArenaClosedArgs(int arenaId)
-		{
-			ArenaId = arenaId;
-		}
-
-		public int ArenaId { get; private set; }
 	}
 
 	public class ArenaEndedArgs : EventArgs
 	{
-		public ArenaEndedArgs(int arenaId)
-		{
-			ArenaId = arenaId;
-		}
-
-		public int ArenaId { get; private set; }
 	}
 }

@@ -165,13 +165,13 @@ namespace Com.Obdalio.Smartfox.Arena
 					OnPlayerStreakMax();
 					break;
 				case ArenaCommand.ArenaStarted:
-					OnArenaStarted(new ArenaStartedArgs(param.GetInt(ArenaKey.ArenaId)));
+					OnArenaStarted(new ArenaStartedArgs());
 					break;
 				case ArenaCommand.ArenaClosed:
-					OnArenaClosed(new ArenaClosedArgs(param.GetInt(ArenaKey.ArenaId)));
+					OnArenaClosed(new ArenaClosedArgs());
 					break;
 				case ArenaCommand.ArenaEnded:
-					OnArenaEnded(new ArenaEndedArgs(param.GetInt(ArenaKey.ArenaId)));
+					OnArenaEnded(new ArenaEndedArgs());
 					break;
 				case ArenaCommand.StatusCheck:
 					StatusCheckArgs status = new StatusCheckArgs(param);

@@ -56,7 +56,6 @@ namespace Com.Obdalio.Smartfox.Game
 		{
 			UserInfoData = new UserInfo();
 			UserInfoData.Name = name;
-			UserInfoData.Gender = gender;
 			IsNPC = false;
 			HasData = true;
 		}

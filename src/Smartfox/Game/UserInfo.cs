@@ -13,7 +13,6 @@ namespace Com.Obdalio.Smartfox.Game
 		public int AccountId;
 		public string Name;
 		public int Avatar;
-		public Gender Gender;
 
 		/// <summary>
 		/// A player's data as the server (or the offline server, for an NPC) sends it, with the

@@ -4,15 +4,14 @@ using Com.Obdalio.WebService.Account;
 namespace Com.Obdalio.Smartfox.Invitation
 {
 	/// <summary>
-	/// A game invitation received from another player: the variant and bet of the inviter's table,
-	/// its password (empty when none) and the inviter's profile.
+	/// A game invitation received from another player: the variant and bet of the inviter's table
+	/// and the inviter's profile.
 	/// </summary>
 	public class Invitation
 	{
 		public int Id;
 		public sbyte Variant;
 		public int Bet;
-		public string Password;
 		public Profile Profile;
 
 		public static Invitation Parse(ISFSObject param)
@@ -21,7 +20,6 @@ namespace Com.Obdalio.Smartfox.Invitation
 			invitation.Id = param.GetInt(InvitationKey.Id);
 			invitation.Variant = (sbyte)param.GetByte(InvitationKey.Variant);
 			invitation.Bet = param.GetInt(InvitationKey.Bet);
-			invitation.Password = param.ContainsKey(InvitationKey.Password) ? param.GetUtfString(InvitationKey.Password) : string.Empty;
 			invitation.Profile = Profile.Parse(param.GetSFSObject(InvitationKey.From));
 			return invitation;
 		}

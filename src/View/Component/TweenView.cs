@@ -14,7 +14,7 @@ namespace Com.Obdalio.View.Component
 		/// </summary>
 		public static TweenItem MoveY(Transform target, float y, float duration, bool isLocal)
 		{
-			return new TweenItem(() => isLocal ? (Tween)target.DOLocalMoveY(y, duration) : target.DOMoveY(y, duration));
+			return new TweenItem(() => isLocal ? (Tween)target.DOLocalMoveY(y, duration) : target.DOMoveY(y, duration), target);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace Com.Obdalio.View.Component
 		/// </summary>
 		public static TweenItem Move(this Transform target, Vector3 position, float duration, bool isLocal, Action<TweenItem> onComplete)
 		{
-			TweenItem item = new TweenItem(() => isLocal ? (Tween)target.DOLocalMove(position, duration) : target.DOMove(position, duration));
+			TweenItem item = new TweenItem(() => isLocal ? (Tween)target.DOLocalMove(position, duration) : target.DOMove(position, duration), target);
 			return item.SetOnComplete(onComplete);
 		}
 
@@ -33,7 +33,7 @@ namespace Com.Obdalio.View.Component
 		/// </summary>
 		public static TweenItem FadeOut(Transform target, float duration)
 		{
-			return new TweenItem(() => target.GetComponentInChildren<CanvasGroup>(true).DOFade(0f, duration));
+			return new TweenItem(() => target.GetComponentInChildren<CanvasGroup>(true).DOFade(0f, duration), target);
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace Com.Obdalio.View.Notification
 		private GameObject _root;
 		private GameInvitationNotification _gameInvitation;
 
-		public NotificationManager()
+		private NotificationManager()
 		{
 		}
 

@@ -193,7 +193,7 @@ namespace Com.Obdalio.WebService.Arena
 			{
 				if (!_arenas.Exists(item => item.Id == arena.Id))
 				{
-					OnArenaRemoved(new ArenaRemovedArgs(arena.Id));
+					OnArenaRemoved(new ArenaRemovedArgs());
 					if (arena.Id == previousId)
 					{
 						OnActiveArenaRemoved();

@@ -6,6 +6,5 @@ namespace Com.Obdalio.WebService.Mail
 	public class Mail
 	{
 		public int Id { get; set; }
-		public string Content { get; set; }
 	}
 }

@@ -12,8 +12,8 @@
 // - The server answers through the session: SendLogin / SendLoginError / SendExtensionResponse
 //   (also to other sessions it holds, to relay). Each call queues the event on that client; the
 //   game sees it at its next ProcessEvents.
-// - session.Drop(reason) closes the session from the server side: the client gets CONNECTION_LOST
-//   with that reason (default "unknown"); endpoint.Disconnect is not called for it.
+// - session.Drop() closes the session from the server side: the client gets CONNECTION_LOST
+//   with reason "unknown"; endpoint.Disconnect is not called for it.
 // - SmartFox.Disconnect() closes it from the client side: endpoint.Disconnect(session) is called
 //   and the client gets CONNECTION_LOST with reason "manual".
 // - Once closed, a session ignores whatever the server still sends to it.

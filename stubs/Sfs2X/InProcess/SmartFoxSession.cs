@@ -3,7 +3,6 @@
 // See SmartFoxServerRegistry.cs for the whole seam.
 using System.Collections.Generic;
 using Sfs2X.Core;
-using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Util;
 
@@ -11,25 +10,20 @@ namespace Sfs2X.InProcess
 {
 	public class SmartFoxSession
 	{
-		private static int _lastId;
 		private readonly SmartFox _client;
 
 		internal SmartFoxSession(SmartFox client)
 		{
 			_client = client;
-			Id = ++_lastId;
 			IsConnected = true;
 		}
 
-		/// <summary>Unique in the process, from 1.</summary>
-		public int Id { get; private set; }
-
 		public bool IsConnected { get; private set; }
 
-		/// <summary>Answers a login: the client gets LOGIN with "user" = SFSUser(userId, userName) and "data".</summary>
+		/// <summary>Answers a login: the client gets LOGIN with "data" (the game reads no "user").</summary>
 		public void SendLogin(int userId, string userName, ISFSObject data)
 		{
-			Push(SFSEvent.LOGIN, new Dictionary<string, object> { { "user", new SFSUser(userId, userName) }, { "data", Copy(data) ?? new SFSObject() } });
+			Push(SFSEvent.LOGIN, new Dictionary<string, object> { { "data", Copy(data) ?? new SFSObject() } });
 		}
 
 		/// <summary>Refuses a login: the client gets LOGIN_ERROR with "errorMessage" and "errorCode".</summary>
@@ -44,13 +38,13 @@ namespace Sfs2X.InProcess
 			Push(SFSEvent.EXTENSION_RESPONSE, new Dictionary<string, object> { { "cmd", cmd }, { "params", Copy(parameters) ?? new SFSObject() } });
 		}
 
-		/// <summary>The server closes the connection: the client gets CONNECTION_LOST with this reason.</summary>
-		public void Drop(string reason = ClientDisconnectionReason.UNKNOWN)
+		/// <summary>The server closes the connection: the client gets CONNECTION_LOST with reason "unknown".</summary>
+		public void Drop()
 		{
 			if (IsConnected)
 			{
 				IsConnected = false;
-				_client.Enqueue(SFSEvent.CONNECTION_LOST, new Dictionary<string, object> { { "reason", reason } });
+				_client.Enqueue(SFSEvent.CONNECTION_LOST, new Dictionary<string, object> { { "reason", ClientDisconnectionReason.UNKNOWN } });
 			}
 		}
 

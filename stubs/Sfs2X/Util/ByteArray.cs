@@ -10,7 +10,5 @@ namespace Sfs2X.Util
 		}
 
 		public byte[] Bytes { get; private set; }
-
-		public int Length { get { return Bytes.Length; } }
 	}
 }

@@ -6,12 +6,6 @@ namespace Com.Obdalio.Smartfox.Game.Common
 	{
 		public PlayerActiveEventArgs(PlayerActiveMessage message)
 		{
-			Message = message;
-		}
-
-		public PlayerActiveMessage Message {
-			get;
-			private set;
 		}
 	}
 }

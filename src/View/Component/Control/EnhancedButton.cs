@@ -32,26 +32,20 @@ namespace Com.Obdalio.View.Component.Control
 		{
 			if (isActiveAndEnabled && IsEnable)
 			{
-				OnClick(eventData);
+				OnClick();
 			}
 		}
 
-		protected virtual void OnClick(PointerEventData eventData)
+		protected virtual void OnClick()
 		{
 			if (ClickHandler != null)
 			{
-				ClickHandler(this, new PointerEventDataEventArgs(eventData));
+				ClickHandler(this, new PointerEventDataEventArgs());
 			}
 		}
 
 		public class PointerEventDataEventArgs : EventArgs
 		{
-			public PointerEventDataEventArgs(PointerEventData eventData)
-			{
-				EventData = eventData;
-			}
-
-			public PointerEventData EventData { get; private set; }
 		}
 	}
 }

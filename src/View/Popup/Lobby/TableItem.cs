@@ -21,11 +21,6 @@ namespace Com.Obdalio.View.Popup.Lobby
 			private set;
 		}
 
-		public int Index {
-			get;
-			set;
-		}
-
 		public virtual void UpdateData(Table data)
 		{
 			Table = data;
@@ -47,10 +42,6 @@ namespace Com.Obdalio.View.Popup.Lobby
 		{
 			ClickHandler = null;
 			Destroy(gameObject);
-		}
-
-		public void OnDeactive()
-		{
 		}
 	}
 }

@@ -8,16 +8,11 @@ namespace Sfs2X.Entities.Data
 	{
 		bool ContainsKey(string key);
 		string[] GetKeys();
-		int Size();
 		string GetDump();
 
 		void PutBool(string key, bool val);
 		void PutByte(string key, byte val);
-		void PutShort(string key, short val);
 		void PutInt(string key, int val);
-		void PutLong(string key, long val);
-		void PutFloat(string key, float val);
-		void PutDouble(string key, double val);
 		void PutUtfString(string key, string val);
 		void PutByteArray(string key, ByteArray val);
 		void PutShortArray(string key, short[] val);
@@ -30,9 +25,6 @@ namespace Sfs2X.Entities.Data
 		byte GetByte(string key);
 		short GetShort(string key);
 		int GetInt(string key);
-		long GetLong(string key);
-		float GetFloat(string key);
-		double GetDouble(string key);
 		string GetUtfString(string key);
 		ByteArray GetByteArray(string key);
 		short[] GetShortArray(string key);

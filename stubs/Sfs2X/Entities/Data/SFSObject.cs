@@ -12,11 +12,6 @@ namespace Sfs2X.Entities.Data
 	{
 		private readonly Dictionary<string, object> _data = new Dictionary<string, object>();
 
-		public static SFSObject NewInstance()
-		{
-			return new SFSObject();
-		}
-
 		#region Keys
 
 		public bool ContainsKey(string key)
@@ -29,19 +24,9 @@ namespace Sfs2X.Entities.Data
 			return _data.Keys.ToArray();
 		}
 
-		public int Size()
-		{
-			return _data.Count;
-		}
-
 		public string GetDump()
 		{
 			return "{" + string.Join(", ", _data.Select(pair => pair.Key + "=" + SFSValue.Dump(pair.Value))) + "}";
-		}
-
-		public override string ToString()
-		{
-			return GetDump();
 		}
 
 		#endregion
@@ -50,11 +35,7 @@ namespace Sfs2X.Entities.Data
 
 		public void PutBool(string key, bool val) { _data[key] = val; }
 		public void PutByte(string key, byte val) { _data[key] = val; }
-		public void PutShort(string key, short val) { _data[key] = val; }
 		public void PutInt(string key, int val) { _data[key] = val; }
-		public void PutLong(string key, long val) { _data[key] = val; }
-		public void PutFloat(string key, float val) { _data[key] = val; }
-		public void PutDouble(string key, double val) { _data[key] = val; }
 		public void PutUtfString(string key, string val) { _data[key] = val; }
 		public void PutByteArray(string key, ByteArray val) { _data[key] = val; }
 		public void PutShortArray(string key, short[] val) { _data[key] = val; }
@@ -71,9 +52,6 @@ namespace Sfs2X.Entities.Data
 		public byte GetByte(string key) { return Get<byte>(key); }
 		public short GetShort(string key) { return Get<short>(key); }
 		public int GetInt(string key) { return Get<int>(key); }
-		public long GetLong(string key) { return Get<long>(key); }
-		public float GetFloat(string key) { return Get<float>(key); }
-		public double GetDouble(string key) { return Get<double>(key); }
 		public string GetUtfString(string key) { return Get<string>(key); }
 		public ByteArray GetByteArray(string key) { return Get<ByteArray>(key); }
 		public short[] GetShortArray(string key) { return Get<short[]>(key); }

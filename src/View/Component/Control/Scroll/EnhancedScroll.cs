@@ -30,7 +30,7 @@ namespace Com.Obdalio.View.Component.Control.Scroll
 		}
 
 		/// <summary>
-		/// Shows size items: the items shown before go back to the pool (OnDeactive), then each data
+		/// Shows size items: the items shown before go back to the pool, then each data
 		/// index gets a pooled item of its type, or a new one from the delegate, filled by the
 		/// delegate.
 		/// </summary>
@@ -38,7 +38,6 @@ namespace Com.Obdalio.View.Component.Control.Scroll
 		{
 			for (int i = 0; i < _items.Count; i++)
 			{
-				_items[i].OnDeactive();
 				ItemObject(_items[i]).SetActive(false);
 				_pool.Add(_items[i]);
 			}
@@ -56,7 +55,6 @@ namespace Com.Obdalio.View.Component.Control.Scroll
 				GameObject itemObject = ItemObject(item);
 				itemObject.transform.SetAsLastSibling();
 				itemObject.SetActive(true);
-				item.Index = i;
 				_items.Add(item);
 				_delegate.SetData(this, item, i);
 			}
@@ -99,7 +97,6 @@ namespace Com.Obdalio.View.Component.Control.Scroll
 		{
 			for (int i = 0; i < _items.Count; i++)
 			{
-				_items[i].OnDeactive();
 				_items[i].Dispose();
 			}
 			for (int i = 0; i < _pool.Count; i++)
