@@ -120,15 +120,13 @@ namespace Rami.Tests
 			Assert.Equal(1, stops);
 			Assert.False(arena.CancelFindMatch());
 
-			// Through the popup's buttons, then an answer after the match's time.
+			// Through the popup's buttons, then the match's time running out unanswered.
 			GameWorld.Click("FindMatchBtn");
 			GameWorld.Click("CancelBtn");
 			Assert.False(arena.IsFindingMatch);
 			Assert.Equal(2, stops);
 			GameWorld.Click("FindMatchBtn");
-			GameWorld.Wait(10f);
-			Assert.True(arena.ReplyForFindingMatch(true, ready.GroupId));
-			GameWorld.Wait(0.5f);
+			GameWorld.Wait(10.5f);
 			Assert.Equal(1, timeOuts);
 			Assert.False(arena.IsFindingMatch);
 			Assert.False(Active("ArenaMatchReadyPopup"));

@@ -2,7 +2,7 @@
 // player with an open account in a started arena. Find -> finding started and, at once, a match
 // ready with a group (the player and bots) and the seed's time to answer; accept -> accepted with
 // the streak and the next prize, finding stopped, and the arena table joined; decline or cancel ->
-// finding stopped; the time running out (seen before each request) -> time out.
+// finding stopped; the time running out (seen every frame) -> time out.
 // Ids and keys are the client's (ArenaCommand, ArenaKey). No game logic of ours.
 using System.Collections.Generic;
 using System.Linq;

@@ -79,6 +79,12 @@ namespace Servers
 			SendParameters(loggedIn);
 		}
 
+		/// <summary>Every frame: arena matches not answered in time end.</summary>
+		public void Tick()
+		{
+			_arena.Tick();
+		}
+
 		public void Extension(SmartFoxSession session, string cmd, ISFSObject parameters)
 		{
 			ServerUser user = _users.Find(u => u.Session == session);
@@ -88,8 +94,6 @@ namespace Servers
 				return;
 			}
 			Console.Error.WriteLine("[GameServer] " + user.Account.Profile.Id + " -> " + cmd + " " + parameters.GetDump());
-			// Arena matches not answered in time end before the request is handled.
-			_arena.Tick();
 			foreach (KeyValuePair<string, Action<ServerUser, string, ISFSObject>> extension in _extensions)
 			{
 				if (cmd.StartsWith(extension.Key, StringComparison.Ordinal))

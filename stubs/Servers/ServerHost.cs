@@ -60,6 +60,7 @@ namespace Servers
 			Host.RegisterWebHandler(config.WebServiceHost, request => _webService == null ? null : _webService.Handle(request));
 			Host.RegisterWebHandler(config.ImageHost, request => _webService == null ? null : ImageService.Handle(request));
 			GameServer = new GameServer(State);
+			Host.Ticked += GameServer.Tick;
 			StartGameServer();
 		}
 
@@ -70,6 +71,7 @@ namespace Servers
 				return;
 			}
 			StopGameServer();
+			Host.Ticked -= GameServer.Tick;
 			State = null;
 			GameServer = null;
 			_webService = null;

@@ -28,6 +28,13 @@ namespace UnityEngine
             set { Application.DataPath = value; }
         }
 
+        /// <summary>Raised once a frame, after the frame's scripts: the server stand-ins' clock.</summary>
+        public static event Action Ticked
+        {
+            add { Engine.Ticked += value; }
+            remove { Engine.Ticked -= value; }
+        }
+
         /// <summary>Errors and exceptions logged since the last Reset.</summary>
         public static IReadOnlyList<string> Errors
         {
