@@ -75,7 +75,7 @@ namespace Servers
 			ServerUser loggedIn = new ServerUser(session, account);
 			_users.Add(loggedIn);
 			Console.Error.WriteLine("[GameServer] login " + account.Profile.Id + " " + account.Profile.Name);
-			session.SendLogin(account.Profile.Id, account.Profile.Name, new SFSObject());
+			session.SendLogin();
 			SendParameters(loggedIn);
 		}
 

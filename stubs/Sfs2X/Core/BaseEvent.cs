@@ -26,7 +26,7 @@ namespace Sfs2X.Core
 		public const string CONNECTION = "connection";
 		/// <summary>Params: "reason" (string, a ClientDisconnectionReason).</summary>
 		public const string CONNECTION_LOST = "connectionLost";
-		/// <summary>Params: "data" (ISFSObject).</summary>
+		/// <summary>No params are read by the game.</summary>
 		public const string LOGIN = "login";
 		/// <summary>Params: "errorMessage" (string), "errorCode" (short).</summary>
 		public const string LOGIN_ERROR = "loginError";

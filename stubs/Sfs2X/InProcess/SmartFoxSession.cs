@@ -20,10 +20,10 @@ namespace Sfs2X.InProcess
 
 		public bool IsConnected { get; private set; }
 
-		/// <summary>Answers a login: the client gets LOGIN with "data" (the game reads no "user").</summary>
-		public void SendLogin(int userId, string userName, ISFSObject data)
+		/// <summary>Answers a login: the client gets LOGIN (the game reads none of its params).</summary>
+		public void SendLogin()
 		{
-			Push(SFSEvent.LOGIN, new Dictionary<string, object> { { "data", Copy(data) ?? new SFSObject() } });
+			Push(SFSEvent.LOGIN, new Dictionary<string, object>());
 		}
 
 		/// <summary>Refuses a login: the client gets LOGIN_ERROR with "errorMessage" and "errorCode".</summary>
