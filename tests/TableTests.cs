@@ -64,7 +64,7 @@ namespace Rami.Tests
 			Assert.Equal("500", GameWorld.Text("WaitingPopup/CostValue"));
 			Assert.Equal("151 points", GameWorld.Text("WaitingPopup/Point"));
 			Assert.Equal("500", GameWorld.Text("WaitingPopup/LoserValues[0]"));
-			Assert.NotNull(Host.Find("WaitingPopup/clock"));
+			Assert.NotNull(Host.Find("WaitingPopup/Countdown/clock"));
 			Assert.Null(Host.Find("WaitingPopup/PlayWithBotButton"));
 
 			PlayerSession other = ServerHost.OpenSession();
