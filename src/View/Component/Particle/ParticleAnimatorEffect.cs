@@ -5,27 +5,16 @@ using UnityEngine.UI;
 namespace Com.Obdalio.View.Component.Particle
 {
 	/// <summary>
-	/// Placeholder of the particle effect: a copy made of the scene's template (Instantiate) shows
-	/// its label for Duration seconds, then goes away; the template itself shows nothing.
+	/// Placeholder of the particle effect: shows its label for Duration seconds, then goes away.
 	/// </summary>
 	public class ParticleAnimatorEffect : MonoBehaviour
 	{
 		public Text Label;
 		public float Duration = 2f;
 
-		private bool _isCopy;
-
-		private void Awake()
-		{
-			Label.text = string.Empty;
-		}
-
 		private void Start()
 		{
-			_isCopy = transform.parent != null && transform.parent.GetComponentInChildren<ParticleAnimatorEffect>(true) != this;
-			if (_isCopy) {
-				StartCoroutine(Play());
-			}
+			StartCoroutine(Play());
 		}
 
 		private IEnumerator Play()
