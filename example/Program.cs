@@ -1,17 +1,28 @@
 // The console host: does Unity's part (scenes, prefabs, frames), starts the server stand-ins unless
 // run with --offline, loads Intro, then runs one command a line from standard input:
-// click NAME, type NAME TEXT, wait SECONDS, screen, quit. The screen goes to standard output, the
-// logs to standard error. The stored token (under Application.persistentDataPath) and the servers'
-// accounts are kept beside the program, so a second run logs in by itself.
+// click NAME, type NAME TEXT, wait SECONDS, screen, quit; and the other side of a run: server stop|start
+// (the game server goes and comes back), as NAME ACTION (another player, a seed account, does ACTION).
+// The screen goes to standard output, the logs to standard error. The stored token (under
+// Application.persistentDataPath) and the servers' accounts are kept beside the program, so a second
+// run logs in by itself.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using Sfs2X.Entities.Data;
+using Com.Obdalio.Smartfox.Chat;
+using Com.Obdalio.Smartfox.Invitation;
+using Com.Obdalio.Smartfox.Table;
+using Com.Obdalio.WebService;
 using Servers;
 
 namespace Example
 {
 	public static class Program
 	{
+		/// <summary>The other players' sessions by account name, opened on first use.</summary>
+		private static readonly Dictionary<string, PlayerSession> Sessions = new Dictionary<string, PlayerSession>();
+
 		public static void Main(string[] args)
 		{
 			if (Array.IndexOf(args, "--offline") < 0)
@@ -47,12 +58,103 @@ namespace Example
 						Console.Out.Write(Host.DumpScreen());
 						Console.Out.WriteLine();
 						break;
+					case "server":
+						// The other players' sessions go with the server (or never logged in while it was down).
+						Sessions.Clear();
+						if (parts.Length > 1 && parts[1] == "stop")
+						{
+							ServerHost.StopGameServer();
+						}
+						else
+						{
+							ServerHost.StartGameServer();
+						}
+						Host.AdvanceSeconds(1f);
+						break;
+					case "as":
+						As(parts.Length > 1 ? parts[1] : string.Empty, parts.Length > 2 ? parts[2] : string.Empty);
+						Host.AdvanceSeconds(1f);
+						break;
 					case "quit":
 						return;
 					default:
 						Console.Error.WriteLine("Unknown command: " + line);
 						break;
 				}
+			}
+		}
+
+		/// <summary>
+		/// The seed account of that name does one action through its own session, with the keys its
+		/// client sends: create VARIANT BET [PASSWORD], invite (the example's player to its table),
+		/// answer yes|no (the last invitation it got), chat TEXT, leave; no action only opens the session.
+		/// </summary>
+		private static void As(string name, string command)
+		{
+			PlayerSession session;
+			if (!Sessions.TryGetValue(name, out session))
+			{
+				ServerAccount account = ServerHost.State == null ? null : ServerHost.State.Accounts.Find(a => a.Profile.Name == name);
+				if (account == null)
+				{
+					Console.Error.WriteLine("No account named " + name);
+					return;
+				}
+				session = Sessions[name] = ServerHost.OpenSession(account.Token);
+			}
+			string[] words = command.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			ISFSObject param = new SFSObject();
+			ISFSObject last;
+			switch (words.Length > 0 ? words[0] : string.Empty)
+			{
+				case "":
+					break;
+				case "create":
+					// As RamiTableManager.Create.
+					param.PutByte("v", byte.Parse(words[1]));
+					param.PutInt("b", int.Parse(words[2]));
+					param.PutBool("t", false);
+					if (words.Length > 3)
+					{
+						param.PutUtfString("p", words[3]);
+					}
+					session.Send(TableManager.PREFIX + (short)TableCommand.CreateTable, param);
+					break;
+				case "invite":
+					// As RamiInvitationManager.SendGameInvitationInGame: its table's variant and stake.
+					last = session.Last(TableManager.PREFIX + (short)TableCommand.CreateTable);
+					if (last == null)
+					{
+						Console.Error.WriteLine(name + " has created no table");
+						return;
+					}
+					param.PutInt(InvitationKey.To, WSManager.Instance.Account.Profile.Id);
+					param.PutByte(InvitationKey.Variant, last.GetByte("v"));
+					param.PutInt(InvitationKey.Bet, last.GetInt("j"));
+					session.Send(InvitationManager.PREFIX + (short)InvitationCommand.Invite, param);
+					break;
+				case "answer":
+					last = session.Last(InvitationManager.PREFIX + (short)InvitationCommand.Invite);
+					if (last == null)
+					{
+						Console.Error.WriteLine(name + " has no invitation");
+						return;
+					}
+					param.PutInt(InvitationKey.Id, last.GetInt(InvitationKey.Id));
+					param.PutBool(InvitationKey.Accepted, words.Length > 1 && words[1] == "yes");
+					session.Send(InvitationManager.PREFIX + (short)InvitationCommand.Answer, param);
+					break;
+				case "chat":
+					param.PutInt(ChatKey.To, WSManager.Instance.Account.Profile.Id);
+					param.PutUtfString(ChatKey.Message, string.Join(" ", words, 1, words.Length - 1));
+					session.Send(ChatManager.PREFIX + (short)ChatCommand.PrivateMessage, param);
+					break;
+				case "leave":
+					session.Send(TableManager.PREFIX + (short)TableCommand.LeaveTable, param);
+					break;
+				default:
+					Console.Error.WriteLine("Unknown action: " + command);
+					break;
 			}
 		}
 	}

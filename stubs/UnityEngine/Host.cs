@@ -3,6 +3,7 @@
 // clock, finds objects, clicks them, types into inputs and prints the screen.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine.EventSystems;
@@ -213,7 +214,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Every active object, one indented line each: its name, then "text" of a Text, [text] of an
-        /// InputField, and (disabled) for a Selectable (an EnhancedButton, for instance) not interactable.
+        /// InputField, (scroll P) for a ScrollRect at normalized position P, and (disabled) for a
+        /// Selectable (an EnhancedButton, for instance) not interactable.
         /// </summary>
         public static string DumpScreen()
         {
@@ -242,6 +244,10 @@ namespace UnityEngine
                 if (c is InputField)
                 {
                     sb.Append(" [").Append(Flat(((InputField)c).text)).Append(']');
+                }
+                if (c is ScrollRect)
+                {
+                    sb.Append(" (scroll ").Append(((ScrollRect)c).verticalNormalizedPosition.ToString("0.###", CultureInfo.InvariantCulture)).Append(')');
                 }
                 if ((c is Selectable && !((Selectable)c).interactable))
                 {
@@ -307,8 +313,9 @@ namespace UnityEngine
             {
                 if (child.gameObject.activeSelf && Matches(child.gameObject, name) && --nth <= 0)
                 {
+                    // The N-th child of that name is the only one tried (nth is 0 only there).
                     GameObject found = Descend(child.gameObject, parts, index + 1);
-                    if (found != null)
+                    if (found != null || nth == 0)
                     {
                         return found;
                     }

@@ -155,6 +155,7 @@ namespace Com.Obdalio.View.Component
         public virtual void SetData(EnhancedScroll scroll, IEnhancedScrollItem item, int indexData)
         {
             GameMenuSelectItem selectItem = (item as GameMenuSelectItem);
+            selectItem.Index = indexData;
             selectItem.UpdateData(datas[indexData]);
         }
 

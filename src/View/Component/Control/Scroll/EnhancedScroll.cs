@@ -1,14 +1,16 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Com.Obdalio.View.Component.Control.Scroll
 {
 	/// <summary>
 	/// A vertical list of items made and filled by its delegate, one item a data index, as children
 	/// of Content. Items are kept and reused, by type, when the data size changes.
-	/// ScrollNormalizedPosition is 1 at the top and 0 at the bottom.
+	/// ScrollNormalizedPosition is 1 at the top and 0 at the bottom, kept by its ScrollRect.
 	/// </summary>
+	[RequireComponent(typeof(ScrollRect))]
 	public class EnhancedScroll : MonoBehaviour
 	{
 		public RectTransform Content;
@@ -16,12 +18,11 @@ namespace Com.Obdalio.View.Component.Control.Scroll
 		private IEnhancedScrollDelegate _delegate;
 		private readonly List<IEnhancedScrollItem> _items = new List<IEnhancedScrollItem>();
 		private readonly List<IEnhancedScrollItem> _pool = new List<IEnhancedScrollItem>();
-		private float _scrollNormalizedPosition = 1f;
 
 		public float ScrollNormalizedPosition
 		{
-			get { return _scrollNormalizedPosition; }
-			set { _scrollNormalizedPosition = Mathf.Clamp01(value); }
+			get { return GetComponent<ScrollRect>().verticalNormalizedPosition; }
+			set { GetComponent<ScrollRect>().verticalNormalizedPosition = Mathf.Clamp01(value); }
 		}
 
 		public void Init(IEnhancedScrollDelegate scrollDelegate)
