@@ -158,8 +158,10 @@ namespace Com.Obdalio
 		#region Flow
 		private void OnConnection(object sender, NetworkArgs e)
 		{
-			// Only the first connection starts the game; reconnections are SmartfoxManager's.
-			if (IsStartGame)
+			// Only the first connection starts the game; reconnections are SmartfoxManager's. A
+			// connection that fails later (a login with the game server down) goes back to the start
+			// with no connection.
+			if (IsStartGame && e.HasConnection)
 			{
 				return;
 			}
@@ -170,6 +172,9 @@ namespace Com.Obdalio
 			}
 			else
 			{
+				IsStartGame = false;
+				GlobalManager.wsManager.Logout();
+				GlobalManager.smartfoxManager.Logout();
 				OnInternetConnectionError();
 				GlobalManager.popupManager.ShowPopup(PopupName.NoConnectionPopup, NoConnectionPopup.BuildData(NoConnectionPopupType.NoConnection));
 			}

@@ -54,8 +54,20 @@ namespace Rami.Tests
 			GameWorld.Click("FindMatchBtn");
 
 			Assert.True(GameWorld.Shows("Vous êtes inscrit à l'arène."));
+			Assert.Equal("9500", GameWorld.Text("_topbar/ChipLabel"));
 			Assert.True(GlobalManager.ArenaManager.IsFindingMatch);
+			// The search is answered a few seconds later: meanwhile the menu shows it.
+			Assert.True(Active("ArenaLoadingWidget"));
+			Assert.False(Active("ArenaMatchReadyPopup"));
+			GameWorld.Wait(3f);
 			Assert.True(Active("ArenaMatchReadyPopup"));
+		}
+
+		[Fact]
+		public void StreakPanelThatNoParentSetsUpShowsItsHeading()
+		{
+			Open();
+			Assert.Equal("Récompenses", GameWorld.Text("RewardListPanel/TopTitle"));
 		}
 
 		[Fact]
@@ -79,6 +91,7 @@ namespace Rami.Tests
 			GameWorld.Click("FindMatchBtn");
 			Assert.False(popup.FindMatchBtn.gameObject.activeSelf);
 			Assert.True(popup.CancelBtn.IsEnable);
+			GameWorld.Wait(3f);
 			ArenaReadyPopup ready = Host.Find("ArenaMatchReadyPopup").GetComponent<ArenaReadyPopup>();
 			Assert.True(ready.gameObject.activeSelf);
 
@@ -120,17 +133,25 @@ namespace Rami.Tests
 			Assert.Equal(1, stops);
 			Assert.False(arena.CancelFindMatch());
 
-			// Through the popup's buttons, then the match's time running out unanswered.
+			// Through the popup's buttons: a cancel before the match is found gets none, then the
+			// match's time running out unanswered.
+			ready = null;
 			GameWorld.Click("FindMatchBtn");
 			GameWorld.Click("CancelBtn");
+			GameWorld.Wait(3f);
 			Assert.False(arena.IsFindingMatch);
 			Assert.Equal(2, stops);
+			Assert.Null(ready);
 			GameWorld.Click("FindMatchBtn");
-			GameWorld.Wait(10.5f);
+			GameWorld.Wait(12.5f);
 			Assert.Equal(1, timeOuts);
+			Assert.Equal(3, stops);
 			Assert.False(arena.IsFindingMatch);
 			Assert.False(Active("ArenaMatchReadyPopup"));
 			Assert.Null(Host.Find("RamiGame"));
+			// The arena popup is left usable: its search is over and a new one can start.
+			Assert.False(Active("FindingObj"));
+			Assert.True(Active("FindMatchBtn"));
 		}
 
 		[Fact]
@@ -143,6 +164,7 @@ namespace Rami.Tests
 			GameWorld.Click("CollectRewardBtn");
 			Assert.True(GameWorld.Shows("Se retirer maintenant et prendre 1000 jetons ?"));
 			GameWorld.Click("RetireButton");
+			Assert.Equal("51000", GameWorld.Text("_topbar/ChipLabel"));
 
 			Assert.False(Active("ArenaRetirePopup"));
 			Assert.False(popup.CollectRewardBtn.gameObject.activeSelf);

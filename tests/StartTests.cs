@@ -79,6 +79,16 @@ namespace Rami.Tests
 		}
 
 		[Fact]
+		public void GuestLoginWithTheGameServerDownShowsNoConnectionPopup()
+		{
+			GameWorld.Start();
+			ServerHost.StopGameServer();
+			GameWorld.GuestLogin();
+
+			Assert.NotNull(Host.Find("Popups/NoConnectionPopup/_enterOfflineMode"));
+		}
+
+		[Fact]
 		public void LostConnectionShowsInNetworkStatusUntilItComesBack()
 		{
 			GameWorld.Start();

@@ -8,7 +8,8 @@ namespace Com.Obdalio.View
 	/// AddEvent and RemoveEvent bracket its subscriptions (OnAddEvent, OnRemoveEvent), each
 	/// running once until the other runs; while they are added the view follows language changes
 	/// and parameter updates. The view calls these itself (a scene view in Start, a popup through
-	/// PopupManager, a part through its owner); destroying it removes its events.
+	/// PopupManager, a part through its owner); a view that nothing set up before it starts sets
+	/// itself up then; destroying it removes its events.
 	/// </summary>
 	public class BaseView : MonoBehaviour
 	{
@@ -48,6 +49,11 @@ namespace Com.Obdalio.View
 			GlobalManager.languageManager.ChangeLanguageHandler -= OnChangeLanguageHandler;
 			GlobalManager.parameterManager.UpdateParameterHandler -= OnUpdateParameterHandler;
 			OnRemoveEvent();
+		}
+
+		private void Start()
+		{
+			Init();
 		}
 
 		protected virtual void OnInit()

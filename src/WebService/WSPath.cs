@@ -26,6 +26,8 @@ namespace Com.Obdalio.WebService
 		public const string Refund = "refund/total";
 		/// <summary>token -> [GameChallengeItem], the challenges the player can still take.</summary>
 		public const string Challenges = "challenge/list";
+		/// <summary>token -> int, the player's chips.</summary>
+		public const string Credit = "account/credit";
 		/// <summary>token -> bool, whether the player is VIP.</summary>
 		public const string VipStatus = "account/vip";
 		/// <summary>token -> ArenaList, the arenas (the first one is the active arena).</summary>

@@ -1,8 +1,9 @@
 // Stand-in for the game server's arena extension (other people's program): matchmaking of a
-// player with an open account in a started arena. Find -> finding started and, at once, a match
-// ready with a group (the player and bots) and the seed's time to answer; accept -> accepted with
-// the streak and the next prize, finding stopped, and the arena table joined; decline or cancel ->
-// finding stopped; the time running out (seen every frame) -> time out.
+// player with an open account in a started arena. Find -> finding started and, a few seconds
+// later on the frame clock, a match ready with a group (the player and bots) and the seed's time to
+// answer; accept -> accepted with the streak and the next prize, finding stopped, and the arena
+// table joined; decline or cancel -> finding stopped; the time running out (seen every frame) ->
+// time out and finding stopped.
 // Ids and keys are the client's (ArenaCommand, ArenaKey). No game logic of ours.
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,9 @@ namespace Servers
 {
 	public class ArenaMatchmaking
 	{
+		/// <summary>Seconds from a find to its match.</summary>
+		private const float FindTime = 3f;
+
 		private readonly ServerState _state;
 		private readonly GameServer _server;
 		private readonly List<Group> _groups = new List<Group>();
@@ -48,14 +52,28 @@ namespace Servers
 			}
 		}
 
-		/// <summary>Matches not answered in time end: their players get the time-out and stop finding.</summary>
+		/// <summary>
+		/// Finds whose time came get their match; matches not answered in time end: their players
+		/// get the time-out and stop finding.
+		/// </summary>
 		public void Tick()
 		{
-			foreach (Group group in _groups.Where(g => UnityEngine.Time.time > g.Deadline).ToList())
+			foreach (Group group in _groups.ToList())
 			{
-				_groups.Remove(group);
-				_finding.Remove(group.User);
-				_server.Send(group.User, Command(ArenaCommand.FindMatchTimeOut), new SFSObject());
+				if (group.Deadline == 0f && UnityEngine.Time.time >= group.FoundTime)
+				{
+					group.Deadline = UnityEngine.Time.time + _state.Seed.MatchReadyTime / 1000f;
+					ISFSObject ready = new SFSObject();
+					ready.PutInt(ArenaKey.GroupId, group.Id);
+					ready.PutInt(ArenaKey.Time, _state.Seed.MatchReadyTime);
+					_server.Send(group.User, Command(ArenaCommand.MatchReady), ready);
+				}
+				else if (group.Deadline > 0f && UnityEngine.Time.time > group.Deadline)
+				{
+					_groups.Remove(group);
+					_server.Send(group.User, Command(ArenaCommand.FindMatchTimeOut), new SFSObject());
+					Stop(group.User);
+				}
 			}
 		}
 
@@ -86,13 +104,7 @@ namespace Servers
 			}
 			_finding.Add(user);
 			_server.Send(user, Command(ArenaCommand.StartFinding), new SFSObject());
-
-			Group group = new Group(++_lastGroupId, user, arena, account, UnityEngine.Time.time + _state.Seed.MatchReadyTime / 1000f);
-			_groups.Add(group);
-			ISFSObject ready = new SFSObject();
-			ready.PutInt(ArenaKey.GroupId, group.Id);
-			ready.PutInt(ArenaKey.Time, _state.Seed.MatchReadyTime);
-			_server.Send(user, Command(ArenaCommand.MatchReady), ready);
+			_groups.Add(new Group(++_lastGroupId, user, arena, account, UnityEngine.Time.time + FindTime));
 		}
 
 		private void Stop(ServerUser user)
@@ -136,23 +148,27 @@ namespace Servers
 			return ArenaManager.PREFIX + (short)command;
 		}
 
-		/// <summary>A match found for a player: its group id, arena, his account and the time to answer by.</summary>
+		/// <summary>
+		/// A match for a player: its group id, arena, his account, when it is found and the time to
+		/// answer by (0 until it is found).
+		/// </summary>
 		private class Group
 		{
-			public Group(int id, ServerUser user, ArenaItem arena, ArenaAccount account, float deadline)
+			public Group(int id, ServerUser user, ArenaItem arena, ArenaAccount account, float foundTime)
 			{
 				Id = id;
 				User = user;
 				Arena = arena;
 				Account = account;
-				Deadline = deadline;
+				FoundTime = foundTime;
 			}
 
 			public int Id { get; private set; }
 			public ServerUser User { get; private set; }
 			public ArenaItem Arena { get; private set; }
 			public ArenaAccount Account { get; private set; }
-			public float Deadline { get; private set; }
+			public float FoundTime { get; private set; }
+			public float Deadline { get; set; }
 		}
 	}
 }

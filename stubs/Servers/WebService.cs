@@ -21,8 +21,8 @@ namespace Servers
 	{
 		private readonly ServerState _state;
 		private readonly string _baseUrl;
-		/// <summary>When the web service started, in UTC seconds.</summary>
-		private readonly double _startTime = DateTimeUtils.ToSecond(DateTime.UtcNow);
+		/// <summary>When the web service started, on the frame clock.</summary>
+		private readonly float _startTime = Time.time;
 		private readonly Dictionary<string, Func<NameValueCollection, WebAnswer>> _publicPaths = new Dictionary<string, Func<NameValueCollection, WebAnswer>>();
 		private readonly Dictionary<string, Func<NameValueCollection, ServerAccount, WebAnswer>> _accountPaths = new Dictionary<string, Func<NameValueCollection, ServerAccount, WebAnswer>>();
 
@@ -35,7 +35,8 @@ namespace Servers
 			_publicPaths[WSPath.TokenLogin] = TokenLogin;
 			_accountPaths[WSPath.Bonus] = GetBonus;
 			_accountPaths[WSPath.ArenaList] = ArenaListOf;
-			AddAccountPath(WSPath.ArenaAccounts, account => new ArenaAccountList { Accounts = account.ArenaAccounts });
+			AddAccountPath(WSPath.Credit, account => account.Chip);
+			_accountPaths[WSPath.ArenaAccounts] = ArenaAccountsOf;
 			_accountPaths[WSPath.ArenaRanks] = ArenaOwnRanks;
 			_accountPaths[WSPath.ArenaJoin] = ArenaJoin;
 			_accountPaths[WSPath.ArenaClaim] = ArenaClaim;
@@ -122,7 +123,7 @@ namespace Servers
 		#region Arena
 		/// <summary>
 		/// The seed's arenas, the first one active; the seed gives each one's next phase in seconds
-		/// from the start, the client reads it as a UTC time in seconds.
+		/// from the start, counted on the frame clock; the client reads it as a UTC time in seconds.
 		/// </summary>
 		private WebAnswer ArenaListOf(NameValueCollection query, ServerAccount account)
 		{
@@ -135,9 +136,19 @@ namespace Servers
 				Price = arena.Price,
 				Variant = arena.Variant,
 				BackgroundImage = arena.BackgroundImage,
-				RemainTime = _startTime + arena.RemainTime
+				RemainTime = DateTimeUtils.ToSecond(DateTime.UtcNow) + arena.RemainTime - (Time.time - _startTime)
 			}).ToList();
 			return new WebAnswer(ResponseCode.Ok, new ArenaList { Arenas = arenas });
+		}
+
+		/// <summary>The player's accounts; one still playing carries the prize its streak has reached.</summary>
+		private WebAnswer ArenaAccountsOf(NameValueCollection query, ServerAccount account)
+		{
+			foreach (ArenaAccount arenaAccount in account.ArenaAccounts.Where(item => item.Status == ArenaAccountStatus.PLAYING))
+			{
+				arenaAccount.Reward = PrizeOf(arenaAccount);
+			}
+			return new WebAnswer(ResponseCode.Ok, new ArenaAccountList { Accounts = account.ArenaAccounts });
 		}
 
 		/// <summary>Takes the arena's price from the chips and opens the player's account there.</summary>
@@ -181,15 +192,17 @@ namespace Servers
 			{
 				return new WebAnswer(ResponseCode.NotFound);
 			}
-			int reward = arenaAccount.Reward;
-			if (arenaAccount.Status == ArenaAccountStatus.PLAYING)
-			{
-				reward = arenaAccount.Streak > 0 ? int.Parse(arena.Prizes[Math.Min(arenaAccount.Streak, arena.Prizes.Length) - 1]) : 0;
-			}
-			account.Chip += reward;
+			account.Chip += arenaAccount.Status == ArenaAccountStatus.PLAYING ? PrizeOf(arenaAccount) : arenaAccount.Reward;
 			account.ArenaAccounts.Remove(arenaAccount);
 			_state.SaveAccounts();
 			return new WebAnswer(ResponseCode.Ok);
+		}
+
+		/// <summary>The prize of the streak a playing account has reached (0 before its first win).</summary>
+		private int PrizeOf(ArenaAccount arenaAccount)
+		{
+			string[] prizes = _state.Seed.Arenas.Find(item => item.Id == arenaAccount.ArenaId).Prizes;
+			return arenaAccount.Streak > 0 ? int.Parse(prizes[Math.Min(arenaAccount.Streak, prizes.Length) - 1]) : 0;
 		}
 
 		private WebAnswer ArenaLastSeason(NameValueCollection query, ServerAccount account)

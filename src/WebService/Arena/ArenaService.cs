@@ -11,12 +11,12 @@ namespace Com.Obdalio.WebService.Arena
 	{
 		public static void JoinArena(int arenaId, Action<Response> callback)
 		{
-			WSManager.Instance.Send<object>(WSPath.ArenaJoin, ArenaData(arenaId), callback);
+			WSManager.Instance.Send<object>(WSPath.ArenaJoin, ArenaData(arenaId), LoadCredit(callback));
 		}
 
 		public static void ClaimRewardArena(int arenaId, Action<Response> callback)
 		{
-			WSManager.Instance.Send<object>(WSPath.ArenaClaim, ArenaData(arenaId), callback);
+			WSManager.Instance.Send<object>(WSPath.ArenaClaim, ArenaData(arenaId), LoadCredit(callback));
 		}
 
 		public static void LoadMedal(int arenaId, Action<Response> callback)
@@ -42,6 +42,19 @@ namespace Com.Obdalio.WebService.Arena
 		public static void LoadCurrentSeasonLeaderboard(int variantId, Action<Response> callback)
 		{
 			WSManager.Instance.Send<ArenaRankList>(WSPath.ArenaCurrentSeasonLeaderboard, VariantData(variantId), callback);
+		}
+
+		/// <summary>The callback, after which the chips that the request changed are read again.</summary>
+		private static Action<Response> LoadCredit(Action<Response> callback)
+		{
+			return response =>
+			{
+				callback(response);
+				if (response.Code == ResponseCode.Ok)
+				{
+					WSManager.Instance.Credit.Load();
+				}
+			};
 		}
 
 		private static RequestData ArenaData(int arenaId)
