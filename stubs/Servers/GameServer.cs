@@ -2,7 +2,7 @@
 // Sfs2X stand-in's seam: accepts connections, logs players into the zone (GameConfig.SmartfoxZone)
 // with the web service's token, sends the parameters of the shared state, and hands each
 // extension request to its part by the client's command prefixes (tables, invitations, chat,
-// arena). In-game requests of an online table are recorded, not played: no game logic of ours.
+// arena). In-game requests of an online table are recorded and answered by its TableGame.
 using System;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
@@ -36,7 +36,14 @@ namespace Servers
 			_arena = new ArenaMatchmaking(state, this);
 			// Each part gets the requests of its prefix as (the player, the command id after the prefix, the parameters).
 			_extensions[TableManager.PREFIX] = (user, id, parameters) => Tables.Handle(user, (TableCommand)short.Parse(id), parameters);
-			_extensions[BaseGameManager.PREFIX] = (user, id, parameters) => GameRequests.Add(new RecordedRequest(BaseGameManager.PREFIX + id, parameters));
+			_extensions[BaseGameManager.PREFIX] = (user, id, parameters) =>
+			{
+				GameRequests.Add(new RecordedRequest(BaseGameManager.PREFIX + id, parameters));
+				if (user.Table != null && user.Table.Game != null)
+				{
+					user.Table.Game.Handle(user, parameters);
+				}
+			};
 			_extensions[InvitationManager.PREFIX] = (user, id, parameters) => _invitations.Handle(user, (InvitationCommand)short.Parse(id), parameters);
 			_extensions[ChatManager.PREFIX] = (user, id, parameters) => RelayChat(user, (ChatCommand)short.Parse(id), parameters);
 			_extensions[ArenaManager.PREFIX] = (user, id, parameters) => _arena.Handle(user, (ArenaCommand)short.Parse(id), parameters);
@@ -79,10 +86,11 @@ namespace Servers
 			SendParameters(loggedIn);
 		}
 
-		/// <summary>Every frame: arena matches not answered in time end.</summary>
+		/// <summary>Every frame: arena matches not answered in time end; the tables' games run.</summary>
 		public void Tick()
 		{
 			_arena.Tick();
+			Tables.Tick();
 		}
 
 		public void Extension(SmartFoxSession session, string cmd, ISFSObject parameters)

@@ -1,6 +1,7 @@
 // Stand-in for the game server's tables (other people's program): a table's settings and seats, and
 // the table data the client reads (keys of TableManager/RamiTableManager, PlayerInformationMessage,
-// Table). It seats and unseats players and bots; it plays nothing.
+// Table). It seats and unseats players and bots; its game, while one runs, is a TableGame.
+using System.Collections.Generic;
 using System.Linq;
 using Sfs2X.Entities.Data;
 using Com.Obdalio.ServerOffline;
@@ -37,6 +38,14 @@ namespace Servers
 		public Seat[] Seats { get; private set; }
 		/// <summary>The seat id of the table's creator.</summary>
 		public sbyte CreatorId { get; set; }
+		/// <summary>The running game; null when none runs.</summary>
+		public TableGame Game { get; set; }
+		/// <summary>
+		/// The cards of the next deal in place of a shuffled deck (the hands seat by seat, the first
+		/// discard, then the stock, drawn from its end), as RamiServerOffline.NextDeck; a run that
+		/// needs a known deal sets it.
+		/// </summary>
+		public List<string> NextDeck { get; set; }
 
 		/// <summary>Each seated player or bot has paid the bet into the pot.</summary>
 		public int Pot

@@ -1,7 +1,8 @@
 // Stand-in for the game server's table extension (other people's program): create, play now,
 // list, join (password checked), leave, play with bot and replay, each answered with the table's
 // data and pushed to the sessions seated there. Command ids are the client's (TableCommand,
-// GameCommand). It seats players and bots; it plays nothing.
+// GameCommand). It seats players and bots; a table full (bots included) with no game running
+// starts its TableGame, ticked every frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,6 +70,7 @@ namespace Servers
 					if (user.Table != null)
 					{
 						_server.Send(user, Command(TableCommand.Replay), user.Table.JoinData(user.Table.FindSeat(user)));
+						StartWhenFull(user.Table);
 					}
 					break;
 			}
@@ -115,6 +117,16 @@ namespace Servers
 				_server.Send(other.User, GameCommandOf(GameCommand.PlayerJoin), seat.PlayerData());
 			}
 			PushPot(table);
+			StartWhenFull(table);
+		}
+
+		/// <summary>Every frame: the running games.</summary>
+		public void Tick()
+		{
+			foreach (ServerTable table in All.Where(t => t.Game != null).ToList())
+			{
+				table.Game.Tick();
+			}
 		}
 
 		#region Requests
@@ -205,8 +217,17 @@ namespace Servers
 				PushToTable(table, GameCommandOf(GameCommand.PlayerJoin), seat.PlayerData());
 			}
 			PushPot(table);
+			StartWhenFull(table);
 		}
 		#endregion
+
+		private void StartWhenFull(ServerTable table)
+		{
+			if (!table.HasFreeSeat && table.Game == null)
+			{
+				table.Game = new TableGame(table, _server, _state);
+			}
+		}
 
 		private ServerTable NewTable(byte variant, int bet, bool isTraining, string password)
 		{

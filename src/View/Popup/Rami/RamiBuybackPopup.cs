@@ -108,7 +108,9 @@ namespace Com.Obdalio.View.Popup.Rami
             byte[] sortArr = { 0, 1, 2, 3 };
             byte[] Ids = new byte[lenght];
             Array.Copy(sortArr, Ids, lenght);
-            ArrayUtils.SortWithKey(data.TotalPoints, Ids);
+            // A sorted copy: the seats read the message's totals by player id.
+            short[] totals = (short[])data.TotalPoints.Clone();
+            ArrayUtils.SortWithKey(totals, Ids);
             // The third background is shown only for three-player rounds.
             if (lenght == 3)
             {
@@ -125,7 +127,7 @@ namespace Com.Obdalio.View.Popup.Rami
             {
                 TotalPointsObject[i].gameObject.SetActive(true);
 
-                TotalPoints[i].text = data.TotalPoints[i].ToString();
+                TotalPoints[i].text = totals[i].ToString();
             }
             //end total point
             clock.gameObject.SetActive(true);

@@ -12,6 +12,7 @@ namespace Sfs2X.Entities.Data
 
 		void PutBool(string key, bool val);
 		void PutByte(string key, byte val);
+		void PutShort(string key, short val);
 		void PutInt(string key, int val);
 		void PutUtfString(string key, string val);
 		void PutByteArray(string key, ByteArray val);

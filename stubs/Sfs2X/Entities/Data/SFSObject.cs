@@ -35,6 +35,7 @@ namespace Sfs2X.Entities.Data
 
 		public void PutBool(string key, bool val) { _data[key] = val; }
 		public void PutByte(string key, byte val) { _data[key] = val; }
+		public void PutShort(string key, short val) { _data[key] = val; }
 		public void PutInt(string key, int val) { _data[key] = val; }
 		public void PutUtfString(string key, string val) { _data[key] = val; }
 		public void PutByteArray(string key, ByteArray val) { _data[key] = val; }
