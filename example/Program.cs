@@ -11,6 +11,8 @@ using System.Globalization;
 using UnityEngine;
 using Sfs2X.Entities.Data;
 using Com.Obdalio.Smartfox.Chat;
+using Com.Obdalio.Smartfox.Game;
+using Com.Obdalio.Smartfox.Game.Rami;
 using Com.Obdalio.Smartfox.Invitation;
 using Com.Obdalio.Smartfox.Table;
 using Com.Obdalio.WebService;
@@ -86,8 +88,9 @@ namespace Example
 
 		/// <summary>
 		/// The seed account of that name does one action through its own session, with the keys its
-		/// client sends: create VARIANT BET [PASSWORD], invite (the example's player to its table),
-		/// answer yes|no (the last invitation it got), chat TEXT, leave; no action only opens the session.
+		/// client sends: create VARIANT BET [PASSWORD], play VARIANT BET (play now), invite (the example's player to its table),
+		/// answer yes|no (the last invitation it got), chat TEXT, out (goes out at its turn), leave; no
+		/// action only opens the session.
 		/// </summary>
 		private static void As(string name, string command)
 		{
@@ -110,9 +113,15 @@ namespace Example
 				case "":
 					break;
 				case "create":
-					// As RamiTableManager.Create.
+				case "play":
+					// As RamiTableManager.Create and PlayNow.
 					param.PutByte("v", byte.Parse(words[1]));
 					param.PutInt("b", int.Parse(words[2]));
+					if (words[0] == "play")
+					{
+						session.Send(TableManager.PREFIX + (short)TableCommand.PlayNow, param);
+						break;
+					}
 					param.PutBool("t", false);
 					if (words.Length > 3)
 					{
@@ -148,6 +157,35 @@ namespace Example
 					param.PutInt(ChatKey.To, WSManager.Instance.Account.Profile.Id);
 					param.PutUtfString(ChatKey.Message, string.Join(" ", words, 1, words.Length - 1));
 					session.Send(ChatManager.PREFIX + (short)ChatCommand.PrivateMessage, param);
+					break;
+				case "out":
+					// At its turn: draws, lays the hand it was dealt down as one meld (the game server
+					// does not judge melds) and discards the card drawn, which ends the round.
+					last = session.Last(BaseGameManager.PREFIX + (short)GameCommand.RoundStart);
+					if (last == null)
+					{
+						Console.Error.WriteLine(name + " has been dealt no hand");
+						return;
+					}
+					string action = BaseGameManager.PREFIX + (short)GameCommand.PlayerAction;
+					ISFSObject before = session.Last(action);
+					param.PutByte("a", (byte)PlayerAction.Draw);
+					session.Send(action, param);
+					ISFSObject draw = session.Last(action);
+					if (draw == before || !draw.ContainsKey("c"))
+					{
+						Console.Error.WriteLine("It is not " + name + "'s turn");
+						return;
+					}
+					string drawn = draw.GetUtfString("c");
+					param = new SFSObject();
+					param.PutByte("a", (byte)PlayerAction.Play);
+					param.PutUtfString("c", string.Join(",", last.GetUtfStringArray("c")));
+					session.Send(action, param);
+					param = new SFSObject();
+					param.PutByte("a", (byte)PlayerAction.Discard);
+					param.PutUtfString("c", drawn);
+					session.Send(action, param);
 					break;
 				case "leave":
 					session.Send(TableManager.PREFIX + (short)TableCommand.LeaveTable, param);
