@@ -55,7 +55,7 @@ namespace Rami.Tests
 			GoOut("AH");
 			Assert.True(Game.GameEnded);
 			Assert.Equal("200", GameWorld.Text("EndGamePopup/ChipChange"));
-			Assert.Equal(chips + 200, account.Chip);
+			Assert.Equal(chips - 50 + 200, account.Chip);
 			Assert.Null(table.Game);
 			Assert.Empty(Host.Errors);
 		}

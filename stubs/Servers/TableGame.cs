@@ -7,8 +7,9 @@
 // whose turn time runs out draw, then throw the card drawn. A round ends on an empty hand: each
 // hand scores its CardManager points, and a total that reaches the table's points is out; while
 // more than two were in play, the players out may buy back (CREDIT_BUY_BACK percent of the bet,
-// the highest total of those in play) until the next round. The last one in wins the pot, credited
-// to his account. Timers run on the frame clock: Tick is called every frame.
+// the highest total of those in play) until the next round. The players pay their stakes when the
+// game starts; the last one in wins the pot, credited to his account. Timers run on the frame
+// clock: Tick is called every frame.
 using System.Collections.Generic;
 using System.Linq;
 using Sfs2X.Entities.Data;
@@ -63,6 +64,12 @@ namespace Servers
 			_totals = new short[table.Variant];
 			_out = new bool[table.Variant];
 			_deadline = UnityEngine.Time.time + StartDelay;
+			// The players' stakes make the pot.
+			foreach (ServerTable.Seat seat in Users())
+			{
+				seat.User.Account.Chip -= table.Bet;
+			}
+			_state.SaveAccounts();
 		}
 
 		public void Tick()
