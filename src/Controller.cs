@@ -57,6 +57,7 @@ namespace Com.Obdalio
 			// up to date when the views hear the same events.
 			GlobalManager.smartfoxManager.ConnectionHandler += OnConnection;
 			GlobalManager.smartfoxManager.LoginHandler += OnSmartfoxLogin;
+			GlobalManager.smartfoxManager.ReconnectedHandler += OnSmartfoxReconnected;
 			GlobalManager.parameterManager.UpdateParameterHandler += OnUpdateParameter;
 			GlobalManager.smartfoxManager.AlreadyLoginHandler += OnSmartfoxLoginRefused;
 			GlobalManager.smartfoxManager.ConnectionRefusedHandler += OnSmartfoxLoginRefused;
@@ -95,6 +96,7 @@ namespace Com.Obdalio
 			Instance = null;
 			GlobalManager.smartfoxManager.ConnectionHandler -= OnConnection;
 			GlobalManager.smartfoxManager.LoginHandler -= OnSmartfoxLogin;
+			GlobalManager.smartfoxManager.ReconnectedHandler -= OnSmartfoxReconnected;
 			GlobalManager.parameterManager.UpdateParameterHandler -= OnUpdateParameter;
 			GlobalManager.smartfoxManager.AlreadyLoginHandler -= OnSmartfoxLoginRefused;
 			GlobalManager.smartfoxManager.ConnectionRefusedHandler -= OnSmartfoxLoginRefused;
@@ -225,6 +227,14 @@ namespace Com.Obdalio
 		private void OnSmartfoxLogin(object sender, EventArgs e)
 		{
 			_isWaitingParameter = true;
+		}
+
+		/// <summary>
+		/// The connection is back: the no-connection popup shown during the outage goes.
+		/// </summary>
+		private void OnSmartfoxReconnected(object sender, EventArgs e)
+		{
+			GlobalManager.popupManager.HidePopup(PopupName.NoConnectionPopup, false);
 		}
 
 		private void OnUpdateParameter(object sender, EventArgs e)

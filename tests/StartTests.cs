@@ -89,7 +89,7 @@ namespace Rami.Tests
 		}
 
 		[Fact]
-		public void LostConnectionShowsInNetworkStatusUntilItComesBack()
+		public void LostConnectionShowsInNetworkStatusAndNoConnectionPopupUntilItComesBack()
 		{
 			GameWorld.Start();
 			GameWorld.GuestLogin();
@@ -98,10 +98,13 @@ namespace Rami.Tests
 			ServerHost.StopGameServer();
 			GameWorld.Wait(1f);
 			Assert.NotNull(Host.Find("NetworkStatus/_root/_imageAlert"));
+			GameWorld.Click("Intro/_friendBar/_root/_inboxButton");
+			Assert.NotNull(Host.Find("Popups/NoConnectionPopup"));
 
 			ServerHost.StartGameServer();
 			GameWorld.Wait(8f);
 			Assert.Null(Host.Find("NetworkStatus/_root"));
+			Assert.Null(Host.Find("Popups/NoConnectionPopup"));
 			Assert.True(WSManager.Instance.IsLogin);
 		}
 	}

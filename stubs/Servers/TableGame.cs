@@ -217,20 +217,22 @@ namespace Servers
 					ended.Add(i);
 				}
 			}
+			// "m" lists the players offered the buyback: none when the round ends the game.
+			bool gameOver = _out.Count(o => !o) <= 1;
+			if (!gameOver && inPlay > 2)
+			{
+				_offered.AddRange(ended);
+			}
 			ISFSObject data = new SFSObject();
 			data.PutByte("w", unchecked((byte)-1));
 			data.PutShortArray("p", points);
 			data.PutShortArray("t", _totals);
-			data.PutByteArray("m", Bytes(ended));
+			data.PutByteArray("m", Bytes(_offered));
 			SendAll(GameCommand.RoundEnd, data);
 
-			if (_out.Count(o => !o) <= 1)
+			if (gameOver)
 			{
 				EndGame();
-			}
-			else if (inPlay > 2)
-			{
-				_offered.AddRange(ended);
 			}
 		}
 

@@ -353,6 +353,7 @@ namespace Com.Obdalio.View.Popup.Arena
                     }
                     else
                     {
+                        this.UpdateFindMatchButton();
                         GlobalManager.popupManager.HideLoading(this, false);
                         if (response.Code == ResponseCode.NotEnoughChip)
                         {

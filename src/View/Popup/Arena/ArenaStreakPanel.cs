@@ -134,6 +134,8 @@ namespace Com.Obdalio.View.Popup.Arena
 
 			RemainNumberWin.text = GlobalManager.languageManager.Get("ARENA_POPUP_TAB_SUB_REWARDLIST_REMAIN_WIN").Replace("[XXX]", twistAmount.ToString());
 
+			// A Show on a panel already shown refills it, so the rows go first.
+			RewardInfoList.Reset();
 			RewardInfoList.UpdateData(prizes);
 		}
 
