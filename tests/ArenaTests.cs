@@ -59,6 +59,10 @@ namespace Rami.Tests
 			// The search is answered a few seconds later: meanwhile the menu shows it.
 			Assert.True(Active("ArenaLoadingWidget"));
 			Assert.False(Active("ArenaMatchReadyPopup"));
+			// No lobby while the search goes on.
+			GameWorld.Click("ArenaPopup/CloseButton");
+			GameWorld.Click("Content/RamiGameMenuSelectItem#2/_lobbyButton");
+			Assert.False(Active("LobbyPopup"));
 			GameWorld.Wait(3f);
 			Assert.True(Active("ArenaMatchReadyPopup"));
 		}
@@ -68,6 +72,35 @@ namespace Rami.Tests
 		{
 			Open();
 			Assert.Equal("Récompenses", GameWorld.Text("RewardListPanel/TopTitle"));
+		}
+
+		[Fact]
+		public void StreakPanelWithNoStatisticYetListsThePrizes()
+		{
+			WithSeed(seed => seed.Replace("{ \"arenaId\": 1, \"jackpot\": 25000, \"ccu\": 12, \"registers\": 140 }", string.Empty), () =>
+			{
+				Open();
+				Assert.Empty(Host.Errors);
+				Assert.StartsWith("Victoires restantes : ", GameWorld.Text("RewardListPanel/RemainNumberWin"));
+			});
+		}
+
+		/// <summary>Runs the test on a copy of the seed changed by edit.</summary>
+		private static void WithSeed(Func<string, string> edit, Action test)
+		{
+			string path = Path.Combine(Path.GetTempPath(), "arena-seed-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(path, edit(File.ReadAllText(ServerHost.SeedPath)));
+			string seedPath = ServerHost.SeedPath;
+			ServerHost.SeedPath = path;
+			try
+			{
+				test();
+			}
+			finally
+			{
+				ServerHost.SeedPath = seedPath;
+				File.Delete(path);
+			}
 		}
 
 		[Fact]
@@ -175,14 +208,9 @@ namespace Rami.Tests
 		public void FindMatchButtonFollowsArenaAndAccountStatus()
 		{
 			// The seed with the arena closed and Alice's account rewarded (a streak of 2, 700 chips).
-			string seed = File.ReadAllText(ServerHost.SeedPath)
+			WithSeed(seed => seed
 				.Replace("\"name\": \"silver\", \"status\": 1", "\"name\": \"silver\", \"status\": 2")
-				.Replace("\"streak\": 3, \"status\": 0, \"reward\": 0", "\"streak\": 2, \"status\": 1, \"reward\": 700");
-			string path = Path.Combine(Path.GetTempPath(), "arena-seed-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(path, seed);
-			string seedPath = ServerHost.SeedPath;
-			ServerHost.SeedPath = path;
-			try
+				.Replace("\"streak\": 3, \"status\": 0, \"reward\": 0", "\"streak\": 2, \"status\": 1, \"reward\": 700"), () =>
 			{
 				ArenaPopup popup = Open(Alice);
 				Assert.Equal("Récompensé", popup.FindMatchBtn.Labels[0].text);
@@ -193,12 +221,7 @@ namespace Rami.Tests
 				Assert.Equal("Inscriptions closes", popup.FindMatchBtn.Labels[0].text);
 				Assert.False(popup.FindMatchBtn.IsEnable);
 				Assert.False(popup.CollectRewardBtn.gameObject.activeSelf);
-			}
-			finally
-			{
-				ServerHost.SeedPath = seedPath;
-				File.Delete(path);
-			}
+			});
 		}
 
 		[Fact]

@@ -87,6 +87,18 @@ namespace Rami.Tests
 		}
 
 		[Fact]
+		public void RoundSummaryAfterAPlayerLeftPairsEachRowWithItsPoints()
+		{
+			// The other player (seat 1) holds 98 points, the bots 52 and 78; he leaves, his seat stays in the game.
+			PlayerSession other = PlayNowWithOtherAndBots("2C 2S 2H 2D 3C 3S 3H 3D 4C 4S 9H 9D 1C 1S 1H 1D JC JS JH JD");
+			MyTurn();
+			other.Send(TableManager.PREFIX + (short)TableCommand.LeaveTable, new SFSObject());
+			GameWorld.Wait(0.5f);
+			GoOut("0B");
+			Assert.Equal(new[] { "0", "52", "78" }, Enumerable.Range(0, 3).Select(i => GameWorld.Text("RoundEndPopup/PlayerRoundPoints[" + i + "]")));
+		}
+
+		[Fact]
 		public void RequestOutOfTurnOrOfCardsNotHeldIsRefused()
 		{
 			PlayerSession other = PlayNowWithOtherAndBots();
@@ -161,15 +173,15 @@ namespace Rami.Tests
 
 		/// <summary>
 		/// Play now at 100 with another player, bots in the other seats, on a deal where the local
-		/// player holds 130 points (KD drawn), the other 2C..4S (KH drawn).
+		/// player holds 130 points (KD drawn), the other 2C..4S (KH drawn); or that deal's first cards.
 		/// </summary>
-		private static PlayerSession PlayNowWithOtherAndBots()
+		private static PlayerSession PlayNowWithOtherAndBots(string first = "AC AS AH AD 0R 0B 1C 1S 1H 1D")
 		{
 			GameWorld.Start();
 			GameWorld.GuestLogin();
 			GameWorld.Click("Content/RamiGameMenuSelectItem#2/_playNowButton");
 			GameWorld.Wait(1f);
-			ServerHost.GameServer.Tables.All.Single().NextDeck = Deck("AC AS AH AD 0R 0B 1C 1S 1H 1D");
+			ServerHost.GameServer.Tables.All.Single().NextDeck = Deck(first);
 			PlayerSession other = ServerHost.OpenSession();
 			ISFSObject playNow = new SFSObject();
 			playNow.PutByte("v", (byte)4);

@@ -41,12 +41,12 @@ namespace Com.Obdalio.Config
 		public virtual string AppsFlyerAndroidId { get { return string.Empty; } }
 
 		// Admob
-		public virtual string AdmobInterstitialAdsId { get { return AdmobAndroidInterstitialAdsId; } }
+		public virtual string AdmobInterstitialAdsId { get { return Platform == "ios" ? AdmobiOSInterstitialAdsId : AdmobAndroidInterstitialAdsId; } }
 		protected virtual string AdmobAndroidInterstitialAdsId { get { return string.Empty; } }
 		protected virtual string AdmobiOSInterstitialAdsId { get { return string.Empty; } }
 		protected virtual string AdmobAndroidBannerAdsId { get { return string.Empty; } }
 		protected virtual string AdmobIOSBannerAdsId { get { return string.Empty; } }
-		public virtual string AdmobBannerAdsId { get { return AdmobAndroidBannerAdsId; } }
+		public virtual string AdmobBannerAdsId { get { return Platform == "ios" ? AdmobIOSBannerAdsId : AdmobAndroidBannerAdsId; } }
 
 		// Push notification
 		public virtual string GoogleProjectNumer { get { return string.Empty; } }

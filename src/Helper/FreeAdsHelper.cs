@@ -264,9 +264,8 @@ namespace Com.Obdalio.Helper
             if (_onCompletePlayAds != null)
             {
                 _onCompletePlayAds();
-                // Only Replay is removed from the handler list; other callbacks added through Show
-                // stay attached and run again after later ads.
-                _onCompletePlayAds -= GlobalManager.TableManager.Replay;
+                // Each callback added through Show runs once, after its own ad.
+                _onCompletePlayAds = null;
             }
             _isLoaded = false;
             // A new ad is requested straight after closing so one is ready when the pause ends.

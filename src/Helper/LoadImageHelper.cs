@@ -200,6 +200,7 @@ namespace Com.Obdalio.Helper
                 if (callback != null)
                     callback(null);
             }
+            request.Dispose();
         }
     }
 }

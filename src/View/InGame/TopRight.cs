@@ -68,7 +68,11 @@ namespace Com.Obdalio.View.InGame
 
         protected virtual void OnClickChatButtonHandler(object sender, EventArgs e)
         {
-            // Toggles from the current Showed state, using the chat instance without a null check.
+            // Toggles from the current Showed state; the chat may be absent from the scene.
+            if (InGameChat.Instance == null)
+            {
+                return;
+            }
             if (InGameChat.Instance.Showed)
             {
                 InGameChat.Instance.Hide(false);

@@ -243,7 +243,7 @@ namespace Com.Obdalio.ServerOffline.Rami.Card
         }
 
         /// <summary>
-        /// Swaps each position with a random index from the whole array, in place, so the caller's
+        /// Swaps each position with a random index from itself to the end, in place, so the caller's
         /// array is changed.
         /// </summary>
         public static void Shuffle<T>(T[] array)
@@ -252,7 +252,7 @@ namespace Com.Obdalio.ServerOffline.Rami.Card
             for (int i = 0; i < array.Length; i++)
             {
                 T oldObject = array[i];
-                int randomIndex = r.Next(array.Length);
+                int randomIndex = r.Next(i, array.Length);
                 array[i] = array[randomIndex];
                 array[randomIndex] = oldObject;
             }

@@ -75,8 +75,7 @@ namespace Com.Obdalio.View.InGame.Rami
 
             var message = e.Message;
             // Online with eliminated players, only the local player gets the buyback offer, and
-            // only when more than two players remain. Offline, or when nobody was eliminated, the
-            // round summary is shown.
+            // only when more than two players remain. Otherwise the round summary is shown.
             if (!GlobalManager.GameManager.IsOffline && message.EndedPlayerID != null && message.EndedPlayerID.Length > 0)
             {
                 for (int i = 0; i < message.EndedPlayerID.Length; i++)
@@ -85,13 +84,11 @@ namespace Com.Obdalio.View.InGame.Rami
                         GlobalManager.GameManager.CurrentNumberPlayer > 2)
                     {
                         GlobalManager.popupManager.ShowPopup(PopupName.BuybackPopup, message);
+                        return;
                     }
                 }
             }
-            else
-            {
-                GlobalManager.popupManager.ShowPopup(PopupName.RoundEndPopup, e.Message);
-            }
+            GlobalManager.popupManager.ShowPopup(PopupName.RoundEndPopup, e.Message);
         }
 
         private void OnPlayerKicked(object sender, PlayerEventArgs e)

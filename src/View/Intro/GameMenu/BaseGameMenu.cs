@@ -52,8 +52,7 @@ namespace Com.Obdalio.View.Intro.GameMenu
 
         protected void SetDefault()
         {
-            // Read as short, so a default above 32767 cannot be expressed.
-            var defaultBet = GlobalManager.parameterManager.GetValue<short>("BET_DEFAULT");
+            var defaultBet = GlobalManager.parameterManager.GetValue<int>("BET_DEFAULT");
             BetSelect.SetCenterByChip(defaultBet);
         }
 

@@ -73,11 +73,10 @@ namespace Com.Obdalio.View.Popup.Arena
 
                         int imageCount = BadgeImages.Length;
                         int rangeCount = rangeMedal.Length;
-                        int resultCount = medalImages.Count;
                        
-                        // Stops at the shortest of badges, rank keys and returned medals, so a
-                        // mismatch in any of the three never indexes out of range.
-                        for (int i = 0; i < imageCount && i < rangeCount && i < resultCount; i++)
+                        // Stops at the shorter of badges and rank keys, so a mismatch of the two
+                        // never indexes out of range.
+                        for (int i = 0; i < imageCount && i < rangeCount; i++)
                         {
                             int key = rangeMedal[i];
 

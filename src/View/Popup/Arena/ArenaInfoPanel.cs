@@ -135,12 +135,10 @@ namespace Com.Obdalio.View.Popup.Arena
         }
 
         /// <summary>
-        /// The timer is reset before reading, and UpdateArenaPlayerInfo resets it again when no
-        /// statistic exists yet.
+        /// The timer keeps polling; UpdateArenaPlayerInfo resets it when no statistic exists yet.
         /// </summary>
         private void OnUpdateArenaPlayerInfo(Timer obj)
         {
-            GetCCUTimer.ResetTimer();
             UpdateArenaPlayerInfo();
         }
 

@@ -155,6 +155,11 @@ namespace Com.Obdalio.View.Popup.Arena
 						playerRanks.Clear();
 
 						playerRanks.AddRange(leaderBoardList.ArenaRanks);
+						if (playerRanks.Count == 0)
+						{
+							Content.SetActive(true);
+							UpdateNoticeContent();
+						}
 
 						ScrollView.SetSizeData(playerRanks.Count);
 

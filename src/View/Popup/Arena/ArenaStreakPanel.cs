@@ -115,9 +115,9 @@ namespace Com.Obdalio.View.Popup.Arena
 
 		public void UpdatePanelContent()
 		{
-			if(WinReward != null)
+			// Before the statistic is loaded the jackpot keeps its text.
+			if(WinReward != null && GlobalManager.wsManager.Arena.Statistic != null)
             {
-				// Assumes Statistic is already loaded; a null value throws here.
 				WinReward.text = GlobalManager.wsManager.Arena.Statistic.Jackpot.ToString();
 			}
 

@@ -217,6 +217,8 @@ namespace Com.Obdalio.View.Popup.Rami
 
         private void OnClickQuitButtonHandler(object sender, EventArgs e)
         {
+            BuybackButton.IsEnable = false;
+            QuitButton.IsEnable = false;
             GlobalManager.GameManager.Buyback(false);
         }
 

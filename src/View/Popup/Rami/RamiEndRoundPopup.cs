@@ -88,8 +88,8 @@ namespace Com.Obdalio.View.Popup.Rami
 
             RoundEndMessage msg = Data as RoundEndMessage;
 
-            // Both arrays hold CurrentNumberPlayer entries. Array.Copy throws if the collected ids
-            // or msg.Points have fewer entries than that.
+            // Both arrays hold CurrentNumberPlayer entries; Array.Copy throws if fewer ids were
+            // collected. Each id's points are taken by id, as the rows read them.
             byte[] playerIds = new byte[GlobalManager.GameManager.CurrentNumberPlayer];
             short[] sortedPoints = new short[GlobalManager.GameManager.CurrentNumberPlayer];
 
@@ -105,7 +105,8 @@ namespace Com.Obdalio.View.Popup.Rami
             }
 
             Array.Copy(playerIdSorts.ToArray(), playerIds, GlobalManager.GameManager.CurrentNumberPlayer);
-            Array.Copy(msg.Points, sortedPoints, GlobalManager.GameManager.CurrentNumberPlayer);
+            for (int i = 0; i < sortedPoints.Length; i++)
+                sortedPoints[i] = msg.Points[playerIds[i]];
 
             // Reorders playerIds together with sortedPoints, so the row order follows the points.
             ArrayUtils.SortWithKey(sortedPoints, playerIds);

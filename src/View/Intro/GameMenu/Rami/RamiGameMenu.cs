@@ -89,7 +89,11 @@ namespace Com.Obdalio.View.Intro.GameMenu.Rami
         protected override void OnClickLobbyHandler(BetData data)
         {
             RamiBetData bet = data as RamiBetData;
-            GlobalManager.popupManager.ShowPopup(PopupName.LobbyPopup, RamiLobbyPopup.GetData(bet.Chip, (RamiGameVariant)VariantSelect.ValueSelect));
+            // As in the base menu, the lobby popup is not opened while matchmaking is in progress.
+            if (!GlobalManager.ArenaManager.IsFindingMatch)
+            {
+                GlobalManager.popupManager.ShowPopup(PopupName.LobbyPopup, RamiLobbyPopup.GetData(bet.Chip, (RamiGameVariant)VariantSelect.ValueSelect));
+            }
         }
 
         protected override void OnChangeLanguage()

@@ -29,7 +29,7 @@ namespace Com.Obdalio.View.Popup.Lobby.Rami
                     break;
                 default:
                     SetPlayerActive(4, false);
-                    SetVSTextActive(4, false);
+                    SetVSTextActive(3, false);
                     variant = 4;
                     break;
             }
