@@ -84,14 +84,14 @@ namespace Com.Obdalio.Smartfox.Arena
 		public StatusCheckArgs(ISFSObject param)
 		{
 			Message = new StatusCheckMessage();
-			Message.IsFidingMatch = param.GetBool(ArenaKey.IsFindingMatch);
+			Message.IsFindingMatch = param.GetBool(ArenaKey.IsFindingMatch);
 		}
 
 		public StatusCheckMessage Message { get; private set; }
 
 		public class StatusCheckMessage
 		{
-			public bool IsFidingMatch;
+			public bool IsFindingMatch;
 		}
 	}
 

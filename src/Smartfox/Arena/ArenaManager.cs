@@ -175,7 +175,7 @@ namespace Com.Obdalio.Smartfox.Arena
 					break;
 				case ArenaCommand.StatusCheck:
 					StatusCheckArgs status = new StatusCheckArgs(param);
-					SetFinding(status.Message.IsFidingMatch);
+					SetFinding(status.Message.IsFindingMatch);
 					OnStatusCheck(status);
 					break;
 				case ArenaCommand.UpdateJackpot:

@@ -167,7 +167,7 @@ namespace Com.Obdalio.View.Widget
         /// </summary>
         private void OnStatusChecked(object sender, StatusCheckArgs e)
         {
-            if (e.Message.IsFidingMatch)
+            if (e.Message.IsFindingMatch)
             {
                 SwitchingPanel.ShowItem((int)ArenaPanelItem.LoadingArenaAnnounce);
             }

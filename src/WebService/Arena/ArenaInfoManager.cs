@@ -24,7 +24,7 @@ namespace Com.Obdalio.WebService.Arena
 		public event EventHandler CompleteLoadArenaHandler;
 		public event EventHandler<ArenaRemovedArgs> ArenaRemovedHandler;
 		public event EventHandler ActiveArenaRemovedHandler;
-		public event EventHandler LoadStaredArenaCompleteHandler;
+		public event EventHandler LoadStartedArenaCompleteHandler;
 		public event EventHandler LoadClosedArenaCompleteHandler;
 		public event EventHandler LoadEndedArenaCompleteHandler;
 		#endregion
@@ -210,7 +210,7 @@ namespace Com.Obdalio.WebService.Arena
 		#region Game server
 		private void OnArenaStarted(object sender, ArenaStartedArgs e)
 		{
-			LoadArenas(OnLoadStaredArenaComplete);
+			LoadArenas(OnLoadStartedArenaComplete);
 		}
 
 		private void OnArenaClosed(object sender, ArenaClosedArgs e)
@@ -262,11 +262,11 @@ namespace Com.Obdalio.WebService.Arena
 			}
 		}
 
-		protected virtual void OnLoadStaredArenaComplete()
+		protected virtual void OnLoadStartedArenaComplete()
 		{
-			if (LoadStaredArenaCompleteHandler != null)
+			if (LoadStartedArenaCompleteHandler != null)
 			{
-				LoadStaredArenaCompleteHandler(this, EventArgs.Empty);
+				LoadStartedArenaCompleteHandler(this, EventArgs.Empty);
 			}
 		}
 

@@ -90,7 +90,7 @@ namespace Com.Obdalio.View.Popup.Arena
             // The three load events share one handler because each changes the phase and its
             // remaining time.
             GlobalManager.wsManager.Arena.LoadEndedArenaCompleteHandler += OnArenaRemainTimeChanged;
-            GlobalManager.wsManager.Arena.LoadStaredArenaCompleteHandler += OnArenaRemainTimeChanged;
+            GlobalManager.wsManager.Arena.LoadStartedArenaCompleteHandler += OnArenaRemainTimeChanged;
             GlobalManager.wsManager.Arena.LoadClosedArenaCompleteHandler += OnArenaRemainTimeChanged;
         }
 
@@ -101,7 +101,7 @@ namespace Com.Obdalio.View.Popup.Arena
             GlobalManager.ArenaManager.ArenaStartedHandler -= OnArenaStarted;
             GlobalManager.ArenaManager.ArenaClosedHandler -= OnArenaClosed;
             GlobalManager.wsManager.Arena.LoadEndedArenaCompleteHandler -= OnArenaRemainTimeChanged;
-            GlobalManager.wsManager.Arena.LoadStaredArenaCompleteHandler -= OnArenaRemainTimeChanged;
+            GlobalManager.wsManager.Arena.LoadStartedArenaCompleteHandler -= OnArenaRemainTimeChanged;
             GlobalManager.wsManager.Arena.LoadClosedArenaCompleteHandler -= OnArenaRemainTimeChanged;
         }
 
@@ -137,7 +137,7 @@ namespace Com.Obdalio.View.Popup.Arena
         /// <summary>
         /// The timer keeps polling; UpdateArenaPlayerInfo resets it when no statistic exists yet.
         /// </summary>
-        private void OnUpdateArenaPlayerInfo(Timer obj)
+        private void OnUpdateArenaPlayerInfo(Timer timer)
         {
             UpdateArenaPlayerInfo();
         }
@@ -182,14 +182,14 @@ namespace Com.Obdalio.View.Popup.Arena
                 // seconds gives the seconds left, e.g. 1000 minus 940 is 60.
                 long remainTime = (long)Math.Round(item.RemainTime - DateTimeUtils.ToSecond(DateTime.UtcNow));
                 _timeSpanCountDown = DateTimeUtils.GetRemainTime(remainTime);
-                GetTimeString(_timeSpanCountDown);
+                UpdateTimeRemainText(_timeSpanCountDown);
                 // The display is seeded from the server time once, then the 1 second tick
                 // subtracts locally.
                 CountDownTimer.StartTimer(0f);
             }
             else
             {
-                GetTimeString(TimeSpan.Zero);
+                UpdateTimeRemainText(TimeSpan.Zero);
             }
         }
         
@@ -240,7 +240,7 @@ namespace Com.Obdalio.View.Popup.Arena
             ArenaBackground.Dispose();
         }
 
-        private void GetTimeString(TimeSpan _time)
+        private void UpdateTimeRemainText(TimeSpan time)
         {
             LanguageManager languageMgr = GlobalManager.languageManager;
             // Skipped while the label is inactive, so ticks during a hide change nothing.
@@ -248,16 +248,16 @@ namespace Com.Obdalio.View.Popup.Arena
             {
                 // With a day or more left only days and hours show, e.g. 1 day 5 hours gives "01"
                 // and "05" between the localized words; otherwise HH:MM:SS.
-                if (_time.Days > 0)
+                if (time.Days > 0)
                 {
                     TimeRemainValue.text =
                     languageMgr.Get("ARENA_POPUP_REMAIN_DAY") + " " +
-                    _time.Days.ToString("D2") + languageMgr.Get("ARENA_POPUP_DAY") + " " +
-                    _time.Hours.ToString("D2") + languageMgr.Get("ARENA_POPUP_HOUR");
+                    time.Days.ToString("D2") + languageMgr.Get("ARENA_POPUP_DAY") + " " +
+                    time.Hours.ToString("D2") + languageMgr.Get("ARENA_POPUP_HOUR");
                 }
                 else
                 {
-                    TimeRemainValue.text = _time.Hours.ToString("D2") + ":" + _time.Minutes.ToString("D2") + ":" + _time.Seconds.ToString("D2");
+                    TimeRemainValue.text = time.Hours.ToString("D2") + ":" + time.Minutes.ToString("D2") + ":" + time.Seconds.ToString("D2");
                 }
             }
         }
@@ -265,7 +265,7 @@ namespace Com.Obdalio.View.Popup.Arena
         private void OnCountdownTimerHandler(Timer timer)
         {
             _timeSpanCountDown = _timeSpanCountDown.Subtract(TimeSpan.FromSeconds(1));
-            GetTimeString(_timeSpanCountDown);
+            UpdateTimeRemainText(_timeSpanCountDown);
             // Stops only on exactly zero; the seed is whole seconds, so stepping by 1 reaches
             // zero.
             if (_timeSpanCountDown.TotalSeconds == 0)

@@ -36,7 +36,7 @@ namespace Com.Obdalio.View.Popup.Arena
             }
         }
 
-        private void OnUpdateJackpotTimer(Timer sender)
+        private void OnUpdateJackpotTimer(Timer timer)
         {
             // Reads the locally held account reward; the timer fetches nothing itself.
             WinReward.text = GlobalManager.wsManager.Arena.Account.Reward.ToString();

@@ -97,7 +97,7 @@ namespace Com.Obdalio.View.Popup.Arena
 			// The placeholder stays hidden while real data is shown; Reset turns it back on.
 			if (DefaultAvatar != null)
 			{
-				DefaultAvatar.gameObject.SetActive(false);
+				DefaultAvatar.SetActive(false);
 			}
 		}
 
@@ -133,7 +133,7 @@ namespace Com.Obdalio.View.Popup.Arena
 			
 			if(DefaultAvatar != null)
             {
-				DefaultAvatar.gameObject.SetActive(true);
+				DefaultAvatar.SetActive(true);
             }
 		}
 		#endregion

@@ -70,7 +70,7 @@ namespace Com.Obdalio.View.Popup.Arena
             GlobalManager.ArenaManager.ArenaEndedHandler += this.OnArenaEnded;
             GlobalManager.ArenaManager.ArenaClosedHandler += this.OnArenaClosed;
             GlobalManager.wsManager.Arena.ActiveArenaRemovedHandler += this.OnActiveArenaRemoved;
-            GlobalManager.wsManager.Arena.LoadStaredArenaCompleteHandler += this.OnLoadStartedArenaComplete;
+            GlobalManager.wsManager.Arena.LoadStartedArenaCompleteHandler += this.OnLoadStartedArenaComplete;
             GlobalManager.wsManager.Arena.LoadClosedArenaCompleteHandler += this.OnLoadClosedArenaComplete;
             GlobalManager.wsManager.Arena.LoadEndedArenaCompleteHandler += this.OnLoadEndedArenaComplete;
         }
@@ -95,7 +95,7 @@ namespace Com.Obdalio.View.Popup.Arena
             GlobalManager.ArenaManager.ArenaEndedHandler -= this.OnArenaEnded;
             GlobalManager.ArenaManager.ArenaClosedHandler -= this.OnArenaClosed;
             GlobalManager.wsManager.Arena.ActiveArenaRemovedHandler -= this.OnActiveArenaRemoved;
-            GlobalManager.wsManager.Arena.LoadStaredArenaCompleteHandler -= this.OnLoadStartedArenaComplete;
+            GlobalManager.wsManager.Arena.LoadStartedArenaCompleteHandler -= this.OnLoadStartedArenaComplete;
             GlobalManager.wsManager.Arena.LoadClosedArenaCompleteHandler -= this.OnLoadClosedArenaComplete;
             GlobalManager.wsManager.Arena.LoadEndedArenaCompleteHandler -= this.OnLoadEndedArenaComplete;
         }
@@ -438,7 +438,7 @@ namespace Com.Obdalio.View.Popup.Arena
             var account = GlobalManager.wsManager.Arena.Account;
             Boolean findMatchButtonIsEnable = false;
             Boolean isFindingMatch = GlobalManager.ArenaManager.IsFindingMatch;
-            var fieldMatchButtonActive = !isFindingMatch;
+            var findMatchButtonActive = !isFindingMatch;
             String findMatchButtonLabel = String.Empty;
             switch (arena.Status)
             {
@@ -510,7 +510,7 @@ namespace Com.Obdalio.View.Popup.Arena
                     break;
             }
             FindMatchBtn.IsEnable = findMatchButtonIsEnable && !isFindingMatch;
-            FindMatchBtn.gameObject.SetActive(fieldMatchButtonActive);
+            FindMatchBtn.gameObject.SetActive(findMatchButtonActive);
             // "[XXX]" in the label is replaced with the entry price, for the buy-ticket texts.
             FindMatchBtn.Labels[0].text = GlobalManager.languageManager.Get(findMatchButtonLabel).
                                                                         Replace("[XXX]", arena.
@@ -526,7 +526,6 @@ namespace Com.Obdalio.View.Popup.Arena
         {
             var arenaManager = GlobalManager.ArenaManager;
             Boolean isFindingMatch = arenaManager.IsFindingMatch;
-            String matchReadyCount = String.Empty;
 
             FindingObj.SetActive(isFindingMatch);
             CancelBtn.gameObject.SetActive(isFindingMatch);
@@ -541,10 +540,10 @@ namespace Com.Obdalio.View.Popup.Arena
             // The button is visible whenever an account exists but pressable only with a streak
             // above zero and no search running.
             Boolean isEnable = !isFindingMatch && account != null && account.Streak > 0;
-            Boolean isEnableCollectReward = account != null;
+            Boolean collectRewardButtonActive = account != null;
 
             CollectRewardBtn.IsEnable = isEnable;
-            CollectRewardBtn.gameObject.SetActive(isEnableCollectReward);
+            CollectRewardBtn.gameObject.SetActive(collectRewardButtonActive);
             if ( account != null)
             {
                 // A status outside the four listed leaves the label key empty.

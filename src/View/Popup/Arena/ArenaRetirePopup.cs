@@ -90,11 +90,11 @@ namespace Com.Obdalio.View.Popup.Arena
 			{
 				if (response.Code == ResponseCode.Ok)
 				{
-					ArenaAccount arenaSubscription = GlobalManager.wsManager.Arena.Account;
+					ArenaAccount arenaAccount = GlobalManager.wsManager.Arena.Account;
 
 					// Reads the cached account before the reload, so the tracked streak and reward
 					// are the values from before the claim.
-					AnalyticsHelper.Instance.TrackArenaReceiveBonus(arenaSubscription.Streak, arenaSubscription.Reward);
+					AnalyticsHelper.Instance.TrackArenaReceiveBonus(arenaAccount.Streak, arenaAccount.Reward);
 
 					// The callback and the closing wait for the account reload, so the callback
 					// sees refreshed account data.

@@ -92,7 +92,7 @@ namespace Com.Obdalio.View.Popup.Arena
 			RewardInfoList.Reset();
 		}
 
-		private void OnUpdateJackpotInfo(TimerManager.Timer obj)
+		private void OnUpdateJackpotInfo(TimerManager.Timer timer)
 		{
 			ArenaStatistic arenaStatistic = GlobalManager.wsManager.Arena.Statistic;
 
@@ -130,9 +130,9 @@ namespace Com.Obdalio.View.Popup.Arena
 		{
 			string[] prizes = GlobalManager.wsManager.Arena.Item.Prizes;
 
-			int twistAmount = prizes.Length;
+			int prizeCount = prizes.Length;
 
-			RemainNumberWin.text = GlobalManager.languageManager.Get("ARENA_POPUP_TAB_SUB_REWARDLIST_REMAIN_WIN").Replace("[XXX]", twistAmount.ToString());
+			RemainNumberWin.text = GlobalManager.languageManager.Get("ARENA_POPUP_TAB_SUB_REWARDLIST_REMAIN_WIN").Replace("[XXX]", prizeCount.ToString());
 
 			// A Show on a panel already shown refills it, so the rows go first.
 			RewardInfoList.Reset();

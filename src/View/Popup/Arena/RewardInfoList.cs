@@ -17,12 +17,12 @@ namespace Com.Obdalio.View.Popup.Arena
 		#region Methods
 		public void UpdateData(string[] prizes)
 		{
-			int twistAmount = prizes.Length;
+			int prizeCount = prizes.Length;
 
 			// Iterates from the second-to-last prize down to the first, so the last prize gets no
 			// row and higher streaks come first. Example: 5 prizes give rows for streaks 4, 3, 2,
 			// 1. Fewer than 2 prizes give no rows.
-			for (int i = twistAmount - 2; i > -1; i--)
+			for (int i = prizeCount - 2; i > -1; i--)
 			{
 				RewardInfoItem item = CreateInfoItem();
 				item.UpdateData(i, prizes[i]);
