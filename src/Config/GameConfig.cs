@@ -49,7 +49,7 @@ namespace Com.Obdalio.Config
 		public virtual string AdmobBannerAdsId { get { return Platform == "ios" ? AdmobIOSBannerAdsId : AdmobAndroidBannerAdsId; } }
 
 		// Push notification
-		public virtual string GoogleProjectNumer { get { return string.Empty; } }
+		public virtual string GoogleProjectNumber { get { return string.Empty; } }
 
 		// AppLovin
 		public virtual string AppLovinSDKKey { get { return string.Empty; } }

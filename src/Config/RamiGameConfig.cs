@@ -112,7 +112,7 @@ namespace Com.Obdalio.Config
                 return "YOUR_APPLOVIN_SDK_KEY";
             }
         }
-        public override string GoogleProjectNumer
+        public override string GoogleProjectNumber
         {
             get
             {

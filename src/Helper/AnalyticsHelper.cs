@@ -581,10 +581,10 @@ namespace Com.Obdalio.Helper {
             // The value is the share of one seat at the table. For example, 4 players give 0.25
             // and 3 players give 0.33 after rounding to 2 decimals. A zero player count sends 0
             // instead of the infinity that 1f/0 would produce.
-            double mtt = (nPlayer != 0) ? (1f / nPlayer) : 0d;
+            double seatShare = (nPlayer != 0) ? (1f / nPlayer) : 0d;
             // The label packs the three table settings joined by "_". For example, ("classic",
             // "100", "true") gives the event "table_start_classic_100_true".
-            TrackEvent("table", "start", variant + "_" + cost + "_" + isPublic, (float)Math.Round(mtt, 2));
+            TrackEvent("table", "start", variant + "_" + cost + "_" + isPublic, (float)Math.Round(seatShare, 2));
         }
 
         public void TrackTableReplay() {
@@ -901,22 +901,22 @@ namespace Com.Obdalio.Helper {
         }
 
         //Promotion
-        public void TrackPromitionOpenScreen() {
+        public void TrackPromotionOpenScreen() {
             TrackEvent("promotion", "open");
 
             TrackOpenScreen("PromotionPopup");
         }
 
-        public void TrackPromitionViewItem(int id, string name) {
+        public void TrackPromotionViewItem(int id, string name) {
             // Only the id is reported; the name argument is not included in the event.
             TrackEvent("promotion", "view_item", "" + id);
         }
 
-        public void TrackPromitionCheckoutStart(int id, string name) {
+        public void TrackPromotionCheckoutStart(int id, string name) {
             TrackEvent("promotion", "checkout_start", "" + id);
         }
 
-        public void TrackPromitionCheckoutComplete(int promotionId) {
+        public void TrackPromotionCheckoutComplete(int promotionId) {
             TrackEvent("promotion", "checkout_complete", "" + promotionId);
         }
 

@@ -39,7 +39,7 @@ namespace Com.Obdalio.Helper
 
         #region ADMOB
         private InterstitialAd _interstitialAd;
-        string interstitiaId = "ca-app-pub-0000000000000000/0000000000";
+        string interstitialId = "ca-app-pub-0000000000000000/0000000000";
         private bool _isShowAds = true;
         /// <summary>
         /// Starts at -2, a value no server delay is expected to equal, so the first parameter
