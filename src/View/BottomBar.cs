@@ -95,7 +95,7 @@ namespace Com.Obdalio.View
 		
 		private bool _isShowInbox;
 
-		private static bool ShowTutorial = false;
+		private static bool _isTutorialQueued = false;
 		
 		protected override void OnChangeLanguage()
 		{
@@ -263,13 +263,13 @@ namespace Com.Obdalio.View
 			UpdateMessageCounter();
 			UpdateTotemCounter();
 
-			// ShowTutorial is static, so the tutorial is queued at most once per process, and only
+			// _isTutorialQueued is static, so the tutorial is queued at most once per process, and only
 			// when the session reports an OnlineTime of zero. Later Show calls, even after logout
 			// and login, skip it.
-			if (!ShowTutorial && GlobalManager.wsManager.Session.UserOnlineInfo != null
+			if (!_isTutorialQueued && GlobalManager.wsManager.Session.UserOnlineInfo != null
 								&& GlobalManager.wsManager.Session.UserOnlineInfo.OnlineTime == 0)
 			{
-				ShowTutorial = true;
+				_isTutorialQueued = true;
 				GlobalManager.popupManager.AddPopupToShow(PopupName.TutorialPopup);
 			}
 
@@ -300,7 +300,7 @@ namespace Com.Obdalio.View
 			
 			_wheelTimer.StopTimer();
 			
-			TweenView.MoveY(_root, HidePosition.localPosition.y, immediately == true ? 0f : .5f, true)
+			TweenView.MoveY(_root, HidePosition.localPosition.y, immediately ? 0f : .5f, true)
 				.SetOnComplete((TweenItem tween) =>
 				{
 					_root.gameObject.SetActive(false);

@@ -188,7 +188,7 @@ namespace Com.Obdalio.Smartfox.Game
 			Reset(0, true);
 		}
 
-		public virtual void StarServerOffline()
+		public virtual void StartServerOffline()
 		{
 			GameEnded = false;
 		}

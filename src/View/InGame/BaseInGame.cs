@@ -30,7 +30,7 @@ namespace Com.Obdalio.View.InGame
 			}
 			OnInitPlayer();
 			if (GlobalManager.GameManager.IsOffline) {
-				GlobalManager.GameManager.StarServerOffline();
+				GlobalManager.GameManager.StartServerOffline();
 			}
 		}
 

@@ -130,9 +130,9 @@ namespace Com.Obdalio.ServerOffline.Rami.Card
             return string.Empty;
         }
 
-        public static string GetName(CardSuit rank)
+        public static string GetName(CardSuit suit)
         {
-            switch (rank)
+            switch (suit)
             {
                 case CardSuit.Black:
                     return "B";

@@ -92,25 +92,25 @@ namespace Com.Obdalio.Smartfox.Game.Rami
 		public RamiPlayerInfo PlayerWithSmallestId
 		{
 			get {
-				sbyte compare = sbyte.MaxValue;
-				RamiPlayerInfo pla = null;
-				if (South.HasData && !South.IsNPC && South.PlayerId < compare) {
-					compare = South.PlayerId;
-					pla = South;
+				sbyte smallestId = sbyte.MaxValue;
+				RamiPlayerInfo player = null;
+				if (South.HasData && !South.IsNPC && South.PlayerId < smallestId) {
+					smallestId = South.PlayerId;
+					player = South;
 				}
-				if (North.HasData && !North.IsNPC && North.PlayerId < compare) {
-					compare = North.PlayerId;
-					pla = North;
+				if (North.HasData && !North.IsNPC && North.PlayerId < smallestId) {
+					smallestId = North.PlayerId;
+					player = North;
 				}
-				if (East.HasData && !East.IsNPC && East.PlayerId < compare) {
-					compare = East.PlayerId;
-					pla = East;
+				if (East.HasData && !East.IsNPC && East.PlayerId < smallestId) {
+					smallestId = East.PlayerId;
+					player = East;
 				}
-				if (West.HasData && !West.IsNPC && West.PlayerId < compare) {
-					compare = West.PlayerId;
-					pla = West;
+				if (West.HasData && !West.IsNPC && West.PlayerId < smallestId) {
+					smallestId = West.PlayerId;
+					player = West;
 				}
-				return pla;
+				return player;
 			}
 		}
 		
@@ -151,12 +151,12 @@ namespace Com.Obdalio.Smartfox.Game.Rami
 			}
 		}
 		
-		public override void StarServerOffline()
+		public override void StartServerOffline()
 		{
-			base.StarServerOffline();
-			RamiServerOffline RamiServerOffline = _serverOffline as RamiServerOffline;
-			RamiServerOffline.InitGame(GlobalManager.TableManager.Variant, GlobalManager.TableManager.EndGamePoint);
-			RamiServerOffline.StartGame();
+			base.StartServerOffline();
+			RamiServerOffline ramiServerOffline = _serverOffline as RamiServerOffline;
+			ramiServerOffline.InitGame(GlobalManager.TableManager.Variant, GlobalManager.TableManager.EndGamePoint);
+			ramiServerOffline.StartGame();
 		}
 		
 		/// <summary>
@@ -169,9 +169,9 @@ namespace Com.Obdalio.Smartfox.Game.Rami
 			HandlerEnterOfflineMode();
 			InitOfflineMode(_serverOffline);
 			
-			RamiServerOffline RamiServerOffline = _serverOffline as RamiServerOffline;
-			RamiServerOffline.InitGame(GlobalManager.TableManager.Variant, GlobalManager.TableManager.EndGamePoint);
-			RamiServerOffline.StartGame();
+			RamiServerOffline ramiServerOffline = _serverOffline as RamiServerOffline;
+			ramiServerOffline.InitGame(GlobalManager.TableManager.Variant, GlobalManager.TableManager.EndGamePoint);
+			ramiServerOffline.StartGame();
 		}
 		
 		public override void HandlerEnterOfflineMode()
@@ -196,8 +196,7 @@ namespace Com.Obdalio.Smartfox.Game.Rami
 		/// </summary>
 		private bool isContainCards(string[] cards)
 		{
-			int ncard = cards.Length;
-			for (int i = 0; i < ncard; i++) {
+			for (int i = 0; i < cards.Length; i++) {
 				if (!South.Cards.Contains(cards[i])){
 					return false;}
 			}
@@ -214,8 +213,7 @@ namespace Com.Obdalio.Smartfox.Game.Rami
 				return false;
 			}
             
-			int checkAction = AbleActions.Length;
-			for (int j = 0; j < checkAction; j++) {
+			for (int j = 0; j < AbleActions.Length; j++) {
 				if (AbleActions[j] == (int)pa) {
 					return true;
 				}

@@ -98,8 +98,7 @@ namespace Com.Obdalio.Smartfox.Game.Rami
 			CurrentCard = new string[cards.Length];
 			Array.Copy(cards, CurrentCard, cards.Length);
             
-			int nC = cards.Length;
-			for (int i = nC - 1; i >= 0; i--) {
+			for (int i = cards.Length - 1; i >= 0; i--) {
 				if (this.cards.Contains(cards[i])) {
 					this.cards.Remove(cards[i]);
 				}

@@ -65,7 +65,7 @@ namespace Com.Obdalio.Smartfox.Table.Rami
 			Variant = (RamiGameVariant)param.GetByte("v");
 			// Four seat slots are always created, even for two- or three-player variants. The
 			// seats that are not used keep a PlayerId of -1.
-			GlobalManager.GameManager.InitPlayer<RamiPlayerInfo>(4);
+			GlobalManager.GameManager.InitPlayer<RamiPlayerInfo>(RamiGameManager.NUM_MAX_PLAYER);
 		}
 		
 		public void JoinOfflineMode(RamiGameVariant variant)
