@@ -21,7 +21,7 @@ namespace Com.Obdalio.View.Component {
         {
             base.OnAddEvent();
             foreach (var panel in _smallPanels) {
-                panel.ShowHandler += P_ShowHandler;
+                panel.ShowHandler += OnPanelShowHandler;
             }
         }
 
@@ -29,14 +29,14 @@ namespace Com.Obdalio.View.Component {
         {
             base.OnRemoveEvent();
             foreach (var panel in _smallPanels) {
-                panel.ShowHandler -= P_ShowHandler;
+                panel.ShowHandler -= OnPanelShowHandler;
             }
         }
 
         /// <summary>
         /// Runs after a panel opens, hiding every other panel so at most one stays open.
         /// </summary>
-        private void P_ShowHandler(SmallPanel panel)
+        private void OnPanelShowHandler(SmallPanel panel)
         {
             foreach (var item in _smallPanels) {
                 // Skipping the sender keeps the panel just opened from being hidden again.

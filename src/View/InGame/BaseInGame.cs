@@ -61,10 +61,10 @@ namespace Com.Obdalio.View.InGame
 		/// </summary>
 		public void ExitGame()
 		{
-			ShowPopUpComfirm();
+			ShowPopUpConfirm();
 		}
 
-		protected abstract void ShowPopUpComfirm();
+		protected abstract void ShowPopUpConfirm();
 
 		/// <summary>
 		/// Binds each seat to its player slot.

@@ -43,7 +43,7 @@ namespace Com.Obdalio.View.InGame
             base.OnAddEvent();
 
             _exitButton.ClickHandler += OnClickExitButtonHandler;
-            _optionButton.ClickHandler += OnClickOpitionButtonHandler;
+            _optionButton.ClickHandler += OnClickOptionButtonHandler;
             _chatButton.ClickHandler += OnClickChatButtonHandler;
         }
 
@@ -52,7 +52,7 @@ namespace Com.Obdalio.View.InGame
             base.OnRemoveEvent();
 
             _exitButton.ClickHandler -= OnClickExitButtonHandler;
-            _optionButton.ClickHandler -= OnClickOpitionButtonHandler;
+            _optionButton.ClickHandler -= OnClickOptionButtonHandler;
             _chatButton.ClickHandler -= OnClickChatButtonHandler;
         }
 
@@ -83,7 +83,7 @@ namespace Com.Obdalio.View.InGame
             }
         }
 
-        private void OnClickOpitionButtonHandler(object sender, EventArgs e)
+        private void OnClickOptionButtonHandler(object sender, EventArgs e)
         {
             GlobalManager.popupManager.ShowPopup(PopupName.OptionPopup, null);
         }

@@ -82,7 +82,7 @@ namespace Com.Obdalio.View.Component.BetSelect
             base.OnAddEvent();
             _selectButton.ClickHandler += OnClickSelectButtonHandler;
             _lobbyButton.ClickHandler += OnClickLobbyButtonHandler;
-            _playNowButton.Button.ClickHandler += OnClickPlayNowClickHandler;
+            _playNowButton.Button.ClickHandler += OnClickPlayNowButtonHandler;
             // Only subscribes when data is bound; the same _data reference must be present at
             // removal so the handler is actually detached.
             if (_data != null)
@@ -96,7 +96,7 @@ namespace Com.Obdalio.View.Component.BetSelect
             base.OnRemoveEvent();
             _selectButton.ClickHandler -= OnClickSelectButtonHandler;
             _lobbyButton.ClickHandler -= OnClickLobbyButtonHandler;
-            _playNowButton.Button.ClickHandler -= OnClickPlayNowClickHandler;
+            _playNowButton.Button.ClickHandler -= OnClickPlayNowButtonHandler;
             if (_data != null)
             {
                 _data.ChangeChipHandler -= OnChangeChipHandler;
@@ -108,7 +108,7 @@ namespace Com.Obdalio.View.Component.BetSelect
             UpdateChip(chip);
         }
 
-        private void OnClickPlayNowClickHandler(object sender, EnhancedButton.PointerEventDataEventArgs e)
+        private void OnClickPlayNowButtonHandler(object sender, EnhancedButton.PointerEventDataEventArgs e)
         {
             if (_data != null
                 && ClickPlayHandler != null)

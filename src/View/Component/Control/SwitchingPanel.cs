@@ -11,7 +11,7 @@ namespace Com.Obdalio.View.Component.Control {
         /// </summary>
         public SwitchingPanelItem[] SwitchingItems;
 
-        private int _currrentItemIndex;
+        private int _currentItemIndex;
 
         /// <summary>
         /// Length of SwitchingItems array;
@@ -20,11 +20,11 @@ namespace Com.Obdalio.View.Component.Control {
 
         private int CurrentIndex {
             get {
-                return _currrentItemIndex;
+                return _currentItemIndex;
             }
 
             set {
-                _currrentItemIndex = value;
+                _currentItemIndex = value;
             }
         }
 
@@ -71,7 +71,7 @@ namespace Com.Obdalio.View.Component.Control {
 
         public void ShowNextItem()
         {
-            CurrentIndex = ++CurrentIndex;
+            ++CurrentIndex;
             // Wraps forward, for example with 3 items index 2 steps to 3 and becomes 0. Throws if
             // the array is empty.
             CurrentIndex = CurrentIndex % _length;
@@ -84,7 +84,7 @@ namespace Com.Obdalio.View.Component.Control {
 
         public void ShowBackItem()
         {
-            CurrentIndex = --CurrentIndex;
+            --CurrentIndex;
             // C# remainder keeps the sign, so -1 % 3 is -1; adding _length and taking the
             // remainder again gives 2.
             CurrentIndex = (CurrentIndex % _length + _length) % _length;

@@ -44,17 +44,17 @@ namespace Com.Obdalio.View.InGame.Rami
             // seats and never shows them again.
             if (GlobalManager.GameManager.West == null || !GlobalManager.GameManager.West.HasData)
             {
-                Players[1].gameObject.SetActive(false);
+                Players[WEST].gameObject.SetActive(false);
             }
 
             if (GlobalManager.GameManager.North == null || !GlobalManager.GameManager.North.HasData)
             {
-                Players[2].gameObject.SetActive(false);
+                Players[NORTH].gameObject.SetActive(false);
             }
 
             if (GlobalManager.GameManager.East == null || !GlobalManager.GameManager.East.HasData)
             {
-                Players[3].gameObject.SetActive(false);
+                Players[EAST].gameObject.SetActive(false);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Com.Obdalio.View.InGame.Rami
             }
         }
 
-        protected override void ShowPopUpComfirm()
+        protected override void ShowPopUpConfirm()
         {
             // Quit receives the bool answer from the confirmation popup.
             System.Action<bool> confirmHandler = GlobalManager.GameManager.Quit;

@@ -13,13 +13,13 @@ namespace Com.Obdalio.View.Notification.GameInvitation
         public override void UpdateData(object data)
         {
             base.UpdateData(data);
-            Hashtable recieverData = data as Hashtable;
+            Hashtable receiverData = data as Hashtable;
             // The variant arrives as a boxed sbyte and must be unboxed as sbyte before the enum
             // cast. Unboxing as another type throws. The bet goes through ToString so any boxed
             // number parses.
-            RamiGameVariant variant = (RamiGameVariant)(sbyte)recieverData["variant"];
-            WebService.Account.Profile profile = recieverData["profile"] as WebService.Account.Profile;
-            int bet = int.Parse(recieverData["bet"].ToString());
+            RamiGameVariant variant = (RamiGameVariant)(sbyte)receiverData["variant"];
+            WebService.Account.Profile profile = receiverData["profile"] as WebService.Account.Profile;
+            int bet = int.Parse(receiverData["bet"].ToString());
 
             string content = string.Empty;
             LanguageManager lan = GlobalManager.languageManager;

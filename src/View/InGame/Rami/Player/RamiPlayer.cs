@@ -27,7 +27,7 @@ namespace Com.Obdalio.View.InGame.Rami.Player
 
             GlobalManager.GameManager.PlayerJoinHandler += OnPlayerJoinHandler;
             GlobalManager.GameManager.PlayerLeaveHandler += OnPlayerLeaveHandler;
-            GlobalManager.GameManager.PlayerActiveHandler += OnPlayerActiveHandler; ;
+            GlobalManager.GameManager.PlayerActiveHandler += OnPlayerActiveHandler;
             GlobalManager.GameManager.PlayerDeactiveHandler += OnPlayerDeactiveHandler;
             GlobalManager.GameManager.GameEndHandler += OnGameEndHandler;
             GlobalManager.GameManager.RoundEndHandler += OnRoundEndHandler;
@@ -43,7 +43,7 @@ namespace Com.Obdalio.View.InGame.Rami.Player
             // checked before TotalPoints is indexed by PlayerId.
             if (e.TotalPoints != null && e.TotalPoints.Count > 0 && PlayerInfoData.PlayerId > -1)
             {
-                SetScore(e.TotalPoints[(int)PlayerInfoData.PlayerId]);
+                SetScore(e.TotalPoints[PlayerInfoData.PlayerId]);
             }
         }
 
@@ -66,7 +66,7 @@ namespace Com.Obdalio.View.InGame.Rami.Player
 
             GlobalManager.GameManager.PlayerJoinHandler -= OnPlayerJoinHandler;
             GlobalManager.GameManager.PlayerLeaveHandler -= OnPlayerLeaveHandler;
-            GlobalManager.GameManager.PlayerActiveHandler -= OnPlayerActiveHandler; ;
+            GlobalManager.GameManager.PlayerActiveHandler -= OnPlayerActiveHandler;
             GlobalManager.GameManager.PlayerDeactiveHandler -= OnPlayerDeactiveHandler;
             GlobalManager.GameManager.GameEndHandler -= OnGameEndHandler;
             GlobalManager.GameManager.RoundEndHandler -= OnRoundEndHandler;
@@ -138,7 +138,7 @@ namespace Com.Obdalio.View.InGame.Rami.Player
             // Only occupied seats have a PlayerId that can index TotalPoints.
             if (PlayerInfoData.HasData)
             {
-                SetScore(e.Message.TotalPoints[(int)PlayerInfoData.PlayerId]);
+                SetScore(e.Message.TotalPoints[PlayerInfoData.PlayerId]);
                 SetCountTime(0, 0, false);
             }
         }
