@@ -72,7 +72,7 @@ namespace Com.Obdalio.View.Popup.Rami
             CostLabel.text = language.Get("WAITING_POPUP_YOUR_COST");
             TotalPointLabel.text = language.Get("WAITING_POPUP_1_WINNER");
             CountdownLabel.text = language.Get("BUYBACK");
-            BuybackButton.ClickHandler += OnClickbuybackButtonHandler;
+            BuybackButton.ClickHandler += OnClickBuybackButtonHandler;
             QuitButton.ClickHandler += OnClickQuitButtonHandler;
 
             // Starting a game or a round, or leaving the table, closes the popup. Joining a table
@@ -101,18 +101,18 @@ namespace Com.Obdalio.View.Popup.Rami
             var data = this.Data as RoundEndMessage;
 
             //set totalpoint
-            int lenght = data.TotalPoints.Length;
+            int playerCount = data.TotalPoints.Length;
 
             // sortArr has four entries, so a round with more than four totals makes Array.Copy
             // throw.
             byte[] sortArr = { 0, 1, 2, 3 };
-            byte[] Ids = new byte[lenght];
-            Array.Copy(sortArr, Ids, lenght);
+            byte[] playerIds = new byte[playerCount];
+            Array.Copy(sortArr, playerIds, playerCount);
             // A sorted copy: the seats read the message's totals by player id.
             short[] totals = (short[])data.TotalPoints.Clone();
-            ArrayUtils.SortWithKey(totals, Ids);
+            ArrayUtils.SortWithKey(totals, playerIds);
             // The third background is shown only for three-player rounds.
-            if (lenght == 3)
+            if (playerCount == 3)
             {
                 ThirdBackgroundPoint.SetActive(true);
             }
@@ -121,9 +121,9 @@ namespace Com.Obdalio.View.Popup.Rami
                 ThirdBackgroundPoint.SetActive(false);
             }
 
-            // TotalPointsObject and TotalPoints need at least lenght entries.
+            // TotalPointsObject and TotalPoints need at least playerCount entries.
             // DeactiveTotalPointObject needs four.
-            for (var i = 0; i < lenght; i++)
+            for (var i = 0; i < playerCount; i++)
             {
                 TotalPointsObject[i].gameObject.SetActive(true);
 
@@ -159,7 +159,7 @@ namespace Com.Obdalio.View.Popup.Rami
             }
 
             int index = 0;
-            var length = betValues.Length - 1;
+            var lastIndex = betValues.Length - 1;
 
 
             // An exact match with the first or last bet value picks the first or last icon
@@ -168,7 +168,7 @@ namespace Com.Obdalio.View.Popup.Rami
             {
                 CostIcons[index].SetActive(true);
             }
-            else if (cost == betValues[length])  //last value in array
+            else if (cost == betValues[lastIndex])  //last value in array
             {
                 CostIcons[CostIcons.Length - 1].SetActive(true);
             }
@@ -176,7 +176,7 @@ namespace Com.Obdalio.View.Popup.Rami
             {
                 // Example: with 4 icons and a last bet of 1000, a cost of 500 gives floor(500 * 4
                 // / 1000) = 2.
-                index = (int)Math.Floor(cost * (float)CostIcons.Length / betValues[length]);
+                index = (int)Math.Floor(cost * (float)CostIcons.Length / betValues[lastIndex]);
                 CostIcons[index].SetActive(true);
             }
         }
@@ -206,7 +206,7 @@ namespace Com.Obdalio.View.Popup.Rami
         {
         }
 
-        private void OnClickbuybackButtonHandler(object sender, EventArgs e)
+        private void OnClickBuybackButtonHandler(object sender, EventArgs e)
         {
             // Both buttons are locked so that a second request can't be sent. When chips don't
             // cover chipBuyback, the request is sent as false, the same as quitting.

@@ -55,13 +55,13 @@ namespace Com.Obdalio.View.Popup.Rami
             var profile = GlobalManager.wsManager.Account.Profile;
             if (profile != null)
             {
-                var acID = profile.Id;
+                var accountId = profile.Id;
                 var players = message.PlayersInfo;
                 int count = players.Length;
                 for (int ii = 0; ii < count; ii++)
                 {
                     var player = players[ii];
-                    if (player.AccountId == acID)
+                    if (player.AccountId == accountId)
                     {
                         return ii;
                     }
@@ -83,12 +83,12 @@ namespace Com.Obdalio.View.Popup.Rami
             else
                 this.Avatar.UpdateData(UserInfo.Parse(info));
 
-            bool _isMywin = false;
+            bool isMyWin = false;
             foreach (var item in data.Winners)
             {
                 if (item == info.PlayerId)
                 {
-                    _isMywin = true;
+                    isMyWin = true;
                     break;
                 }
             }
@@ -97,7 +97,7 @@ namespace Com.Obdalio.View.Popup.Rami
             sbyte index = info.PlayerId;
 
             ChipChange.text = data.CreditWins[index].ToString();
-            var Name = info.Name;
+            var playerName = info.Name;
             Elo.text = data.NewElos[index].ToString();
             // Example: old 1200 and new 1185 give -15 with the down arrow. A change of 0 shows "0"
             // with the up arrow.
@@ -106,18 +106,18 @@ namespace Com.Obdalio.View.Popup.Rami
             EloChangeUp.gameObject.SetActive(diffElo >= 0);
             EloChangeDown.gameObject.SetActive(diffElo < 0);
 
-            // When Status is 0, the WIN_BOT_GAME header is shown and no sound plays. Otherwise the
-            // header carries the name cut to 16 characters.
-            if (GlobalManager.TableManager.Status != 0)
+            // When Status is Undefined, the WIN_BOT_GAME header is shown and no sound plays.
+            // Otherwise the header carries the name cut to 16 characters.
+            if (GlobalManager.TableManager.Status != TableStatus.Undefined)
             {
-                if (_isMywin)
+                if (isMyWin)
                 {
-                    TitleLabel.text = GlobalManager.languageManager.Get("END_GAME_POPUP_HEADER_WIN").Replace("[USER_NAME]", Utils.StringUtils.CutDownTextByLength(Name, 16));
+                    TitleLabel.text = GlobalManager.languageManager.Get("END_GAME_POPUP_HEADER_WIN").Replace("[USER_NAME]", Utils.StringUtils.CutDownTextByLength(playerName, 16));
                     SoundManager.Instance.Play(SoundID.TableWin);
                 }
                 else
                 {
-                    TitleLabel.text = GlobalManager.languageManager.Get("END_GAME_POPUP_HEADER_LOST").Replace("[USER_NAME]", Utils.StringUtils.CutDownTextByLength(Name, 16));
+                    TitleLabel.text = GlobalManager.languageManager.Get("END_GAME_POPUP_HEADER_LOST").Replace("[USER_NAME]", Utils.StringUtils.CutDownTextByLength(playerName, 16));
                     SoundManager.Instance.Play(SoundID.TableLose);
                 }
             }

@@ -90,23 +90,23 @@ namespace Com.Obdalio.View.Popup.Rami
         /// Hides every cost icon, then shows exactly one. Training always shows the first.
         /// Otherwise the bet is matched against the parameter list by string equality.
         /// </summary>
-        private void SetIconCoin(bool isTraning, string bet)
+        private void SetIconCoin(bool isTraining, string bet)
         {
             for (int i = CostIcons.Length - 1; i >= 0; i--)
             {
                 CostIcons[i].SetActive(false);
             }
-            if (isTraning)
+            if (isTraining)
             {
                 CostIcons[0].SetActive(true);
             }
             else
             {
-                int value = 0;
+                int index = 0;
                 int lastIndex = betValues.Length - 1;
                 if (bet == betValues[0])
                 {
-                    CostIcons[value].SetActive(true);
+                    CostIcons[index].SetActive(true);
                 }
                 else
                 {
@@ -119,8 +119,8 @@ namespace Com.Obdalio.View.Popup.Rami
                         // The bet is scaled onto the icon range relative to the largest stake.
                         // With 4 icons and a top stake of 2000, a bet of 500 gives 1. A bet of
                         // 1250 gives 2.5, which Math.Round rounds to even, so 2.
-                        value = (int)Math.Round((float.Parse(bet) * CostIcons.Length / float.Parse(betValues[lastIndex])));
-                        CostIcons[value].SetActive(true);
+                        index = (int)Math.Round((float.Parse(bet) * CostIcons.Length / float.Parse(betValues[lastIndex])));
+                        CostIcons[index].SetActive(true);
                     }
                 }
             }
@@ -203,7 +203,7 @@ namespace Com.Obdalio.View.Popup.Rami
 
             GlobalManager.TableManager.UpdateTableInfoHandler += OnUpdatePotHandler;
 
-            GlobalManager.TableManager.ChangeCreatorHandler += OnPlayLeaveHandler;
+            GlobalManager.TableManager.ChangeCreatorHandler += OnChangeCreatorHandler;
 
             PlayWithBotButton.ClickHandler += OnClickPlayWithBotHandler;
         }
@@ -222,7 +222,7 @@ namespace Com.Obdalio.View.Popup.Rami
             GlobalManager.TableManager.PlayableWithBotHandler -= OnPlayableWithBotHandler;
 
             GlobalManager.TableManager.UpdateTableInfoHandler -= OnUpdatePotHandler;
-            GlobalManager.TableManager.ChangeCreatorHandler -= OnPlayLeaveHandler;
+            GlobalManager.TableManager.ChangeCreatorHandler -= OnChangeCreatorHandler;
 
             PlayWithBotButton.ClickHandler -= OnClickPlayWithBotHandler;
         }
@@ -249,7 +249,7 @@ namespace Com.Obdalio.View.Popup.Rami
         {
             base.OnHide();
 
-            CountDownTime = (sbyte)0;
+            CountDownTime = 0;
             timer.ResetTimer();
         }
         #endregion
@@ -286,7 +286,7 @@ namespace Com.Obdalio.View.Popup.Rami
             }
         }
 
-        private void OnPlayLeaveHandler(object sender, EventArgs e)
+        private void OnChangeCreatorHandler(object sender, EventArgs e)
         {
 
         }

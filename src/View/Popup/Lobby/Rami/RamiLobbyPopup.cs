@@ -79,15 +79,15 @@ namespace Com.Obdalio.View.Popup.Lobby.Rami
             int[] bets = GetBets();
             if (data != null) {
                 // Data must hold a boxed int under BET, or this unboxing throws.
-                int tmpBet = (int)data[BET];
+                int bet = (int)data[BET];
                 for (int i = 0; i < bets.Length; i++)
                 {
-                    if (tmpBet == bets[i])
+                    if (bet == bets[i])
                     {
                         // Index i + 1 because entry 0 of the bet select is the -1 "all" item. A
                         // bet that isn't in the list leaves the select at 0 and _bet at -1.
                         BetSelectBox.SetIndex(i + 1);
-                        _bet = tmpBet;
+                        _bet = bet;
                         break;
                     }
                 }
