@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Rami.Tests
 {
-	/// <summary>Issue 8: analytics names and values, the ad pause, the image memory and disk cache.</summary>
+	/// <summary>Analytics names and values, the ad pause, the image memory and disk cache.</summary>
 	public class AdsTests
 	{
 		private const string Shown = "GoogleMobileAds.InterstitialAd.Show ";
